@@ -1,0 +1,6 @@
+using Fight;
+using UnityEngine;
+
+public class BuffView : MonoBehaviour
+{
+}

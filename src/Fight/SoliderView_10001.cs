@@ -1,0 +1,13 @@
+using Game.UI;
+using Game.Res;
+using UnityEngine;
+
+namespace Fight
+{
+    /// <summary>
+    /// 被动显示
+    /// </summary>
+    public class SoliderView_10001 : SoliderView
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using Game.UI;
+using Game.Res;
+using UnityEngine;
+
+namespace Fight
+{
+    /// <summary>
+    /// 连发骷髅
+    /// </summary>
+    public class SoliderView_6003 : SoliderView
+    {
+    }
+}

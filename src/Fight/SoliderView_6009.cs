@@ -1,0 +1,13 @@
+using Game.UI;
+using Game.Res;
+using DG.Tweening;
+using UnityEngine;
+namespace Fight
+{
+    /// <summary>
+    /// 幽灵
+    /// </summary>
+    public class SoliderView_6009 : SoliderView
+    {
+    }
+}

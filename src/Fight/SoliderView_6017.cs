@@ -1,0 +1,10 @@
+using Fight;
+using DG.Tweening;
+using UnityEngine;
+
+namespace Fight
+{
+    public class SoliderView_6017 : SoliderView
+    {
+    }
+}

@@ -1,0 +1,27 @@
+using Game.Fight;
+using UnityEngine;
+
+namespace Fight
+{
+    public class Solider_6005 : SoliderBase
+    {
+        public Solider_6005(SoliderModel model) : base(model)
+        {
+           
+        }
+
+        public override void OnUpdate()
+        {
+            if (!CanWalk)
+            {
+                SearchEnemysNew(Model.HitDistance);
+                if (CurEnmeys.Count > 0)
+                {
+           
+                    StartAttackCallBack?.Invoke(this);
+                }
+            }
+            base.OnUpdate();
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+using DG.Tweening;
+
+namespace Fight
+{
+    /// <summary>
+    /// 沙漠难民
+    /// </summary>
+    public class Solider_6014 : SoliderBase
+    {
+
+        public Solider_6014(SoliderModel model) : base(model)
+        {
+        }
+
+        #region 逻辑处理
+
+        public override void OnUpdate()
+        {
+            if (CanWalk == false)
+            {
+                SearchEnemysNew(Model.HitDistance);
+                if (CurEnmeys.Count > 0)
+                {
+                    StartAttackCallBack?.Invoke(this);
+                }
+            }
+            base.OnUpdate();
+        }
+        #endregion
+
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Game.Mgr
+{
+    public class SceneParam
+    {
+    }
+}

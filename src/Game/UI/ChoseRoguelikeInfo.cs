@@ -1,0 +1,8 @@
+namespace Game.UI
+{
+    public class ChoseRoguelikeInfo
+    {
+        public int id;
+        public int type;
+    }
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Game.UI
+{
+	public class UICampLevelUp : UIPanelBase 
+	{
+        public Text LvPro;
+        public Text LvNext;
+        public Text BloodPro;
+        public Text BloodNext;
+        public Text AttackPro;
+        public Text AttackNext;
+
+        protected override void OnOpen()
+        {
+            base.OnOpen();
+            Param _pararm = param as Param;
+
+            LvPro.text = "LV." + _pararm.LvPro.ToString();
+            BloodPro.text = _pararm.BloodPro.ToString();
+            AttackPro.text = _pararm.AttackPro.ToString();
+
+            LvNext.text = "LV." + (Singleton<CampModel>.Ins.CampInfo.Level).ToString();
+            BloodNext.text = (Singleton<CampModel>.Ins.CampInfo.Blood).ToString();
+            AttackNext.text = (Singleton<CampModel>.Ins.CampInfo.Attack).ToString();
+        }
+
+        public void OnClickClose()
+        {
+            Trunk.PanelMgr.Close<UICampLevelUp>();
+        }
+
+        public class Param : UIParam
+        {
+            public int LvPro;
+            public int BloodPro;
+            public int AttackPro;
+
+            public Param(int LvPro, int BloodPro, int AttackPro)
+            {
+                this.LvPro = LvPro;
+                this.BloodPro = BloodPro;
+                this.AttackPro = AttackPro;
+            }
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using Game;
+using Game.Trunk;
+using System;
+using System.Collections;
+using Tools;
+using UnityEngine;
+public class ResHotUpdateMgr
+{
+    
+    /// <summary>
+    /// START RES HOT UPDATE
+    /// </summary>
+    public static async void StartResHotUpdate(ArrayList resKeys, Action<EHotUpdateRes> callBack = null)
+    {
+        if (await ResHotUpdateTool.InitHotUpdate())
+        {
+            long size = await ResHotUpdateTool.GetDownloadResSize(resKeys);
+            if (size > 0)
+            {
+                DownLoadRes(resKeys, () =>
+                {
+                    callBack?.Invoke(EHotUpdateRes.Success);
+                });
+            }
+            else
+            {
+                OnHotUpdateComplete(() =>
+                {
+                    callBack?.Invoke(EHotUpdateRes.HasDone);
+                });
+            }
+        }
+        else
+        {
+            Debug.Log("network is lost!");
+            callBack?.Invoke(EHotUpdateRes.NetWorkError);
+        }
+    }
+
+    private static void OnHotUpdateComplete(Action completeCallBack)
+    {
+        completeCallBack?.Invoke();
+    }
+
+    public static void DownLoadRes(ArrayList resKeys, Action callBack = null)
+    {
+        ResHotUpdateTool.DownloadResource(resKeys, OnResDownloadProgress, null, OnDownLoadComplete);
+        void OnResDownloadProgress(float p)
+        {
+            EventMgr.EventTrigger(ClientEventCode.RefreshLoading, p, $"资源更新中..." + ((Math.Round(p, 2) * 100).ToString() + "%"));
+        }
+        void OnDownLoadComplete()
+        {
+            callBack?.Invoke();
+        }
+    }
+
+
+}
