@@ -10,11 +10,11 @@
 using System;
 using UnityEngine;
 using UnityEngine.Networking;
-using UnityEngine.Android;
 
 public class BIManager : MonoBehaviour
 {
     //上传事件代码列表
+    static string statsUrl = Environment.GetEnvironmentVariable("GAME_STATS_URL") ?? "https://stats.example";
     string gameid = "YOUR_GAME_ID";
     string version = "100002";
     string channelId = "android.bzjs";
@@ -32,7 +32,7 @@ public class BIManager : MonoBehaviour
         // PlayerModel.Ins.PlayerInfo must already be loaded here, or this property access throws
         // before any request is made.
         platid = PlayerModel.Ins.PlayerInfo.userId;
-        string url = "https://stats.example/game/login?gameId="+ gameid + "&channelId="+ channelId + "&platType=" + platType + "&platId=" + platid + "&nickName=&gender=0&version="+ version + "&imei=&imsi=&avator=&idfa=";
+        string url = statsUrl + "/game/login?gameId="+ gameid + "&channelId="+ channelId + "&platType=" + platType + "&platId=" + platid + "&nickName=&gender=0&version="+ version + "&imei=&imsi=&avator=&idfa=";
         Game.Trunk.HttpMgr.SendMsg(url, (res)=> {
             // HttpMgr only calls this lambda after a successful request, so after a network error
             // callBack never runs and userId stays unset.
@@ -97,7 +97,7 @@ public class BIManager : MonoBehaviour
     public void AdStartAction(string action, int state)
     {
         // state and action go into status and position as given; the ad unit is fixed.
-        string url = $"https://stats.example/game/ad/click?gameId={gameid}&channelId={channelId}&version={version}&userId={userId}&adunit=YOUR_AD_UNIT_ID&status={state}&position={action}";
+        string url = $"{statsUrl}/game/ad/click?gameId={gameid}&channelId={channelId}&version={version}&userId={userId}&adunit=YOUR_AD_UNIT_ID&status={state}&position={action}";
         Game.Trunk.HttpMgr.SendMsg(url, (res) => {
             Debug.Log("Response: " + res);
         });
@@ -105,7 +105,7 @@ public class BIManager : MonoBehaviour
     public void AdFinishAction(string action,int finished)
     {
         // duration is always sent as 0, and finished is passed through as given.
-        string url = $"https://stats.example/game/ad/close?gameId={gameid}&channelId={channelId}&version={version}&adunit=YOUR_AD_UNIT_ID&userId={userId}&finished={finished}&duration=0&position={action}";
+        string url = $"{statsUrl}/game/ad/close?gameId={gameid}&channelId={channelId}&version={version}&adunit=YOUR_AD_UNIT_ID&userId={userId}&finished={finished}&duration=0&position={action}";
         Game.Trunk.HttpMgr.SendMsg(url, (res) => {
             Debug.Log("Response: " + res);
         });
@@ -141,7 +141,7 @@ public class BIManager : MonoBehaviour
     /// </summary>
     void CommonSplictReport(string str)
     {
-        string url = $"https://stats.example/game/commonSplictReport?gameId={gameid}&userId={userId}&version={version}&channelId={channelId}&type=66_player_Event&str={str}";
+        string url = $"{statsUrl}/game/commonSplictReport?gameId={gameid}&userId={userId}&version={version}&channelId={channelId}&type=66_player_Event&str={str}";
         Game.Trunk.HttpMgr.SendMsg(url, (res) => {
             Debug.Log("Response: " + res);
         });
@@ -149,7 +149,7 @@ public class BIManager : MonoBehaviour
 
     void EnterFightReport(int lv)
     {
-        string url = $"https://stats.example/game/start?gameId={gameid}&userId={userId}&channelId={channelId}&version={version}&level={lv}&mode=0";
+        string url = $"{statsUrl}/game/start?gameId={gameid}&userId={userId}&channelId={channelId}&version={version}&level={lv}&mode=0";
         Game.Trunk.HttpMgr.SendMsg(url, (res) => {
             Debug.Log("Response: " + res);
             BIEnterFight_s2c_data ret = LC.Newtonsoft.Json.JsonConvert.DeserializeObject<BIEnterFight_s2c_data>(res);
@@ -169,7 +169,7 @@ public class BIManager : MonoBehaviour
         if(!string.IsNullOrEmpty(battleId))
         {
             // score and mode are fixed at -1 and 0.
-            string url = $"https://stats.example/game/end?gameId={gameid}&userId={userId}&channelId={channelId}&version={version}&battleId={battleId}&duration={duration}&reviveCount={reviveCount}&winlose={winlose}&score=-1&level={lv}&mode=0";
+            string url = $"{statsUrl}/game/end?gameId={gameid}&userId={userId}&channelId={channelId}&version={version}&battleId={battleId}&duration={duration}&reviveCount={reviveCount}&winlose={winlose}&score=-1&level={lv}&mode=0";
             Game.Trunk.HttpMgr.SendMsg(url, (res) => {
                 Debug.Log("Response: " + res);
             });
@@ -191,7 +191,7 @@ public class BIManager : MonoBehaviour
     public void RealName(string name,string id,Action<int> callBack)
     {
         // The id number is sent twice, as idNum and ai, and platId is left empty.
-        string url = $"https://stats.example/game/idcard?gameId={gameid}&channelId={channelId}&version={version}&platType={platType}&platId=&name={name}&idNum={id}&ai={id}";
+        string url = $"{statsUrl}/game/idcard?gameId={gameid}&channelId={channelId}&version={version}&platType={platType}&platId=&name={name}&idNum={id}&ai={id}";
         Game.Trunk.HttpMgr.SendMsg(url, (res)=> {
             Debug.Log("Response: " + res);
             BIRealName_s2c_data ret = LC.Newtonsoft.Json.JsonConvert.DeserializeObject<BIRealName_s2c_data>(res);

@@ -18,7 +18,7 @@ public class FightChapter : FightBase
         if (Game.Trunk.SaveMgr.GetGuideStep() == -1)
         {
             Game.Trunk.SoundMgr.PlaySound("bgm_fight");
-            Fight.FightManager.Instance.CameraCtrl.SetCameraTarget(Fight.FightManager.Instance.CampCtrl.BlueCamp.View.Target);
+            Fight.FightManager.Instance.CameraCtrl.SetCameraTarget(Fight.FightManager.Instance.CampCtrl.BlueCamp.View.Target, 2f);
 
             GameObject guideEff = GameObject.Instantiate(ResCache.Get<GameObject>("Solider1002Guide"), FightManager.Instance.transform.GetChild(2).GetChild(2));
             guideEff.transform.localPosition = new Vector3(6.23f, 3.38f, 3.38f);

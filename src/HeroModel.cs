@@ -24,9 +24,9 @@ public class HeroModel : Singleton<HeroModel>
     protected override void Init()
     {
         base.Init();
-        HeroEquip = Game.Game.Trunk.SaveMgr.GetHeroEquipInfo();
+        HeroEquip = Game.Trunk.SaveMgr.GetHeroEquipInfo();
         HeroEquip.Init();
-        HeroInfo = Game.Game.Trunk.SaveMgr.GetHeroInfo();
+        HeroInfo = Game.Trunk.SaveMgr.GetHeroInfo();
         RefreshHeroTotalAttribute();
     }
 
@@ -144,7 +144,7 @@ public class HeroModel : Singleton<HeroModel>
         }
         itemInfo.Quality++;
         PlayerModel.Ins.UpdateCoin(-coin);
-        Game.Game.Trunk.SaveMgr.SaveEquipItems(HeroEquip.AllEquips);
+        Game.Trunk.SaveMgr.SaveEquipItems(HeroEquip.AllEquips);
     }
 
     /// <summary>
@@ -153,7 +153,7 @@ public class HeroModel : Singleton<HeroModel>
     /// <param name="id"></param>
     public void EquipGet(int id, int quality)
     {
-        Game.Config.Equip cfg = Game.Game.Trunk.ConfigMgr.GetEquip(id);
+        Equip cfg = Game.Trunk.ConfigMgr.GetEquip(id);
         EquipItemInfo itemInfo = new EquipItemInfo();
         itemInfo.EquipType = (EHeroEquipType)cfg.EquipType;
         itemInfo.IsEquip = false;
@@ -161,7 +161,7 @@ public class HeroModel : Singleton<HeroModel>
         itemInfo.ID = cfg.ID;
         itemInfo.Quality = quality;
         HeroEquip.AllEquips.Add(itemInfo);
-        Game.Game.Trunk.SaveMgr.SaveEquipItems(HeroEquip.AllEquips);
+        Game.Trunk.SaveMgr.SaveEquipItems(HeroEquip.AllEquips);
     }
     
     /// <summary>
@@ -172,7 +172,7 @@ public class HeroModel : Singleton<HeroModel>
     {
         for (int i = 0; i < ids.Count; i++)
         {
-            Game.Config.Equip cfg = Game.Game.Trunk.ConfigMgr.GetEquip(ids[i]);
+            Equip cfg = Game.Trunk.ConfigMgr.GetEquip(ids[i]);
             EquipItemInfo itemInfo = new EquipItemInfo();
             itemInfo.EquipType = (EHeroEquipType)cfg.EquipType;
             itemInfo.IsEquip = false;
@@ -181,7 +181,7 @@ public class HeroModel : Singleton<HeroModel>
             itemInfo.Quality = qualitys[i];
             HeroEquip.AllEquips.Add(itemInfo);
         }
-        Game.Game.Trunk.SaveMgr.SaveEquipItems(HeroEquip.AllEquips);
+        Game.Trunk.SaveMgr.SaveEquipItems(HeroEquip.AllEquips);
     }
     
     /// <summary>
@@ -191,7 +191,7 @@ public class HeroModel : Singleton<HeroModel>
     public void EquipGet(List<EquipItemInfo> itemInfos)
     {
         HeroEquip.AllEquips.AddRange(itemInfos);
-        Game.Game.Trunk.SaveMgr.SaveEquipItems(HeroEquip.AllEquips);
+        Game.Trunk.SaveMgr.SaveEquipItems(HeroEquip.AllEquips);
     }
     #endregion
     
@@ -262,7 +262,7 @@ public class HeroEquipInfo
 
     public HeroEquipInfo()
     {
-        AllEquips = Game.Game.Trunk.SaveMgr.GetEquipItems();
+        AllEquips = Game.Trunk.SaveMgr.GetEquipItems();
         WuqiEquip = null;
         HeadEquip = null;
         UpEquip = null;
@@ -377,7 +377,7 @@ public class HeroEquipInfo
                 break; 
         }
         itemInfo.IsEquip = true;
-        Game.Game.Trunk.SaveMgr.SaveEquipItems(AllEquips);
+        Game.Trunk.SaveMgr.SaveEquipItems(AllEquips);
     }
 
     public void UnUsed(EquipItemInfo itemInfo)
@@ -401,7 +401,7 @@ public class HeroEquipInfo
                 DownEquip = null;
                 break; 
         }
-        Game.Game.Trunk.SaveMgr.SaveEquipItems(AllEquips);
+        Game.Trunk.SaveMgr.SaveEquipItems(AllEquips);
     }
     /// <summary>
     /// 计算装备增加的属性
@@ -411,7 +411,7 @@ public class HeroEquipInfo
     public HeroAttributeData GetEquipAddAttribute(EquipItemInfo equipItem, HeroAttributeData heroBase)
     {
         HeroAttributeData itemInfo = new HeroAttributeData();
-        Game.Config.Equip equipData = Game.Game.Trunk.ConfigMgr.GetEquip(equipItem.ID);
+        Equip equipData = Game.Trunk.ConfigMgr.GetEquip(equipItem.ID);
         float attackRatio = 0f;
         float bloodRatio = 0f;
 

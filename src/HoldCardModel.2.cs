@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Game.Config;
 
 
 public class HoldCardModel : Singleton<HoldCardModel>
@@ -11,7 +10,7 @@ public class HoldCardModel : Singleton<HoldCardModel>
    protected override void Init()
    {
       base.Init();
-      HoldCards = Game.Game.Trunk.SaveMgr.GetHandCards();
+      HoldCards = Game.Trunk.SaveMgr.GetHandCards();
       if (HoldCards.Count <= 0)
       {
          CardInfo itemInfo = new CardInfo();
@@ -21,7 +20,7 @@ public class HoldCardModel : Singleton<HoldCardModel>
          itemInfo.CardPot = 1;
          UpdateInfo(ref itemInfo);
          HoldCards.Add(itemInfo);
-         Game.Game.Trunk.SaveMgr.SaveHandCards(HoldCards);
+         Game.Trunk.SaveMgr.SaveHandCards(HoldCards);
       }
       
       FightCards = new List<CardInfo>();
@@ -39,7 +38,7 @@ public class HoldCardModel : Singleton<HoldCardModel>
             HoldCards[i].CardPot = -1;
          }
       }
-      Game.Game.Trunk.SaveMgr.SaveHandCards(HoldCards);
+      Game.Trunk.SaveMgr.SaveHandCards(HoldCards);
       
    }
 
@@ -67,11 +66,11 @@ public class HoldCardModel : Singleton<HoldCardModel>
          i++;
       }
       //更新数据
-      Game.Game.Trunk.SaveMgr.SaveHandCards(HoldCards);
+      Game.Trunk.SaveMgr.SaveHandCards(HoldCards);
       PlayerModel.Ins.PlayerInfo.FightValue = GetHoldCardFight();
-      Game.Game.Trunk.SaveMgr.SavePlayerInfo(PlayerModel.Ins.PlayerInfo);
+      Game.Trunk.SaveMgr.SavePlayerInfo(PlayerModel.Ins.PlayerInfo);
       TaskModel.Ins.UpdateTaskState();
-      Game.Game.Trunk.EventMgr.EventTrigger(ClientEventCode.RefreshFightTimer);
+      Game.Trunk.EventMgr.EventTrigger(ClientEventCode.RefreshFightTimer);
    }
 
    public void UpdateInfo(ref CardInfo info)
@@ -90,11 +89,11 @@ public class HoldCardModel : Singleton<HoldCardModel>
       item.Lv = Math.Min(item.Lv, 20);
       item.Count -= cost;
       UpdateInfo(ref item);
-      Game.Game.Trunk.SaveMgr.SaveHandCards(HoldCards);
+      Game.Trunk.SaveMgr.SaveHandCards(HoldCards);
       PlayerModel.Ins.PlayerInfo.FightValue = GetHoldCardFight();
-      Game.Game.Trunk.SaveMgr.SavePlayerInfo(PlayerModel.Ins.PlayerInfo);
+      Game.Trunk.SaveMgr.SavePlayerInfo(PlayerModel.Ins.PlayerInfo);
       TaskModel.Ins.UpdateTaskState();
-      Game.Game.Trunk.EventMgr.EventTrigger(ClientEventCode.CardLvUp, id);
+      Game.Trunk.EventMgr.EventTrigger(ClientEventCode.CardLvUp, id);
    }
 
    public void PlayerLvUpUpdate()
@@ -105,7 +104,7 @@ public class HoldCardModel : Singleton<HoldCardModel>
          UpdateInfo(ref info);
       }
       TaskModel.Ins.UpdateTaskState();
-      Game.Game.Trunk.SaveMgr.SaveHandCards(HoldCards);
+      Game.Trunk.SaveMgr.SaveHandCards(HoldCards);
    }
 
    /// <summary>
@@ -137,8 +136,8 @@ public class HoldCardModel : Singleton<HoldCardModel>
       //再加入
       card.CardPot = carPot;
       FightCards.Add(card);
-      Game.Game.Trunk.SaveMgr.SaveHandCards(HoldCards);
-      Game.Game.Trunk.EventMgr.EventTrigger(ClientEventCode.UpdataFightValue);
+      Game.Trunk.SaveMgr.SaveHandCards(HoldCards);
+      Game.Trunk.EventMgr.EventTrigger(ClientEventCode.UpdataFightValue);
    }
 
    public CardInfo GetHoldCard(int id)

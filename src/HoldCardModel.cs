@@ -1,4 +1,3 @@
-using Game.Config;
 
 public class CardInfo
 {
@@ -13,9 +12,9 @@ public class CardInfo
     public int BloodExtra;
     public int Fight;
     
-    public Game.Config.Card Card
+    public Card Card
     {
-        get { return Game.Game.Trunk.ConfigMgr.GetCard(Id); }
+        get { return Game.Trunk.ConfigMgr.GetCard(Id); }
     }
 }
 

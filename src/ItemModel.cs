@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Game;
-using Game.Config;
 using Game.UI;
 
 public class ItemModel : Singleton<ItemModel>
@@ -24,19 +23,19 @@ public class ItemModel : Singleton<ItemModel>
                 RewardInfo info = new RewardInfo();
                 info.itemid = itemIds[i];
                 info.count = itemCounts[i];
-                Item itemData = Game.Game.Trunk.ConfigMgr.ItemData.ItemDic[info.itemid];
+                Item itemData = Game.Trunk.ConfigMgr.ItemData.ItemDic[info.itemid];
                 info.quality = itemData.Item_Quality;
                 info.type = 1;
                 rewards.Add(info);
             }
-            Game.Game.Trunk.PanelMgr.Open<UIGetRewardNew>(new UIGetRewardNew.Param(rewards, null), false);
+            Game.Trunk.PanelMgr.Open<UIGetRewardNew>(new UIGetRewardNew.Param(rewards, null), false);
         }
         
         for (int i = 0; i < itemIds.Length; i++)
         {
             int id = itemIds[i];
             int itemCount = itemCounts[i];
-            Item itemData = Game.Game.Trunk.ConfigMgr.ItemData.ItemDic[id];
+            Item itemData = Game.Trunk.ConfigMgr.ItemData.ItemDic[id];
             int type = itemData.Item_Type;
             switch (type)
             {

@@ -1,4 +1,3 @@
-using Game.Config;
 
 public class PlayerInfo
 {

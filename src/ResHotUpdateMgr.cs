@@ -1,8 +1,7 @@
 using Game;
-using Game.Trunk;
+using static Game.Trunk;
 using System;
 using System.Collections;
-using Tools;
 using UnityEngine;
 public class ResHotUpdateMgr
 {

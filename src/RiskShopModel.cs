@@ -29,7 +29,7 @@ public class RiskShopModel : Singleton<RiskShopModel>
         RiskShopInfo = Game.Trunk.SaveMgr.GetRiskShopInfo();
     }
 
-    public void RefreshRiskShopInfo(bool isZero)
+    public void RefreshRiskShopInfo(bool isZero = false)
     {
         RiskShopInfo.RiskShopItems = new List<RiskShopItem>();
         for (int i = 0; i < 6; i++)

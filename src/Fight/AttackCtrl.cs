@@ -1,4 +1,4 @@
-using Game.Trunk;
+using static Game.Trunk;
 using UnityEngine;
 using DG.Tweening;
 using System;

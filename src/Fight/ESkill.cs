@@ -96,7 +96,7 @@ public class ESkill : MonoBehaviour
 
     public Transform GetParent()
     {
-        if (SkillLayer == ESkillLayer.Down)
+        if (SkillLayer == ESkillLayer.Ground)
             return this.Skill.SkillOwner.View.FightMgr.DownEffectCont;
         else if (SkillLayer == ESkillLayer.Solider)
             return this.Skill.SkillOwner.View.EffectCont;

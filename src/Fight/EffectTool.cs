@@ -74,7 +74,7 @@ namespace Fight
         /// <summary>
         /// 技能脚本
         /// </summary>
-        public GameObject Skill(SoliderBase shooter, SoliderBase beShooter, string bulletName, Action<SoliderBase, List<SoliderBase>> onHitCallBack)
+        public GameObject Skill(SoliderBase shooter, SoliderBase beShooter, string bulletName, Action<SoliderBase, List<SoliderBase>> onHitCallBack = null)
         {
             GameObject bullet = Game.Trunk.PoolMgr.GetObj(bulletName);
             bullet.GetComponent<Game.Util.EffectUtil>().Create(shooter, beShooter, onHitCallBack);

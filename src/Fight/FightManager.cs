@@ -46,7 +46,7 @@ namespace Fight
             }
             if(chapterId==9999)
             {
-                FightType = EFightType.Chapter;
+                FightType = EFightType.GM;
             }
             else if(chapterId==2001)
             {
@@ -132,7 +132,7 @@ namespace Fight
         {
 
             Game.Trunk.EventMgr.RemoveListener(ClientEventCode.RefreshGameState);
-            if (FightType==EFightType.Chapter)
+            if (FightType==EFightType.GM)
             {
                 Game.Trunk.PanelMgr.Close<UIGMPanel>();
             }
@@ -212,7 +212,7 @@ namespace Fight
             else if (FightState == EFightState.Win)
             {
                 Debug.Log("游戏胜利!");
-                if (FightType == EFightType.Fight|| FightType == EFightType.Chapter)
+                if (FightType == EFightType.Fight|| FightType == EFightType.GM)
                 {
 
                     var dic = Game.Trunk.ConfigMgr.ChapterData.ChapterDic[ChapterId];

@@ -1,4 +1,4 @@
-using Game.Trunk;
+using static Game.Trunk;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -47,7 +47,7 @@ namespace Fight
         public override void CreateCampSolider()
         {
             base.CreateCampSolider();
-            if (FightType == EFightType.Tutorial)
+            if (FightType == EFightType.GM)
             {
                 SoliderModel sm = new SoliderModel(3001, 8, 1f);
                 Boss = SoliderCtrl.CreateSolider(sm, View.BloodCont, Vector3.zero);
@@ -364,7 +364,7 @@ namespace Fight
         protected override void Summon()
         {
             base.Summon();
-            if (FightType == EFightType.Tutorial)
+            if (FightType == EFightType.GM)
             {
                 if (SoliderQueue.Count > 0)
                 {

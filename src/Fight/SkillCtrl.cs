@@ -40,7 +40,7 @@ namespace Fight
             for (int i= 0; i < OwnSkills.Count; i++)
             {
                 OwnSkills[i].OnUpdate();
-                if (!OwnSkills[i].IsCDing && OwnSkills[i].SkillState == ESkillState.Ready)
+                if (!OwnSkills[i].IsCDing && OwnSkills[i].SkillState == ESkillState.None)
                 {
                     if (ReadySkills.Count <= 0)
                     {

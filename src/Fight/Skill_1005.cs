@@ -39,7 +39,7 @@ namespace Fight
                 var solider = soliders[i];
                 // Soldiers that refuse a state change, are already dead or are towers are skipped;
                 // the rest get Model.SkillCurrentValue as the control argument.
-                if (solider.CanChangeState() && solider.SoliderState != ESoliderState.Death && solider.SoldierType != ESoldierType.Tower)
+                if (solider.CanChangeState() && solider.SoliderState != ESoliderState.Death && solider.SoldierType != ESoldierType.Camp)
                     solider.StateCtrl.SwitchState(ESoliderState.BeCtrl, new object[] { ECtrlType.Giddy, Model.SkillCurrentValue }, false);
             }
         }

@@ -32,7 +32,7 @@ namespace Fight
         public override void CheckFireTarget()
         {
             SkillTargets.Clear();
-            if (SkillOwner.CurEnmeys.Count > 0 && SkillOwner.CurEnmeys[0].SoldierType != ESoldierType.Tower)
+            if (SkillOwner.CurEnmeys.Count > 0 && SkillOwner.CurEnmeys[0].SoldierType != ESoldierType.Camp)
                 SkillTargets.Add(SkillOwner.CurEnmeys[0]);
         }
 

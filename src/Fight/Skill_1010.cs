@@ -32,7 +32,7 @@ namespace Fight
             SkillTargets.Clear();
             // Towers are never targeted. If the first enemy is a tower the list stays empty rather
             // than falling back to the next enemy.
-            if (SkillOwner.CurEnmeys.Count > 0 && SkillOwner.CurEnmeys[0].SoldierType != ESoldierType.Tower)
+            if (SkillOwner.CurEnmeys.Count > 0 && SkillOwner.CurEnmeys[0].SoldierType != ESoldierType.Camp)
                 SkillTargets.Add(SkillOwner.CurEnmeys[0]);
         }
     }

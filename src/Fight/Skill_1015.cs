@@ -35,7 +35,7 @@ namespace Fight
                 var enemy = SkillOwner.CurEnmeys[0];
                 // If the first enemy fails either test the list stays empty; later enemies are not
                 // tried.
-                if (enemy.CanBeAttack() && enemy.SoldierType!= ESoldierType.Tower)
+                if (enemy.CanBeAttack() && enemy.SoldierType!= ESoldierType.Camp)
                     SkillTargets.Add(enemy);
             }
         }

@@ -33,7 +33,7 @@ namespace Fight
             SkillTargets.Clear();
             // A tower in first place leaves the list empty, so SkillFire skips even if other
             // enemies are present.
-            if (SkillOwner.CurEnmeys.Count > 0 && SkillOwner.CurEnmeys[0].SoldierType != ESoldierType.Tower)
+            if (SkillOwner.CurEnmeys.Count > 0 && SkillOwner.CurEnmeys[0].SoldierType != ESoldierType.Camp)
                 SkillTargets.Add(SkillOwner.CurEnmeys[0]);
         }
     }

@@ -33,7 +33,7 @@ namespace Fight
             SkillTargets.Clear();
             // Only index 0 is checked; a tower there blocks the skill even if non-tower enemies
             // follow it.
-            if (SkillOwner.CurEnmeys.Count > 0 && SkillOwner.CurEnmeys[0].SoldierType != ESoldierType.Tower)
+            if (SkillOwner.CurEnmeys.Count > 0 && SkillOwner.CurEnmeys[0].SoldierType != ESoldierType.Camp)
                 SkillTargets.Add(SkillOwner.CurEnmeys[0]);
         }
     }

@@ -669,7 +669,7 @@ namespace Fight
             return true;
         }
 
-        public virtual void Skill(Skill skill, List<SoliderBase> targets, Action callBack)
+        public virtual void Skill(Skill skill, List<SoliderBase> targets, Action callBack = null)
         {
             //targets 是能选择的目標
             View.Skill(skill, targets, () =>

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Data;
-using Game.Trunk;
 
 namespace Fight
 {

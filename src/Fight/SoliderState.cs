@@ -1,4 +1,3 @@
-using GS.SimpleFSM;
 using UnityEngine;
 
 namespace Fight

@@ -5,10 +5,8 @@ using System;
 using Spine;
 using UnityEngine.EventSystems;
 using Game;
-using Game.Fight;
 using Game.UI;
 using Game.Util;
-using Newtonsoft.Json.Linq;
 using Spine.Unity;
 using AnimationState = Spine.AnimationState;
 using Event = Spine.Event;
@@ -482,7 +480,7 @@ namespace Fight
                 };
             }
         }
-        public virtual void BeHit(int value, Vector2 hitPoint ,SoliderBase solider)
+        public virtual void BeHit(int value, Vector2 hitPoint ,SoliderBase solider = null)
         {
          
             RefreshBlood();
@@ -628,7 +626,7 @@ namespace Fight
 
         public Dictionary<string, GameObject> EffectDic = new Dictionary<string, GameObject>();
 
-        public GameObject TriggerEffect(string effectName, string aniName, Transform parent, bool isRecycle, bool isLoop, bool isSolider = false)
+        public GameObject TriggerEffect(string effectName, string aniName, Transform parent = null, bool isRecycle = true, bool isLoop = false, bool isSolider = false)
         {
                 
 

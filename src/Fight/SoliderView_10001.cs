@@ -1,5 +1,4 @@
 using Game.UI;
-using Game.Res;
 using UnityEngine;
 
 namespace Fight

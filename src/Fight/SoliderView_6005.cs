@@ -1,6 +1,5 @@
 using Fight;
 using Game.UI;
-using Game.Res;
 using UnityEngine;
 
 namespace Fight

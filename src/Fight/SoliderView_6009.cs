@@ -1,5 +1,4 @@
 using Game.UI;
-using Game.Res;
 using DG.Tweening;
 using UnityEngine;
 namespace Fight

@@ -1,5 +1,4 @@
 using Game;
-using Game.Res;
 using Spine.Unity;
 using Fight;
 using DG.Tweening;

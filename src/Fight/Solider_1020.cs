@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Game;
-using LC.SkeletonAnim;
 using Game.UI;
 using DG.Tweening;
 using Spine.Unity;

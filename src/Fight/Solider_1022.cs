@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 using Spine;
-using LC.SkeletonAnim;
-using Game.Audio;
 using Spine.Unity;
 using Game;
 
@@ -68,7 +66,7 @@ namespace Fight
                         if (target.SoldierType != ESoldierType.Boss && target.CanBeKnockback())
                         {
                             //ctrl
-                            target.StateCtrl.SwitchState(ESoliderState.BeCtrl, ECtrlType.KnockBack, dir);
+                            target.StateCtrl.SwitchState(ESoliderState.BeCtrl, new object[] { ECtrlType.KnockBack, dir });
                         }
                     }
                 }

@@ -41,7 +41,7 @@ namespace Fight
                         target.BeAttack(this, enemy.View.BodyPoint.position);
                         if (target.CanBeKnockback())
                         {
-                            target.StateCtrl.SwitchState(ESoliderState.BeCtrl, ECtrlType.KnockBack, dir);
+                            target.StateCtrl.SwitchState(ESoliderState.BeCtrl, new object[] { ECtrlType.KnockBack, dir });
                         }
                     }
                 }

@@ -77,7 +77,7 @@ namespace Fight
             if (Model.CurBlood <= 0)
             {
                 StateCtrl.SwitchState(ESoliderState.Death);
-                Game.Trunk.EventMgr.EventTrigger(ClientEventCode.RefreshGameState, View.CampType == ECampType.Blue? EFightState.LOSE: EFightState.WIN);
+                Game.Trunk.EventMgr.EventTrigger(ClientEventCode.RefreshGameState, View.CampType == ECampType.Blue? EFightState.Failed: EFightState.Win);
             }
             
         }

@@ -313,7 +313,7 @@ namespace Fight
                 if (CurEnmeys.Count > 0)
                 {
                     var s1 = CurEnmeys[0];
-                    if (s1.SoldierType != SoldierType.Boss)
+                    if (s1.SoldierType != ESoldierType.Boss)
                     {
                         //眩晕
                         s1.StateCtrl.SwitchState(ESoliderState.BeCtrl, new object[] { ECtrlType.Giddy, 3 }, false);
@@ -720,7 +720,7 @@ namespace Fight
                 }
                 else
                 {
-                    if (s1.SoldierType != SoldierType.Boss)
+                    if (s1.SoldierType != ESoldierType.Boss)
                     {
                         if (this._weaponSkillTrigger)
                         {
@@ -819,7 +819,7 @@ namespace Fight
                     CurEnmeys.Remove(s1);
                 }
 
-                if (s1.SoldierType != SoldierType.Boss)
+                if (s1.SoldierType != ESoldierType.Boss)
                 {
                     if (this._weaponSkillTrigger)
                     {

@@ -1,4 +1,3 @@
-using Game.Fight;
 using UnityEngine;
 
 namespace Fight

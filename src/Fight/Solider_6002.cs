@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Game;
-using Game.Fight;
 using UnityEngine;
 
 namespace Fight

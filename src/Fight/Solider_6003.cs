@@ -1,5 +1,4 @@
 using Game;
-using Game.Fight;
 using UnityEngine;
 
 namespace Fight

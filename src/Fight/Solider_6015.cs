@@ -1,4 +1,3 @@
-using Game.Res;
 using UnityEngine;
 using Fight;
 using DG.Tweening;

@@ -1,17 +1,15 @@
-using CardGame.DB;
 using GS.Util;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using UnityEngine;
-using static GS.SimpleFSM.FSMState;
 namespace Game
 {
     public class ConfigManager : MonoBehaviour
     {
         public static ConfigManager Instance { get; private set; }
-        string configPath = "https://configs.example/Config1.1/";
+        string configPath = System.Environment.GetEnvironmentVariable("GAME_CONFIG_URL") ?? "https://configs.example/Config1.1/";
         string localpath = "";
 
         private Dictionary<System.Type, System.Object> _dicTableData = new Dictionary<System.Type, System.Object>();

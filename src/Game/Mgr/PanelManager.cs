@@ -76,7 +76,7 @@ namespace Game.Mgr
             panelList.Add(panel);
         }
 
-        public void Open<T>(UIParam param,bool res = false) where T : UIPanelBase
+        public T Open<T>(UIParam param = null,bool res = false) where T : UIPanelBase
         {
             string panelName = typeof(T).Name;
             UIPanelBase panel = panelList.Find(a => a.GetType().Name.Equals(panelName));
@@ -96,6 +96,7 @@ namespace Game.Mgr
             panel.Init(param);
             panel.Open();
             panelList.Add(panel);
+            return (T)panel;
         }
 
 

@@ -21,7 +21,7 @@ namespace Game.State
             Trunk.EventMgr.EventTrigger(ClientEventCode.RefreshLoading, new object [] { 0 ,"检查游戏资源！"});
             ResHotUpdateMgr.StartResHotUpdate(new ArrayList() { "hall", "fightui", "common", "chapter1001" }, (e) =>
             {
-                if (e == EHotUpdateRes.NetError)
+                if (e == EHotUpdateRes.NetWorkError)
                 {
                     Trunk.EventMgr.EventTrigger(ClientEventCode.RefreshLoading, new object[] { 0, "网络错误!资源加载失败" });
                 }

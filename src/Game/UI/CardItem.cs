@@ -3,7 +3,7 @@ using Coffee.UIEffects;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Trunk;
+using static Game.Trunk;
 using DG.Tweening;
 
 namespace Game.UI

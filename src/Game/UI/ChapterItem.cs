@@ -1,7 +1,4 @@
-using Game.Entity;
 using Game.Util;
-using PureMVC.Patterns;
-using Trunk;
 using UnityEngine;
 using UnityEngine.UI;
 

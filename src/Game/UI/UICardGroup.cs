@@ -1,11 +1,7 @@
-using Basic;
-using Code.Game.UI;
 using DG.Tweening;
-using Protocol;
 using System;
 using System.Collections.Generic;
-using Trunk;
-using Trunk.Net;
+using static Game.Trunk;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -62,7 +58,7 @@ namespace Game.UI
         {
             SortCounter %= 3;
             SortType = (ESortType)SortCounter;
-            if (SortType == ESortType.pinzhi)
+            if (SortType == ESortType.Quality)
             {
                 SortTypeImg.sprite = Game.Util.ResLoad.GetSprite("UISoliderAtlas", "pinzhipaixu");
             }
@@ -184,7 +180,7 @@ namespace Game.UI
 
         private void SortCard()
         {
-            if (SortType == ESortType.pinzhi)
+            if (SortType == ESortType.Quality)
             {
                 if (GetCardList.Count > 0)
                     GetCardList.Sort(delegate (CardItem a, CardItem b)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using Spine.Unity;
 using UnityEngine;
+using Game.Util;
 using UnityEngine.UI;
 
 namespace Game.UI

@@ -1,5 +1,4 @@
 using Fight;
-using Game.Fight;
 using Game.Util;
 using Spine.Unity;
 using System;

@@ -1,6 +1,5 @@
 using System;
 using DG.Tweening;
-using Game.Common;
 using Game.Util;
 using UnityEngine;
 using UnityEngine.UI;

@@ -112,7 +112,7 @@ namespace Game.UI
             public List<RewardInfo> rewardInfos;
             public Action callBack;
 
-            public Param(List<RewardInfo> rewardInfos, Action callBack)
+            public Param(List<RewardInfo> rewardInfos, Action callBack = null)
             {
                 this.rewardInfos = rewardInfos;
                 this.callBack = callBack;

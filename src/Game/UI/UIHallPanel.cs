@@ -1,11 +1,9 @@
 using System;
 using Coffee.UIEffects;
 using DG.Tweening;
-using Game.Entity;
 using Game.Util;
 using Spine.Unity;
-using Storage;
-using Trunk;
+using static Game.Trunk;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

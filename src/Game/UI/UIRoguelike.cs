@@ -1,6 +1,4 @@
-using DG.Tweening.Plugins.Core.PathCore;
 using Fight;
-using Game.Fight;
 using Game.Util;
 using Spine;
 using System;

@@ -4,7 +4,6 @@ using Spine.Unity;
 using DG.Tweening;
 using System.Collections.Generic;
 using System.Linq;
-using Trunk;
 namespace Game.UI
 {
     //召唤成功

@@ -1,8 +1,7 @@
-using DarkTonic.MasterAudio;
 using Fight;
 using System;
 using System.Collections.Generic;
-using Trunk;
+using static Game.Trunk;
 using UnityEngine;
 using Spine.Unity;
 using Object = System.Object;
@@ -35,7 +34,7 @@ namespace Game.Util
             effect.transform.localScale = Vector3.one;
             effect.transform.localRotation = Quaternion.identity;
 
-            if (type == EEffectType.Animator)
+            if (type == EEffectType.Animatior)
             {
                 PlayAnimator(effect, aniName, model == EEffectModel.Loop);
             }

@@ -1,9 +1,8 @@
-using DarkTonic.MasterAudio;
 using Fight;
 using System;
 using System.Collections.Generic;
 using Spine.Unity;
-using Trunk;
+using static Game.Trunk;
 using UnityEngine;
 
 namespace Game.Util
@@ -324,7 +323,7 @@ namespace Game.Util
             {
                 switch (LoopType)
                 {
-                    case LoopType.Once:
+                    case LoopType.None:
                     {
                         Skeleton.AnimationState.SetAnimation(0, aniArr[0], false);
                         break;

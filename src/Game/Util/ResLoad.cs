@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
-using DarkTonic.MasterAudio;
-using Fight.View;
 using Spine;
-using Storage;
-using Trunk;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.U2D;

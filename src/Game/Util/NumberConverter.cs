@@ -1,0 +1,62 @@
+/*
+ * Arabic numbers as Chinese numerals, as the seven-day panel writes its days: 1 -> 一,
+ * 10 -> 十, 12 -> 十二, 20 -> 二十, 105 -> 一百零五.
+ */
+using System.Text;
+
+namespace Game.Util
+{
+    public static class NumberConverter
+    {
+        private static readonly string[] Digits = { "零", "一", "二", "三", "四", "五", "六", "七", "八", "九" };
+        private static readonly string[] Units = { "", "十", "百", "千" };
+
+        public static string ArabicToChinese(int number)
+        {
+            if (number < 0)
+            {
+                return "负" + ArabicToChinese(-number);
+            }
+            if (number < 10)
+            {
+                return Digits[number];
+            }
+            if (number >= 10000)
+            {
+                int high = number / 10000;
+                int low = number % 10000;
+                string result = ArabicToChinese(high) + "万";
+                if (low == 0)
+                {
+                    return result;
+                }
+                return result + (low < 1000 ? "零" : "") + ArabicToChinese(low);
+            }
+            StringBuilder builder = new StringBuilder();
+            string text = number.ToString();
+            bool zero = false;
+            for (int i = 0; i < text.Length; i++)
+            {
+                int digit = text[i] - '0';
+                int unit = text.Length - 1 - i;
+                if (digit == 0)
+                {
+                    zero = true;
+                    continue;
+                }
+                if (zero)
+                {
+                    builder.Append(Digits[0]);
+                    zero = false;
+                }
+                // 十 alone for 10-19 (十二, not 一十二)
+                if (!(digit == 1 && unit == 1 && i == 0))
+                {
+                    builder.Append(Digits[digit]);
+                }
+                builder.Append(Units[unit]);
+            }
+            return builder.ToString();
+        }
+    }
+}

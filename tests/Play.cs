@@ -1,0 +1,60 @@
+// Starts the game as the host does (scene "Trunk", server stand-ins) and runs host commands, for the tests.
+using System;
+using System.IO;
+using UnityEngine.StandIn;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    public static class Play
+    {
+        public static string DataPath { get; private set; }
+
+        static Play()
+        {
+            Environment.SetEnvironmentVariable("GAME_CONFIG_URL", "http://127.0.0.1:18280/");
+            Environment.SetEnvironmentVariable("GAME_STATS_URL", "http://127.0.0.1:18281");
+        }
+
+        // A new player on a clean save, booted to the real-name check.
+        public static void NewPlayer()
+        {
+            DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Restart();
+        }
+
+        // A new start of the game on the same save.
+        public static void Restart()
+        {
+            Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
+            Engine.Reset();
+            Host.Program.Start();
+            Do("wait 3");
+        }
+
+        // A new player through the real-name check to the hall.
+        public static void ToHall()
+        {
+            NewPlayer();
+            Do("tap Trunk/Canvas/NormalLayer/UIRealName/Name 张三", "tap Trunk/Canvas/NormalLayer/UIRealName/Id 11010519491231002X",
+                "tap UIRealName.OnClickSure", "wait 1", "tap UIRealName.OnClickSure", "wait 2");
+        }
+
+        public static string Do(params string[] lines)
+        {
+            StringWriter output = new StringWriter();
+            foreach (string line in lines)
+            {
+                Commands.Execute(line, output);
+            }
+            return output.ToString();
+        }
+
+        public static string Screen()
+        {
+            return Do("screen");
+        }
+    }
+}
