@@ -32,7 +32,7 @@ namespace Host
         }
 
         // Registers the scene "Trunk", starts the server stand-ins and loads it (the tests start the same way).
-        public static void Start()
+        public static void Start(string repoFolder = null)
         {
             Engine.RegisterScene("Trunk", () =>
             {
@@ -42,7 +42,7 @@ namespace Host
                 canvas.transform.SetParent(trunk.transform);
                 trunk.AddComponent<Game.Trunk>();
             });
-            StandIn.Servers.StandInServers.StartFromEnvironment(Path.Combine(RepoFolder(), "Configs"));
+            StandIn.Servers.StandInServers.StartFromEnvironment(Path.Combine(repoFolder ?? RepoFolder(), "Configs"));
             Engine.LoadScene("Trunk");
             Engine.Step();
         }

@@ -1,6 +1,9 @@
 // Starts the game as the host does (scene "Trunk", server stand-ins) and runs host commands, for the tests.
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -14,8 +17,22 @@ namespace Tests
 
         static Play()
         {
-            Environment.SetEnvironmentVariable("GAME_CONFIG_URL", "http://127.0.0.1:18280/");
-            Environment.SetEnvironmentVariable("GAME_STATS_URL", "http://127.0.0.1:18281");
+            Environment.SetEnvironmentVariable("GAME_CONFIG_URL", "http://127.0.0.1:" + FreePort() + "/");
+            Environment.SetEnvironmentVariable("GAME_STATS_URL", "http://127.0.0.1:" + FreePort());
+        }
+
+        static string RepoFolder([CallerFilePath] string file = "")
+        {
+            return Path.GetDirectoryName(Path.GetDirectoryName(file));
+        }
+
+        static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
 
         // A new player on a clean save, booted to the real-name check.
@@ -30,7 +47,7 @@ namespace Tests
         {
             Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
             Engine.Reset();
-            Host.Program.Start();
+            Host.Program.Start(RepoFolder());
             Do("wait 3");
         }
 
