@@ -116,7 +116,7 @@ public class HeroModel : Singleton<HeroModel>
             //不计算需要强化的装备
             if (tempInfo.IsEquip == false && tempInfo != itemInfo)
             {
-                if (tempInfo.EquuipId == itemInfo.EquuipId && tempInfo.Quality == itemInfo.Quality)
+                if (tempInfo.ID == itemInfo.ID && tempInfo.Quality == itemInfo.Quality)
                 {
                     if (needEquips.Count < count)
                     {

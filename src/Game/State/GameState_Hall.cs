@@ -19,12 +19,16 @@ namespace Game.State
 
         protected override void OnEnter(Action callBack)
         {
-            Singleton<ShopModel>.Ins.ResetShopData();
-            Singleton<RiskShopModel>.Ins.RefreshRiskShopInfo(true);
-            Singleton<PlayerModel>.Ins.PlayerInfo.Reset();
-            Singleton<PlayerModel>.Ins.PlayerInfo.TotalDay++;
-            Trunk.SaveMgr.SavePlayerInfo(Singleton<PlayerModel>.Ins.PlayerInfo); 
-            Trunk.SaveMgr.SaveSevenDaySign(false);
+            // the daily reset runs once a day (IsReset is the new-day test), not on every hall entry
+            if (Singleton<PlayerModel>.Ins.IsReset())
+            {
+                Singleton<ShopModel>.Ins.ResetShopData();
+                Singleton<RiskShopModel>.Ins.RefreshRiskShopInfo(true);
+                Singleton<PlayerModel>.Ins.PlayerInfo.Reset();
+                Singleton<PlayerModel>.Ins.PlayerInfo.TotalDay++;
+                Trunk.SaveMgr.SavePlayerInfo(Singleton<PlayerModel>.Ins.PlayerInfo); 
+                Trunk.SaveMgr.SaveSevenDaySign(false);
+            }
 
             List<object> loadList = new List<object>();
             loadList.Add("hall");
@@ -44,7 +48,7 @@ namespace Game.State
                 {
                     List<int> itemids = new List<int>();
                     List<int> moneyids = new List<int>();
-                    MathUtil.GetChapterReward();
+                    MathUtil.GetChapterReward().TimeRewards.ForEach(a => itemids.Add(a.RewardId));//等待领取的挂机奖励
                     if (!Trunk.SaveMgr.GetSevenDaySign())
                     {
                         Trunk.PanelMgr.Open<UISevenDayReward>(new UISevenDayReward.Param(() => {

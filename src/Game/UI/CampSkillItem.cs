@@ -1,6 +1,7 @@
 /*
  * A camp skill cell of the camp skill panel: icon, name, level and an in-use mark; a slot with no
- * such skill shows locked. A tap on an unlocked skill opens its detail (the callback).
+ * such skill shows locked. A tap on an unlocked skill (the cell's own button) opens its detail (the
+ * callback). The cell is named SkillItem{id}.
  */
 using System;
 using Game.Util;
@@ -23,6 +24,10 @@ namespace Game.UI
         public void RefreshState(int skillId, Action<CampSkillInfo> onClick)
         {
             _onClick = onClick;
+            gameObject.name = "SkillItem" + skillId;
+            Button button = GetComponent<Button>();
+            button.onClick.RemoveAllListeners();
+            button.onClick.AddListener(OnClickSkill);
             _skillInfo = Singleton<CampSkillModel>.Ins.campSkillInfos.Find(a => a.ID == skillId);
             CampSkill campSkill = null;
             if (_skillInfo != null)

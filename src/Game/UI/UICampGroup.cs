@@ -179,6 +179,7 @@ namespace Game.UI
             CampSkillInfo skillInfo = Singleton<CampSkillModel>.Ins.campSkillInfos.Find(a => a.used == true);
             this.skillImg.sprite = ResLoad.GetSprite("ItemIconAtlas", "campskill" + skillInfo.ID.ToString());
             skillImg.SetNativeSize();
+            RefreshInfo(null);//技能升级花掉的金币
         }
 
         public void OnClickSkill()

@@ -185,7 +185,8 @@ namespace Game.UI
 
             Singleton<HeroModel>.Ins.EquipLvUp(_itemInfo, equips, needCoin);
             Trunk.EventMgr.EventTrigger(ClientEventCode.UpdateHeroEquip, _itemInfo);
-            RefreshLvUpInfo();
+            Trunk.EventMgr.EventTrigger(ClientEventCode.UpdataFightValue);
+            OnInit(param);//刷新进阶后的属性和品质
         }
 
         /// <summary>
