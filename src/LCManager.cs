@@ -110,7 +110,11 @@ public class LCManager : MonoBehaviour
         string className;
         if (MsgDic.TryGetValue(msgId, out className))
         {
-            LCObject lCObject = new LCObject(className);
+            // The account's record is updated in place: GetData reads the first match, so a new
+            // record on every save would never be read back.
+            LCQuery<LCObject> query = new LCQuery<LCObject>(className);
+            query.WhereEqualTo("accountId", accountId);
+            LCObject lCObject = await query.First().ContinueWith(r => r.Exception == null ? r.Result : null) ?? new LCObject(className);
             lCObject["accountId"] = accountId;
             lCObject[className + "_Msg"] = msgData;
             // Res is always empty after a save, so only MsgState tells success from failure.

@@ -6,7 +6,10 @@
  *   tap PATH                press the Button at that hierarchy path (its onClick), then run one frame;
  *   tap PATH TEXT           type TEXT into the InputField at that path, then run one frame;
  *   screen                  the open panels under Trunk/Canvas with the text they show (and how
- *                           far each bar that is not full is filled);
+ *                           far each bar that is not full is filled, and "NAME (shown)" for an
+ *                           object that the panel's prefab holds hidden, that the panel has shown
+ *                           and that shows no text, e.g. a pass or fail sign), then "playing:"
+ *                           with the clips that the audio sources play and their volume;
  *   quit                    stop (Execute returns false).
  * ARG is converted to the parameter's type: a number, text, true/false, an enum value's name, or
  * for a GameObject or component parameter the name of an object under the component (or a path).
@@ -312,12 +315,80 @@ namespace UnityEngine.StandIn
                     }
                     panels++;
                     output.WriteLine(panel.name);
-                    WriteTexts(panel, output);
+                    WriteTexts(panel, ShownByPanel(panel.m_GameObject), output);
                 }
             }
             if (panels == 0)
             {
                 output.WriteLine("(no panel open)");
+            }
+            WriteSounds(output);
+        }
+
+        // The objects of the panel's serialized GameObject fields that its prefab holds hidden,
+        // that are shown now and that show no text of their own (a sign, a red point).
+        static HashSet<GameObject> ShownByPanel(GameObject panel)
+        {
+            HashSet<GameObject> shown = new HashSet<GameObject>();
+            GameObject prefab = Placeholders.Create(panel.name);
+            foreach (Component c in panel.m_Components)
+            {
+                Component original = c.m_Destroyed ? null : prefab.m_Components.Find(p => p.GetType() == c.GetType());
+                if (original == null)
+                {
+                    continue;
+                }
+                foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+                {
+                    if (f.FieldType != typeof(GameObject) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
+                    {
+                        continue;
+                    }
+                    GameObject now = f.GetValue(c) as GameObject;
+                    GameObject before = f.GetValue(original) as GameObject;
+                    if (now != null && before != null && !before.m_ActiveSelf && now.activeInHierarchy && !ShowsText(now.m_Transform))
+                    {
+                        shown.Add(now);
+                    }
+                }
+            }
+            return shown;
+        }
+
+        static bool ShowsText(Transform t)
+        {
+            if (!t.m_GameObject.activeInHierarchy)
+            {
+                return false;
+            }
+            foreach (Component c in t.m_GameObject.m_Components)
+            {
+                if (!c.m_Destroyed && ((c is Text text && text.enabled && !string.IsNullOrEmpty(text.text))
+                    || (c is InputField field && field.enabled && !string.IsNullOrEmpty(field.text))))
+                {
+                    return true;
+                }
+            }
+            return t.m_Children.Exists(ShowsText);
+        }
+
+        // What would be heard: the audio sources that play (the stand-in makes no sound).
+        static void WriteSounds(TextWriter output)
+        {
+            List<string> playing = new List<string>();
+            foreach (GameObject go in Engine.LiveObjects())
+            {
+                foreach (Component c in go.m_Components)
+                {
+                    if (c is AudioSource source && !c.m_Destroyed && source.enabled && go.activeInHierarchy && !source.mute && source.isPlaying)
+                    {
+                        playing.Add(source.clip.name + " " + Math.Round(source.volume * 100f) + "%");
+                    }
+                }
+            }
+            if (playing.Count > 0)
+            {
+                output.WriteLine("playing: " + string.Join(", ", playing));
             }
         }
 
@@ -336,11 +407,15 @@ namespace UnityEngine.StandIn
             return false;
         }
 
-        static void WriteTexts(Transform t, TextWriter output)
+        static void WriteTexts(Transform t, HashSet<GameObject> shown, TextWriter output)
         {
             if (!t.m_GameObject.activeInHierarchy)
             {
                 return;
+            }
+            if (shown.Contains(t.m_GameObject))
+            {
+                output.WriteLine("  " + t.name + " (shown)");
             }
             foreach (Component c in t.m_GameObject.m_Components)
             {
@@ -360,7 +435,7 @@ namespace UnityEngine.StandIn
             }
             foreach (Transform child in t.m_Children.ToArray())
             {
-                WriteTexts(child, output);
+                WriteTexts(child, shown, output);
             }
         }
     }

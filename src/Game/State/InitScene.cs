@@ -1,11 +1,12 @@
 /*
  * The scene GameState_HotUpdate loads once the resources are checked. It brings the data up and
  * then leaves for the hall: downloads and loads the config tables (ConfigManager.DownloadJsonsDone),
- * loads the player (giving a new player a user id), Trunk.Roguelike, sends the BI login, holds the
- * player at the real-name check (UIRealName) until it is passed once (PlayerPrefs "realName" = 1,
- * written by UIRealName), then closes UILoading and switches to GameState_Hall with the tab and
- * isInit of its InitSceneParam. The scene also holds the fight's objects (FightManager and its
- * children), which the Hall/Fight switches use without loading a scene.
+ * loads the player (giving a new player a user id), Trunk.Roguelike, sends the login to BI and to
+ * the tracking SDK (LogEventManager.Register_Event), holds the player at the real-name check
+ * (UIRealName) until it is passed once (PlayerPrefs "realName" = 1, written by UIRealName), then
+ * closes UILoading and switches to GameState_Hall with the tab and isInit of its InitSceneParam.
+ * The scene also holds the fight's objects (FightManager and its children), which the Hall/Fight
+ * switches use without loading a scene.
  */
 using System;
 using Game.Mgr;
@@ -42,6 +43,7 @@ namespace Game.State
             {
                 LoadPlayer();
                 Trunk.BIMgr.BIEnterGame(null);
+                Trunk.LogEventMgr.Register_Event();
                 CheckRealName(() =>
                 {
                     Trunk.PanelMgr.Close("UILoading");
