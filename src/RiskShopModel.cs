@@ -59,12 +59,14 @@ public class RiskShopModel : Singleton<RiskShopModel>
             odds.Add(typeOdds[i]);
         }
 
-        if (SysUtil.Ins.CampLock)
+        // the hall's chapter tab sets CampLock/HeroLock only after the daily refresh has drawn the offers:
+        // the progress decides, as there (SysUnlock 200 for the camp, chapter 1004 for the hero)
+        if (!SysUtil.Ins.GetSysUnlock(200))
         {
             odds.RemoveAt(3);
             ts.RemoveAt(3);
         }
-        if (SysUtil.Ins.HeroLock)
+        if (PlayerModel.Ins.PlayerInfo.PassedChapter < 1004)
         {
             odds.RemoveAt(2);
             ts.RemoveAt(2);

@@ -161,7 +161,7 @@ namespace Game
         public static void HallToGame(int chapterId, int node)
         {
             PanelMgr.Open("UILoading", null, true);
-            BIMgr.EnterGameAction(chapterId, node);
+            if (chapterId != ChapterUtil.RiskChapterId) BIMgr.EnterGameAction(chapterId, node);
             GameStateMgr.SwitchGameState(FightStateParam.TYPE, new FightStateParam(chapterId, node));
         }
 

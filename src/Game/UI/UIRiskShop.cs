@@ -403,6 +403,8 @@ namespace Game.UI
                 {
                     Trunk.TimerMgr.ClearTimer(refreshTimer);
                     CDObj.SetActive(false);
+                    // the cooldown is over: without this a tap on refresh stays ignored until the panel is redrawn
+                    isCding = false;
                     return;
                 }
                 refreshLeftTime--;
