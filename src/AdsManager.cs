@@ -1,16 +1,9 @@
 /*
- * Rewarded ads through RewardAd. ShowAd loads a video (RewardAd.LoadReward with RewardAd.rewardId),
- * shows it as soon as RewardAd holds the loaded ad, and ends with exactly one of the caller's
- * callbacks, on the main loop:
- * - onReward: RewardAd reported Finished (the ad closed) after a valid reward arrived and no skip;
- * - onNoReward: Finished after a skip or without a valid reward;
- * - onFail: LoadFailed, Error or Failed, no ad within LoadTimeout seconds, or another ad is still
- *   running.
- * CanGetReward is cleared before each show, so a previous ad's reward never pays a later one.
- * Waiting for the load counts unscaled time, so an ad also works while the game is paused.
- * Reports: BIManager.AdStartAction(position, 1) when the video is shown or (position, 0) when it
- * fails before that, and AdFinishAction(position, 1 rewarded / 0 not) when a shown ad ends. The
- * show itself is reported to LogEventManager.ShowAds_Event by RewardAd.
+ * Rewarded ads through RewardAd. ShowAd loads a video, shows it once loaded and ends with exactly
+ * one of the caller's callbacks: onReward when the ad closes after a valid reward and no skip,
+ * onNoReward when it closes otherwise, onFail when it fails, is not loaded within LoadTimeout
+ * seconds of unscaled time, or another ad is still running. The start (shown 1 / failed 0) and the
+ * end (rewarded 1 / not 0) go to BIManager.
  */
 using System;
 using UnityEngine;

@@ -19,14 +19,11 @@ public class CampSkillModel : Singleton<CampSkillModel>
             {
                 CampSkillInfo info = new CampSkillInfo();
                 info.ID = skill.ID;
-                info.Lv = 1;
-                info.PieceCount = 0;
-                info.used = false;
                 campSkillInfos.Add(info);
                 changed = true;
             }
         }
-        if (campSkillInfos.Count > 0 && campSkillInfos.Find(a => a.used) == null)
+        if (campSkillInfos.Find(a => a.used) == null)
         {
             campSkillInfos[0].used = true;
             changed = true;

@@ -1,7 +1,7 @@
 /*
  * Levels by chapter. ChapterDic maps chapter id -> (level -> ChapterModel), built once from the
- * ChapterLevel rows; every Chapter row has an entry, empty if no level names it. Adventure stages
- * (ChapterRisk, fought as chapter 2001) are built on request.
+ * ChapterLevel rows, one entry per Chapter row. Adventure stages (ChapterRisk, fought as chapter
+ * 2001) are built on request.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -22,13 +22,7 @@ public class ChapterUtil : Singleton<ChapterUtil>
         }
         foreach (var level in Game.Trunk.ConfigMgr.ChapterLevelData.ChapterLevel)
         {
-            Dictionary<int, ChapterModel> levels;
-            if (!ChapterDic.TryGetValue(level.Chapter, out levels))
-            {
-                levels = new Dictionary<int, ChapterModel>();
-                ChapterDic.Add(level.Chapter, levels);
-            }
-            levels[level.Level] = new ChapterModel
+            ChapterDic[level.Chapter][level.Level] = new ChapterModel
             {
                 ID = level.ID,
                 Chapter = level.Chapter,

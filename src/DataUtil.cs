@@ -23,21 +23,10 @@ public static class DataUtil
 
     public static SoliderValue GetSoliderValue(int soliderId, int lv)
     {
-        var config = Game.Trunk.ConfigMgr;
         SoliderValue value = new SoliderValue();
-        SoliderM row = config.GetSoliderM(soliderId);
         // a copy: Solider_4001 rewrites attackType from the hero's weapon
-        value.soliderm = row == null ? null : (SoliderM)CloneRow.Invoke(row, null);
-        value.soliderv = config.GetSoliderV(soliderId) ?? new SoliderV
-        {
-            ID = soliderId,
-            talkContent = "",
-            attackSound = "",
-            attackVoice = "",
-            skillkSound = "",
-            skillVoice = "",
-            deathSound = ""
-        };
+        value.soliderm = (SoliderM)CloneRow.Invoke(Game.Trunk.ConfigMgr.GetSoliderM(soliderId), null);
+        value.soliderv = Game.Trunk.ConfigMgr.GetSoliderV(soliderId);
         return value;
     }
 

@@ -1,15 +1,12 @@
 /*
  * Random picks, number display, fight power and idle rewards.
- * - GetOdds: index chosen with probability weight/total (UnityEngine.Random); all-zero = equal.
- * - Fight power: a soldier is worth 100 x quality x level; a body with attack and blood (camp,
- *   hero, enemy boss) attack + blood / 5. The player's total is the lineup, the camp and, once
- *   unlocked, the hero; a level's recommended power is its enemy soldiers (x Rate) and its boss.
- * - Idle rewards (TimeReward table, row = the player's PassedChapter): time counts from the
- *   "TimeReward" stamp, at most MaxTime seconds. Each minute gives Values[i] of Items[i] with
- *   ItemWeight[i]/1000 chance, and at most MaxValues[i] of it is kept until claimed.
- *   Items 10001-10003 are currencies, any other id is equipment (one piece per unit, quality from
- *   its Equip row). Counted rewards are kept with SaveManager.SaveTimeRewards until claimed, so
- *   reopening the panel shows the same rewards.
+ * - GetOdds: an index picked with probability weight/total; all-zero weights pick evenly.
+ * - Fight power: a soldier is worth 100 x quality x level, a body with attack and blood (camp,
+ *   hero, boss) attack + blood / 5.
+ * - Idle rewards (the TimeReward row of the player's PassedChapter), from the "TimeReward" stamp up
+ *   to MaxTime seconds: each minute gives Values[i] of Items[i] with ItemWeight[i]/1000 chance, at
+ *   most MaxValues[i] kept. Items 10001-10003 are currencies, other ids equipment (one entry a
+ *   piece). Counted rewards stay saved (SaveManager.SaveTimeRewards) until claimed.
  */
 using System;
 using System.Collections.Generic;
@@ -57,7 +54,7 @@ public static class MathUtil
         int total = 0;
         for (int i = 0; i < weights.Length; i++)
         {
-            total += Mathf.Max(0, weights[i]);
+            total += weights[i];
         }
         if (total <= 0)
         {
@@ -66,7 +63,7 @@ public static class MathUtil
         int value = UnityEngine.Random.Range(0, total);
         for (int i = 0; i < weights.Length; i++)
         {
-            value -= Mathf.Max(0, weights[i]);
+            value -= weights[i];
             if (value < 0)
             {
                 return i;
@@ -146,8 +143,7 @@ public static class MathUtil
         {
             for (int i = 0; i < model.summoner.Length; i++)
             {
-                SoliderM m = Game.Trunk.ConfigMgr.GetSoliderM(model.summoner[i]);
-                fight += GetSoliderFight(model.summonlv[i], m != null ? m.Quality : 1);
+                fight += GetSoliderFight(model.summonlv[i], Game.Trunk.ConfigMgr.GetSoliderM(model.summoner[i]).Quality);
             }
         }
         if (model.Rate > 0)
@@ -188,24 +184,19 @@ public static class MathUtil
             odds[i] = equips[i].Odds;
         }
         List<EquipItemInfo> result = new List<EquipItemInfo>();
-        for (int i = 0; i < count && equips.Length > 0; i++)
+        for (int i = 0; i < count; i++)
         {
             Equip cfg = equips[GetOdds(odds)];
             EquipItemInfo info = new EquipItemInfo();
             info.EquipType = (EHeroEquipType)cfg.EquipType;
-            info.IsEquip = false;
             info.EquuipId = cfg.ID % 100;
             info.ID = cfg.ID;
-            info.Quality = quality > 0 ? quality : GetEquipQuality(cfg);
+            info.Quality = quality > 0 ? quality : cfg.Quaility;
             result.Add(info);
         }
         return result;
     }
 
-    private static int GetEquipQuality(Equip cfg)
-    {
-        return Mathf.Clamp(cfg.Quaility, 1, 4);
-    }
     #endregion
 
     #region 挂机奖励
@@ -247,10 +238,6 @@ public static class MathUtil
         var saveMgr = Game.Trunk.SaveMgr;
         ChapterRewardInfo result = new ChapterRewardInfo();
         TimeRewardInfo saved = saveMgr.GetTimeRewards() ?? new TimeRewardInfo();
-        if (saved.TimeRewards == null)
-        {
-            saved.TimeRewards = new List<TimeReward>();
-        }
         result.TimeRewards = saved.TimeRewards;
 
         long stamp = saveMgr.GetTimeStamp(TimeRewardStamp);
@@ -319,7 +306,7 @@ public static class MathUtil
             }
             else
             {
-                int quality = GetEquipQuality(Game.Trunk.ConfigMgr.GetEquip(id));
+                int quality = Game.Trunk.ConfigMgr.GetEquip(id).Quaility;
                 for (int n = 0; n < add; n++)
                 {
                     TimeReward reward = new TimeReward();

@@ -1,8 +1,8 @@
 /*
- * Asset cache by name. CacheRes marks the Addressables labels a game state needs (the assets
- * themselves are loaded by name on first Get, through Addressables, and kept until Clear);
- * GetFromRes loads from Resources, for the panels that exist before any bundle (UILogin,
- * UILoading).
+ * Asset cache by name. Get loads an asset through Addressables on first use and keeps it until
+ * Clear; GetFromRes loads from Resources, for the panels that exist before any bundle (UILogin,
+ * UILoading). CacheRes stands for preloading a game state's labels: as Get loads by name, it only
+ * calls done.
  */
 using System;
 using System.Collections.Generic;
@@ -12,23 +12,13 @@ using UnityEngine.AddressableAssets;
 public static class ResCache
 {
     private static Dictionary<string, UnityEngine.Object> assets = new Dictionary<string, UnityEngine.Object>();
-    private static List<object> labels = new List<object>();
 
     /// <summary>
-    /// Marks the labels as cached, reports progress and then calls done. The last argument (the
-    /// fight passes false) is kept for the callers' form; loading by name cannot fail part-way here.
+    /// progress and releaseOnFailure (the fight passes null, false) have nothing to act on here.
     /// </summary>
     public static void CacheRes(List<object> loadLabels, Action done, Action<float> progress = null, bool releaseOnFailure = true)
     {
-        for (int i = 0; i < loadLabels.Count; i++)
-        {
-            if (!labels.Contains(loadLabels[i]))
-            {
-                labels.Add(loadLabels[i]);
-            }
-            progress?.Invoke((i + 1) / (float)loadLabels.Count);
-        }
-        done?.Invoke();
+        done();
     }
 
     public static T Get<T>(string name) where T : UnityEngine.Object
@@ -40,15 +30,6 @@ public static class ResCache
             return asset as T;
         }
         T loaded = Addressables.LoadAssetAsync<T>(name).Result;
-        if (loaded == null)
-        {
-            loaded = Resources.Load<T>(name);
-        }
-        if (loaded == null)
-        {
-            Debug.LogError("ResCache: no asset " + name);
-            return null;
-        }
         assets[key] = loaded;
         return loaded;
     }
@@ -61,6 +42,5 @@ public static class ResCache
     public static void Clear()
     {
         assets.Clear();
-        labels.Clear();
     }
 }

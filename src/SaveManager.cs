@@ -1,17 +1,10 @@
 /*
- * The player's save, one Easy Save key per record (PlayerInfo, HandCards, Camp, ...), all in the
- * one ES3 file. Every getter answers for a new player too:
- * - records the models start from get their class's defaults: new PlayerInfo(), an empty card list
- *   (HoldCardModel then gives card 3), new CampInfo(), new HeroInfo(), new HeroEquipInfo() (it reads
- *   the equipment list itself, which starts empty; HeroEquipInfo.Init adds the starting four),
- *   new RiskShopInfo(), new ShopItemInfo with the id, a new RoguelikeModel, new TaskInfo() (the
- *   first TaskItem row);
- * - GetTaskInfo gives null once the last task was saved as null (TaskModel's "all done");
- * - GetTimeRewards and GetCampSkillInfo give null (MathUtil and CampSkillModel build their own);
- * - numbers: GetTimeStamp -1, GetDayTick -1, GetCurrentPlot -1, GetCurrentRewardRole -1,
- *   GetGuideStep -1 (the first fight's guide), GetSevenDaySign false.
- * The guide step has two forms: GetGuideStep is the saved step, currentStep the step inside the
- * running guide group; SetGuideStep sets currentStep and, unless save is false, the saved step.
+ * The player's save, one Easy Save key per record, all in the one ES3 file. Every getter answers
+ * for a new player too: a new record of its class (a new TaskInfo is the first task), an empty
+ * list, or -1 / false for the numbers; GetTimeRewards and GetCampSkillInfo give null (their users
+ * build their own), GetTaskInfo null once every task is done. GetHeroInfo and GetHeroEquipInfo
+ * give new objects: nothing changes the hero's info, and HeroEquipInfo reads the saved equipment.
+ * GetGuideStep is the saved guide step, currentStep the step inside the running guide group.
  * After DeleteAll (logout) this instance writes nothing more, so a frame of the old game that runs
  * on before the reload cannot put the old player back into the new save.
  */
@@ -22,7 +15,6 @@ public class SaveManager
     private const string PlayerInfoKey = "PlayerInfo";
     private const string HandCardsKey = "HandCards";
     private const string EquipItemsKey = "EquipItems";
-    private const string HeroInfoKey = "HeroInfo";
     private const string CampKey = "Camp";
     private const string CampSkillsKey = "CampSkills";
     private const string TaskInfoKey = "TaskInfo";
@@ -134,7 +126,7 @@ public class SaveManager
 
     public HeroInfo GetHeroInfo()
     {
-        return LoadOrNull<HeroInfo>(HeroInfoKey) ?? new HeroInfo();
+        return new HeroInfo();
     }
 
     public CampInfo GetCamp()

@@ -79,7 +79,7 @@ public class SoundManager
     }
 
     /// <param name="save">keep the choice in PlayerPrefs for the next start</param>
-    public void SetMusicMute(bool mute, bool save = true)
+    public void SetMusicMute(bool mute, bool save)
     {
         IsMusicMute = mute;
         if (save)

@@ -1,12 +1,6 @@
 /*
- * Game timers in milliseconds, driven once a frame by Trunk.Update with Time.deltaTime, i.e. in
- * scaled game time. A pause (Time.timeScale = 0: UIFightSetting, the guide's step 4, the revive
- * offer) therefore stops the fight's timers (skills, buffs, summons, waves) as it stops the fight
- * itself, and the 0.2 slow motion at a fight's end stretches its 500 ms wait with it. Every path
- * that closes a panel during a pause sets timeScale back to 1 first (UIFightSetting's buttons, the
- * guide's StopGuide5, the revive callback), so UIPanelBase.Close's 333 ms destroy runs as soon as
- * play resumes; the one exception, logout from the pause screen, goes through Trunk.ClearData,
- * which destroys the whole old Trunk with its panels and clears these timers.
+ * Game timers in milliseconds, advanced once a frame by Trunk.Update with the scaled frame time, so
+ * a pause (Time.timeScale = 0) stops them as it stops the fight.
  * Ids start at 1, count up across all instances and are never reused, so a stale id (or the
  * 0 / -1 that callers keep in unset fields) never clears someone else's timer. A callback may clear
  * its own timer or any other; a timer added during an update first runs in a later frame.

@@ -1,16 +1,12 @@
 /*
- * The program's start and hub, the component on GameObject "Trunk" (child "Canvas") of the first
- * scene, "Trunk". Awake puts the managers on this object (or makes them) and initialises them, keeps
- * the object across scene loads and builds the game-state machine; Start enters GameState_Start
- * (UILogin -> HotUpdate -> InitScene -> Hall). Everything else reaches the managers through the
- * static members here.
- * Time: CurrentTime is the wall clock's unix seconds at start plus the unscaled time run since
- * (Time.realtimeSinceStartup), currentZeroTime the local midnight of that day (so it steps by
- * exactly 86400). Update drives TimerMgr with the scaled frame time (see TimerManager) and then
- * the current game state's Update.
- * Logout (UIHallSetting / UIFightSetting) calls ClearData and then reloads scene "Trunk": ClearData
- * wipes the save and PlayerPrefs, stops the timers, forgets the models and destroys this persistent
- * object and the pool root, so the Trunk of the reloaded scene starts a new player from scratch.
+ * The program's start and hub, the component on GameObject "Trunk" of the first scene. Awake puts
+ * the managers on this object, keeps it across scene loads and builds the game-state machine; Start
+ * enters GameState_Start. Everything else reaches the managers through the static members here.
+ * CurrentTime is the wall clock's unix seconds at start plus the unscaled time run since,
+ * currentZeroTime the local midnight of that day.
+ * ClearData (logout; the caller then reloads scene "Trunk") wipes the save and PlayerPrefs, stops
+ * the timers, forgets the models and destroys this object and the pool root, so the reloaded
+ * scene's Trunk starts a new player.
  */
 using System;
 using System.Threading;

@@ -10,7 +10,7 @@
  *   OnRewardVideoCached(ad); with the environment variable AD_STANDIN_FAIL=1, OnError(20001, ...).
  * - ShowRewardVideoAd: next frame OnAdShow; 3 s later OnVideoComplete, OnRewardArrived(true, 0,
  *   bundle), OnAdClose. An ad plays once; a disposed ad calls nothing more.
- * The play-again controller is kept but never asked: the stand-in offers no second play.
+ * The play-again controller is not kept: the stand-in offers no second play.
  */
 using System;
 using System.Collections.Generic;
@@ -55,13 +55,10 @@ namespace ByteDance.Union
         }
     }
 
+    /// <summary>Only the code id is kept: the blank video is the same whatever the other options.</summary>
     public class AdSlot
     {
         internal string codeId;
-        internal int width;
-        internal int height;
-        internal object orientation;
-        internal MediationAdSlot mediationAdSlot;
 
         public class Builder
         {
@@ -76,20 +73,16 @@ namespace ByteDance.Union
             /// <summary>Takes the AdOrientation enum that src/ByteDance/Union/AdSlot.cs declares.</summary>
             public Builder SetOrientation(Enum orientation)
             {
-                slot.orientation = orientation;
                 return this;
             }
 
             public Builder SetImageAcceptedSize(int width, int height)
             {
-                slot.width = width;
-                slot.height = height;
                 return this;
             }
 
             public Builder SetMediationAdSlot(MediationAdSlot mediationAdSlot)
             {
-                slot.mediationAdSlot = mediationAdSlot;
                 return this;
             }
 
@@ -106,8 +99,6 @@ namespace ByteDance.Union
 
         void OnRewardVideoAdLoad(RewardVideoAd ad);
 
-        void OnExpressRewardVideoAdLoad(ExpressRewardVideoAd ad);
-
         void OnRewardVideoCached();
 
         void OnRewardVideoCached(RewardVideoAd ad);
@@ -117,15 +108,9 @@ namespace ByteDance.Union
     {
         void OnAdShow();
 
-        void OnAdVideoBarClick();
-
         void OnAdClose();
 
         void OnVideoComplete();
-
-        void OnVideoError();
-
-        void OnVideoSkip();
 
         void OnRewardArrived(bool isRewardValid, int rewardType, IRewardBundleModel extraInfo);
     }
@@ -142,7 +127,6 @@ namespace ByteDance.Union
         readonly string codeId;
         readonly MediationRewardManager mediationManager;
         IRewardAdInteractionListener listener;
-        object playAgainController;
         bool shown;
         bool disposed;
 
@@ -160,7 +144,6 @@ namespace ByteDance.Union
         /// <summary>Takes the IRewardAdPlayAgainController that src/ByteDance declares; never asked.</summary>
         public void SetRewardPlayAgainController(object controller, bool callbackOnMainThread)
         {
-            playAgainController = controller;
         }
 
         /// <summary>Plays the blank video to its end and grants the reward (see the file comment).</summary>
@@ -213,7 +196,6 @@ namespace ByteDance.Union
         {
             disposed = true;
             listener = null;
-            playAgainController = null;
         }
 
         sealed class RewardBundle : IRewardBundleModel
@@ -313,30 +295,24 @@ namespace ByteDance.Union
 
 namespace ByteDance.Union.Mediation
 {
+    /// <summary>The blank video plays muted or not alike; there is no bidding.</summary>
     public class MediationAdSlot
     {
-        internal bool muted;
-        internal bool bidNotify;
-
         public class Builder
         {
-            readonly MediationAdSlot slot = new MediationAdSlot();
-
             public Builder SetMuted(bool muted)
             {
-                slot.muted = muted;
                 return this;
             }
 
             public Builder SetBidNotify(bool bidNotify)
             {
-                slot.bidNotify = bidNotify;
                 return this;
             }
 
             public MediationAdSlot Build()
             {
-                return slot;
+                return new MediationAdSlot();
             }
         }
     }

@@ -75,8 +75,7 @@ namespace DG.Tweening
             Vector3 origin = Vector3.zero;
             int step = -1;
             Vector3 offset = Vector3.zero;
-            TweenerCore<Vector3, Vector3, VectorOptions> tween = To<Vector3, VectorOptions>(target, () => target.position, null, Vector3.zero, duration, Lerp);
-            tween.getter = () => origin = target.position;
+            TweenerCore<Vector3, Vector3, VectorOptions> tween = To<Vector3, VectorOptions>(target, () => origin = target.position, null, Vector3.zero, duration, Lerp);
             tween.custom = t =>
             {
                 if (t >= 1f)
@@ -152,10 +151,9 @@ namespace DG.Tweening
             return t;
         }
 
-        /// <summary>Kept, but values always move linearly.</summary>
+        /// <summary>Values always move linearly, the one ease the game asks for.</summary>
         public static T SetEase<T>(this T t, Ease ease) where T : Tween
         {
-            t.ease = ease;
             return t;
         }
 

@@ -19,7 +19,6 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Unset,
         Linear
     }
 
@@ -35,7 +34,6 @@ namespace DG.Tweening
         internal bool killed;
         internal bool nested;
         internal bool unscaled;
-        internal Ease ease = Ease.Linear;
         internal TweenCallback onStart;
         internal TweenCallback onUpdate;
         internal TweenCallback onComplete;
@@ -247,10 +245,7 @@ namespace DG.Tweening.Core
 
         internal override void Startup()
         {
-            if (getter != null)
-            {
-                startValue = getter();
-            }
+            startValue = getter();
         }
 
         internal override void Goto(float time)

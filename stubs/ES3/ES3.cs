@@ -114,15 +114,12 @@ public static class ES3
     }
 }
 
-/// <summary>Names the members an ES3UserType writes.</summary>
+/// <summary>Names the members an ES3UserType writes; the stand-in goes by what WriteObject writes.</summary>
 [AttributeUsage(AttributeTargets.Class)]
 public class ES3PropertiesAttribute : Attribute
 {
-    public string[] members;
-
     public ES3PropertiesAttribute(params string[] members)
     {
-        this.members = members;
     }
 }
 

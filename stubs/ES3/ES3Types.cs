@@ -1,11 +1,13 @@
 /*
  * Stands in for Easy Save 3's serializer types (namespace ES3Types): ES3Type (with priority),
  * ES3ObjectType (the base of the game's ES3UserType_* classes: WriteObject / ReadObject),
- * ES3ArrayType, and the built-in ES3Type_int, ES3Type_long, ES3Type_bool and ES3Type_string. Every
- * ES3Type registers itself for its type when constructed; the type with the highest priority
- * serves that type (see ES3TypeMgr in ES3.cs). Values are held as JSON (Newtonsoft.Json).
+ * ES3ArrayType, and the built-in ES3Type_int, ES3Type_long, ES3Type_bool and ES3Type_string (one
+ * ES3BuiltInType each). Every ES3Type registers itself for its type when constructed; the type
+ * with the highest priority serves that type (see ES3TypeMgr in ES3.cs). Values are held as JSON
+ * (Newtonsoft.Json).
  */
 using System;
+using System.Globalization;
 using Newtonsoft.Json.Linq;
 
 namespace ES3Types
@@ -104,83 +106,61 @@ namespace ES3Types
         }
     }
 
-    public class ES3Type_int : ES3Type
+    /// <summary>A built-in serializer: the value itself, converted to T, as a JSON value.</summary>
+    public abstract class ES3BuiltInType<T> : ES3Type
+    {
+        protected ES3BuiltInType() : base(typeof(T))
+        {
+        }
+
+        internal override JToken WriteJson(object obj)
+        {
+            return new JValue(Convert.ChangeType(obj, typeof(T), CultureInfo.InvariantCulture));
+        }
+
+        internal override object ReadJson(JToken token)
+        {
+            return token.ToObject<T>();
+        }
+    }
+
+    public class ES3Type_int : ES3BuiltInType<int>
     {
         public static ES3Type Instance = new ES3Type_int();
 
-        public ES3Type_int() : base(typeof(int))
+        public ES3Type_int()
         {
             Instance = this;
         }
-
-        internal override JToken WriteJson(object obj)
-        {
-            return new JValue(Convert.ToInt32(obj));
-        }
-
-        internal override object ReadJson(JToken token)
-        {
-            return token.ToObject<int>();
-        }
     }
 
-    public class ES3Type_long : ES3Type
+    public class ES3Type_long : ES3BuiltInType<long>
     {
         public static ES3Type Instance = new ES3Type_long();
 
-        public ES3Type_long() : base(typeof(long))
+        public ES3Type_long()
         {
             Instance = this;
         }
-
-        internal override JToken WriteJson(object obj)
-        {
-            return new JValue(Convert.ToInt64(obj));
-        }
-
-        internal override object ReadJson(JToken token)
-        {
-            return token.ToObject<long>();
-        }
     }
 
-    public class ES3Type_bool : ES3Type
+    public class ES3Type_bool : ES3BuiltInType<bool>
     {
         public static ES3Type Instance = new ES3Type_bool();
 
-        public ES3Type_bool() : base(typeof(bool))
+        public ES3Type_bool()
         {
             Instance = this;
-        }
-
-        internal override JToken WriteJson(object obj)
-        {
-            return new JValue(Convert.ToBoolean(obj));
-        }
-
-        internal override object ReadJson(JToken token)
-        {
-            return token.ToObject<bool>();
         }
     }
 
-    public class ES3Type_string : ES3Type
+    public class ES3Type_string : ES3BuiltInType<string>
     {
         public static ES3Type Instance = new ES3Type_string();
 
-        public ES3Type_string() : base(typeof(string))
+        public ES3Type_string()
         {
             Instance = this;
-        }
-
-        internal override JToken WriteJson(object obj)
-        {
-            return obj == null ? JValue.CreateNull() : new JValue((string)obj);
-        }
-
-        internal override object ReadJson(JToken token)
-        {
-            return token.Type == JTokenType.Null ? null : token.ToObject<string>();
         }
     }
 }

@@ -20,8 +20,6 @@ namespace LeanCloud
     public class LCApplication
     {
         internal static string AppId;
-        internal static string AppKey;
-        internal static string Server;
 
         internal static bool Initialized
         {
@@ -35,8 +33,6 @@ namespace LeanCloud
                 throw new ArgumentException("appId and appKey are required");
             }
             AppId = appId;
-            AppKey = appKey;
-            Server = server;
         }
     }
 
@@ -94,15 +90,6 @@ namespace LeanCloud.Storage
 
         public object this[string key]
         {
-            get
-            {
-                JToken token;
-                if (!data.TryGetValue(key, out token) || token.Type == JTokenType.Null)
-                {
-                    return null;
-                }
-                return token is JValue value ? value.Value : token;
-            }
             set
             {
                 data[key] = value == null ? JValue.CreateNull() : JToken.FromObject(value);
@@ -182,7 +169,7 @@ namespace LeanCloud.Storage
             return this;
         }
 
-        /// <summary>The first stored match, or null when none matches.</summary>
+        /// <summary>The first stored match, or null when none matches (the game queries plain LCObjects).</summary>
         public Task<T> First()
         {
             try
@@ -201,7 +188,7 @@ namespace LeanCloud.Storage
                 {
                     return Task.FromResult<T>(null);
                 }
-                T result = (T)Activator.CreateInstance(typeof(T), typeof(T) == typeof(LCObject) ? new object[] { className } : new object[0]);
+                T result = (T)new LCObject(className);
                 result.data = (JObject)found.DeepClone();
                 return Task.FromResult(result);
             }

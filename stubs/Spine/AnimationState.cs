@@ -28,25 +28,12 @@ namespace Spine
 
         public string Name { get; }
 
-        public float Duration { get; set; }
+        public float Duration { get; }
     }
 
     /// <summary>A key event fired by an animation: the one mid-play event of the stand-in.</summary>
     public class Event
     {
-        readonly string name;
-        readonly float time;
-
-        internal Event(string name, float time)
-        {
-            this.name = name;
-            this.time = time;
-        }
-
-        public override string ToString()
-        {
-            return name + "@" + time;
-        }
     }
 
     public class TrackEntry
@@ -63,11 +50,6 @@ namespace Spine
         }
 
         public Animation Animation { get; }
-
-        public override string ToString()
-        {
-            return Animation.Name;
-        }
     }
 
     public class SkeletonData
@@ -109,16 +91,9 @@ namespace Spine
 
     public class Skeleton
     {
-        internal string skinName;
-
-        public Skeleton(SkeletonData data)
-        {
-        }
-
-        /// <summary>The blank skeleton holds every skin; the name is kept.</summary>
+        /// <summary>The blank skeleton holds every skin: there is nothing to change.</summary>
         public void SetSkin(string skinName)
         {
-            this.skinName = skinName;
         }
     }
 
@@ -255,7 +230,7 @@ namespace Spine
                 }
                 if (mid > from)
                 {
-                    Event?.Invoke(entry, new Spine.Event(entry.Animation.Name, duration / 2));
+                    Event?.Invoke(entry, new Spine.Event());
                     if (GetCurrent(trackIndex) != entry)
                     {
                         return;

@@ -13,15 +13,13 @@ namespace Spine.Unity
 {
     public class SkeletonDataAsset : ScriptableObject
     {
-        SkeletonData skeletonData;
         AnimationStateData stateData;
 
         public AnimationStateData GetAnimationStateData()
         {
             if (stateData == null)
             {
-                skeletonData = new SkeletonData();
-                stateData = new AnimationStateData(skeletonData);
+                stateData = new AnimationStateData(new SkeletonData());
             }
             return stateData;
         }
@@ -53,7 +51,7 @@ namespace Spine.Unity
             {
                 skeletonDataAsset = new SkeletonDataAsset();
             }
-            skeleton = new Skeleton(skeletonDataAsset.GetAnimationStateData().SkeletonData);
+            skeleton = new Skeleton();
         }
 
         void Awake()
@@ -139,9 +137,8 @@ namespace Spine.Unity
             {
                 skeletonDataAsset = new SkeletonDataAsset();
             }
-            AnimationStateData stateData = skeletonDataAsset.GetAnimationStateData();
-            skeleton = new Skeleton(stateData.SkeletonData);
-            state = new Spine.AnimationState(stateData);
+            skeleton = new Skeleton();
+            state = new Spine.AnimationState(skeletonDataAsset.GetAnimationStateData());
         }
 
         void Awake()

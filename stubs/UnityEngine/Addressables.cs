@@ -7,7 +7,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Threading.Tasks;
 using UnityEngine.AddressableAssets.ResourceLocators;
 using UnityEngine.ResourceManagement.AsyncOperations;
 using UnityEngine.StandIn;
@@ -21,13 +20,12 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         Failed
     }
 
+    /// <summary>Nothing is downloaded: Percent is 1 once the operation is done.</summary>
     public struct DownloadStatus
     {
-        public long TotalBytes;
-        public long DownloadedBytes;
         public bool IsDone;
 
-        public float Percent => TotalBytes > 0 ? (float)DownloadedBytes / TotalBytes : (IsDone ? 1f : 0f);
+        public float Percent => IsDone ? 1f : 0f;
     }
 
     /// <summary>The state behind a handle: set once, when the operation is made.</summary>
@@ -35,7 +33,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
     {
         public object Result;
         public AsyncOperationStatus Status;
-        public Exception OperationException;
     }
 
     public struct AsyncOperationHandle
@@ -49,20 +46,10 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 
         public bool IsDone => state != null;
         public AsyncOperationStatus Status => state?.Status ?? AsyncOperationStatus.None;
-        public object Result => state?.Result;
-        public Exception OperationException => state?.OperationException;
-        public float PercentComplete => IsDone ? 1f : 0f;
-        public Task<object> Task => System.Threading.Tasks.Task.FromResult(Result);
 
         public DownloadStatus GetDownloadStatus()
         {
             return new DownloadStatus { IsDone = IsDone };
-        }
-
-        public event Action<AsyncOperationHandle> Completed
-        {
-            add { value?.Invoke(this); }
-            remove { }
         }
     }
 
@@ -78,21 +65,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         public bool IsDone => state != null;
         public AsyncOperationStatus Status => state?.Status ?? AsyncOperationStatus.None;
         public TObject Result => state?.Result is TObject r ? r : default(TObject);
-        public Exception OperationException => state?.OperationException;
-        public float PercentComplete => IsDone ? 1f : 0f;
-        public Task<TObject> Task => System.Threading.Tasks.Task.FromResult(Result);
-
-        public DownloadStatus GetDownloadStatus()
-        {
-            return new DownloadStatus { IsDone = IsDone };
-        }
-
-        /// <summary>Every operation is already done, so a handler runs as it is added.</summary>
-        public event Action<AsyncOperationHandle<TObject>> Completed
-        {
-            add { value?.Invoke(this); }
-            remove { }
-        }
 
         public static implicit operator AsyncOperationHandle(AsyncOperationHandle<TObject> handle)
         {
@@ -105,15 +77,11 @@ namespace UnityEngine.AddressableAssets.ResourceLocators
 {
     public interface IResourceLocator
     {
-        string LocatorId { get; }
-        IEnumerable<object> Keys { get; }
     }
 
-    /// <summary>The one local catalog; it names no keys because every key resolves to a placeholder.</summary>
+    /// <summary>The one local catalog: every key resolves to a placeholder.</summary>
     internal sealed class LocalCatalog : IResourceLocator
     {
-        public string LocatorId => "AddressablesMainContentCatalog";
-        public IEnumerable<object> Keys => new object[0];
     }
 }
 
@@ -123,10 +91,7 @@ namespace UnityEngine.AddressableAssets
     {
         public enum MergeMode
         {
-            None = 0,
-            UseFirst = 0,
-            Union = 1,
-            Intersection = 2
+            Union = 1
         }
 
         static AsyncOperationHandle<T> Done<T>(T result)
@@ -169,11 +134,7 @@ namespace UnityEngine.AddressableAssets
             object asset = typeof(Object).IsAssignableFrom(type) ? Placeholders.Load(type, name) : null;
             if (asset == null)
             {
-                return new AsyncOperationHandle<TObject>(new OperationState
-                {
-                    Status = AsyncOperationStatus.Failed,
-                    OperationException = new InvalidOperationException("No stand-in asset of type " + type.Name + " for key " + name)
-                });
+                return new AsyncOperationHandle<TObject>(new OperationState { Status = AsyncOperationStatus.Failed });
             }
             return Done((TObject)asset);
         }

@@ -2,8 +2,8 @@
  * Stand-in for Unity's scene components and assets outside the core: Camera (an orthographic
  * camera; Camera.main is the live object named "Main Camera", made under a "Camera Rig" on first
  * use), RectTransformUtility (screen-space-overlay canvases), Physics2D.OverlapCircleAll and
- * Collider2D (distance to the collider's transform), Animator (records the state it was told to
- * play), StateMachineBehaviour, renderers, Sprite, ScriptableObject, CanvasGroup and
+ * Collider2D (distance to the collider's transform), Animator (plays nothing),
+ * StateMachineBehaviour, renderers, Sprite, ScriptableObject, CanvasGroup and
  * UnityEngine.U2D.SpriteAtlas (a blank sprite of the asked name). Nothing is drawn.
  */
 using System.Collections.Generic;
@@ -105,17 +105,14 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        public float normalizedTime { get; internal set; }
+        public float normalizedTime { get; }
     }
 
     public class Animator : Behaviour
     {
-        /// <summary>The state last given to Play (stand-in extra).</summary>
-        public string playingState { get; private set; }
-
+        /// <summary>Nothing is animated: the state machine's behaviours are never entered.</summary>
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
-            playingState = stateName;
         }
     }
 

@@ -16,20 +16,7 @@ namespace UnityEngine.StandIn
     {
         static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
 
-        internal static Transform TransformOf(Object o)
-        {
-            if (o is GameObject g)
-            {
-                return g.transform;
-            }
-            if (o is Component c)
-            {
-                return c.transform;
-            }
-            throw new ArgumentException("Instantiate with a position needs a GameObject or a Component.");
-        }
-
-        internal static Object Clone(Object original, Transform parent, bool worldSpace)
+        internal static Object Clone(Object original, Transform parent)
         {
             if (original == null)
             {
@@ -59,11 +46,6 @@ namespace UnityEngine.StandIn
             {
                 root.m_Transform.m_Parent = parent;
                 parent.m_Children.Add(root.m_Transform);
-                if (worldSpace)
-                {
-                    root.m_Transform.position = source.m_Transform.position;
-                    root.m_Transform.rotation = source.m_Transform.rotation;
-                }
             }
             root.m_Constructing = false;
             Engine.RefreshActivation(root);

@@ -1,7 +1,7 @@
 /*
- * Stands in for Unity's coroutine types: YieldInstruction, Coroutine, WaitForSeconds (scaled game
- * time), CustomYieldInstruction (keepWaiting) and AsyncOperation (isDone, progress). The frame
- * loop in Engine.cs resumes a coroutine when what it yielded is done.
+ * Stands in for Unity's coroutine types: YieldInstruction, Coroutine, CustomYieldInstruction
+ * (keepWaiting) and AsyncOperation (isDone, progress). The frame loop in CoreEngine.cs resumes a
+ * coroutine when what it yielded is done.
  */
 using System.Collections;
 
@@ -14,25 +14,13 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Routine;
         internal readonly System.Collections.Generic.List<IEnumerator> m_Stack = new System.Collections.Generic.List<IEnumerator>();
         internal object m_Waiting;
-        internal double m_ResumeTime;
         internal int m_ResumeFrame;
         internal bool m_Done;
 
         internal Coroutine()
         {
-        }
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float m_Seconds;
-
-        public WaitForSeconds(float seconds)
-        {
-            m_Seconds = seconds;
         }
     }
 
@@ -55,11 +43,11 @@ namespace UnityEngine
         }
     }
 
-    // A derived operation either sets isDone / progress or overrides their getters.
+    // A derived operation sets isDone and progress, or overrides isDone.
     public class AsyncOperation : YieldInstruction
     {
         public virtual bool isDone { get; internal set; }
 
-        public virtual float progress { get; internal set; }
+        public float progress { get; internal set; }
     }
 }

@@ -2,7 +2,7 @@
  * The frame loop that Unity runs (stand-in extra, namespace UnityEngine.StandIn): fixed frames of
  * 1/30 s of game time in Unity's order (Start before the first update, FixedUpdate, Update,
  * posted async continuations, coroutines, LateUpdate, Destroy at the end of the frame), scene
- * loads (Single mode destroys the objects of the old scene that are not DontDestroyOnLoad), and
+ * loads (a load destroys the objects of the old scene that are not DontDestroyOnLoad), and
  * a SynchronizationContext on the loop thread so that async/await continuations run inside the
  * loop. While outside work is pending (a web request, an async method) frames keep pace with the
  * wall clock; a coroutine that waits on a web request sees it finish within the frame (up to a few
@@ -40,7 +40,6 @@ namespace UnityEngine.StandIn
         static readonly Stopwatch s_Clock = Stopwatch.StartNew();
         static double s_LastFrameWall;
         static int s_Suspend;
-        static int s_Order;
         static bool s_InStep;
 
         // Longest time one web request may hold its frame before frames go on without it.
@@ -56,7 +55,7 @@ namespace UnityEngine.StandIn
         public static void LoadScene(string name)
         {
             EnsureContext();
-            DoLoad(name, false);
+            DoLoad(name);
         }
 
         public static void Run(float seconds)
@@ -139,7 +138,6 @@ namespace UnityEngine.StandIn
             Time.s_FixedTime = 0;
             Time.s_DeltaTime = 0;
             Time.s_TimeScale = 1f;
-            Time.s_FixedDeltaTime = 0.02f;
             Placeholders.Reset();
         }
 
@@ -313,7 +311,6 @@ namespace UnityEngine.StandIn
             if (active && !mb.m_Awoken)
             {
                 mb.m_Awoken = true;
-                mb.m_Order = ++s_Order;
                 s_Behaviours.Add(mb);
                 Call(mb, Messages.Of(mb).Awake);
                 if (mb.m_Destroyed)
@@ -533,7 +530,6 @@ namespace UnityEngine.StandIn
         {
             Coroutine co = new Coroutine();
             co.m_Owner = owner;
-            co.m_Routine = routine;
             co.m_Stack.Add(routine);
             if (owner.m_Coroutines == null)
             {
@@ -611,10 +607,6 @@ namespace UnityEngine.StandIn
                 {
                     continue;
                 }
-                if (y is WaitForSeconds w)
-                {
-                    co.m_ResumeTime = Time.s_Time + w.m_Seconds;
-                }
                 co.m_Waiting = y;
                 return;
             }
@@ -627,10 +619,6 @@ namespace UnityEngine.StandIn
                 return false;
             }
             object w = co.m_Waiting;
-            if (w is WaitForSeconds)
-            {
-                return Time.s_Time >= co.m_ResumeTime - 1e-6;
-            }
             if (w is CustomYieldInstruction custom)
             {
                 return !custom.keepWaiting;
@@ -685,15 +673,13 @@ namespace UnityEngine.StandIn
         sealed class SceneLoad : AsyncOperation
         {
             internal string m_Name;
-            internal bool m_Additive;
             internal int m_FramesLeft = 3;
         }
 
-        internal static AsyncOperation QueueSceneLoad(string name, bool additive)
+        internal static AsyncOperation QueueSceneLoad(string name)
         {
             SceneLoad op = new SceneLoad();
             op.m_Name = name;
-            op.m_Additive = additive;
             s_SceneLoads.Add(op);
             return op;
         }
@@ -713,24 +699,20 @@ namespace UnityEngine.StandIn
                 return;
             }
             s_SceneLoads.RemoveAt(0);
-            DoLoad(op.m_Name, op.m_Additive);
+            DoLoad(op.m_Name);
             op.progress = 1f;
             op.isDone = true;
         }
 
-        static void DoLoad(string name, bool additive)
+        static void DoLoad(string name)
         {
-            if (!additive)
+            foreach (GameObject go in LiveObjects())
             {
-                foreach (GameObject go in LiveObjects())
+                if (go.m_Transform.m_Parent == null && go.m_Scene != DontDestroyScene)
                 {
-                    if (go.m_Transform.m_Parent == null && go.m_Scene != DontDestroyScene)
-                    {
-                        DestroyNow(go);
-                    }
+                    DestroyNow(go);
                 }
             }
-            int previous = ActiveScene;
             ActiveScene = s_NextScene++;
             Action build;
             s_Scenes.TryGetValue(name, out build);
@@ -757,10 +739,6 @@ namespace UnityEngine.StandIn
                         RefreshActivation(go);
                     }
                 }
-            }
-            if (additive)
-            {
-                ActiveScene = previous;
             }
         }
 

@@ -3,7 +3,7 @@
  * of an object, activation (activeSelf / activeInHierarchy with Awake, OnEnable, OnDisable run by
  * the stand-in's frame loop), component look-ups, GameObject.Find, and coroutines.
  * Objects made from a placeholder (a prefab or scene object that is not written) follow the
- * placeholder rules of Placeholders.cs; objects made by code with `new GameObject()` do not.
+ * placeholder rules of CorePlaceholders.cs; objects made by code with `new GameObject(name)` do not.
  */
 using System;
 using System.Collections;
@@ -28,20 +28,8 @@ namespace UnityEngine
         // Scene of a root object (children take their root's).
         internal int m_Scene;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, false, false, false)
         {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name, false, false, false)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
         }
 
         internal GameObject(string name, bool rect, bool asset, bool placeholder)
@@ -238,11 +226,6 @@ namespace UnityEngine
             return c;
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            return GetComponentInChildren<T>(false);
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             ThrowIfDestroyed();
@@ -274,11 +257,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return GetComponentsInChildren<T>(false);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -367,29 +345,9 @@ namespace UnityEngine
             return gameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return gameObject.GetComponent(type);
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return gameObject.GetComponentInChildren<T>(false);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return gameObject.GetComponentInChildren<T>(includeInactive);
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return gameObject.GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return gameObject.GetComponentsInChildren<T>(includeInactive);
         }
     }
 
@@ -413,11 +371,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled
-        {
-            get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; }
-        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -427,7 +380,6 @@ namespace UnityEngine
         internal bool m_EnabledState;
         internal bool m_Started;
         internal bool m_StartQueued;
-        internal int m_Order;
         internal List<Coroutine> m_Coroutines;
 
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -443,29 +395,6 @@ namespace UnityEngine
                 return null;
             }
             return Engine.StartCoroutine(this, routine);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                Engine.StopCoroutine(routine);
-            }
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            if (m_Coroutines == null || routine == null)
-            {
-                return;
-            }
-            foreach (Coroutine c in m_Coroutines.ToArray())
-            {
-                if (c.m_Routine == routine)
-                {
-                    Engine.StopCoroutine(c);
-                }
-            }
         }
 
         public void StopAllCoroutines()

@@ -368,7 +368,8 @@ namespace UnityEngine.StandIn
             PrepareAll(made);
         }
 
-        static bool SceneHolds(Type type)
+        // The path of the scene object of prefabs.json that carries the type, or null.
+        static string SceneEntryFor(Type type)
         {
             foreach (KeyValuePair<string, JToken> entry in s_Scene)
             {
@@ -377,34 +378,24 @@ namespace UnityEngine.StandIn
                     Type t = spec.Key == "active" ? null : TypeIndex.Resolve(spec.Key, "");
                     if (t != null && type.IsAssignableFrom(t))
                     {
-                        return true;
+                        return entry.Key;
                     }
                 }
             }
-            return false;
+            return null;
         }
 
         // FindObjectOfType found nothing: the scene object of prefabs.json that carries the type.
         internal static Object MakeSceneObjectFor(Type type)
         {
             LoadData();
-            foreach (KeyValuePair<string, JToken> entry in s_Scene)
+            string path = SceneEntryFor(type);
+            GameObject go = path == null ? null : MakeScenePath(path);
+            if (go == null)
             {
-                foreach (KeyValuePair<string, JToken> spec in (JObject)entry.Value)
-                {
-                    Type t = spec.Key == "active" ? null : TypeIndex.Resolve(spec.Key, "");
-                    if (t != null && type.IsAssignableFrom(t))
-                    {
-                        GameObject go = MakeScenePath(entry.Key);
-                        if (go == null)
-                        {
-                            return null;
-                        }
-                        return type == typeof(GameObject) ? go : (Object)go.FindComponent(type);
-                    }
-                }
+                return null;
             }
-            return null;
+            return type == typeof(GameObject) ? go : (Object)go.FindComponent(type);
         }
 
         // ---- serialized values and fields ----
@@ -630,7 +621,7 @@ namespace UnityEngine.StandIn
                     }
                 }
             }
-            if (t.IsAbstract || depth >= MaxDepth || (script && spec == null && SceneHolds(t)))
+            if (t.IsAbstract || depth >= MaxDepth || (script && spec == null && SceneEntryFor(t) != null))
             {
                 // A prefab cannot refer to a scene object: the code finds that at run time.
                 return null;

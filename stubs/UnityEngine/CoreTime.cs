@@ -16,7 +16,7 @@ namespace UnityEngine
         internal static double s_FixedTime;
         internal static int s_FrameCount;
         internal static float s_TimeScale = 1f;
-        internal static float s_FixedDeltaTime = 0.02f;
+        internal static readonly float s_FixedDeltaTime = 0.02f;
         internal static bool s_InFixedUpdate;
 
         public static float deltaTime
@@ -38,12 +38,6 @@ namespace UnityEngine
         public static float fixedDeltaTime
         {
             get { return s_FixedDeltaTime; }
-            set { s_FixedDeltaTime = Math.Max(0.0001f, value); }
-        }
-
-        public static float time
-        {
-            get { return (float)(s_InFixedUpdate ? s_FixedTime : s_Time); }
         }
 
         public static float unscaledTime
@@ -55,20 +49,10 @@ namespace UnityEngine
         {
             get { return (float)s_UnscaledTime; }
         }
-
-        public static int frameCount
-        {
-            get { return s_FrameCount; }
-        }
     }
 
     public static class Resources
     {
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
-        }
-
         public static T Load<T>(string path) where T : Object
         {
             return (T)Load(path, typeof(T));
@@ -90,8 +74,7 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Single
     }
 
     public static class SceneManager
@@ -103,7 +86,7 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
-            return Engine.QueueSceneLoad(sceneName, mode == LoadSceneMode.Additive);
+            return Engine.QueueSceneLoad(sceneName);
         }
     }
 }

@@ -35,7 +35,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return m_Parent; }
-            set { SetParent(value, true); }
         }
 
         public int childCount
@@ -121,11 +120,6 @@ namespace UnityEngine
             list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
         }
 
-        public int GetSiblingIndex()
-        {
-            return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
-        }
-
         public void SetAsFirstSibling()
         {
             SetSiblingIndex(0);
@@ -189,7 +183,7 @@ namespace UnityEngine
                 Vector3 p = m_LocalPosition;
                 for (Transform t = m_Parent; t != null; t = t.m_Parent)
                 {
-                    p = Add(Rotate(t.m_LocalRotation, Mul(t.m_LocalScale, p)), t.m_LocalPosition);
+                    p = Rotate(t.m_LocalRotation, Mul(t.m_LocalScale, p)) + t.m_LocalPosition;
                 }
                 return p;
             }
@@ -237,7 +231,7 @@ namespace UnityEngine
         internal Vector3 InverseTransformPointInternal(Vector3 world)
         {
             Vector3 local = m_Parent == null ? world : m_Parent.InverseTransformPointInternal(world);
-            Vector3 d = Sub(local, m_LocalPosition);
+            Vector3 d = local - m_LocalPosition;
             Vector3 r = Rotate(Inverse(m_LocalRotation), d);
             return new Vector3(Div(r.x, m_LocalScale.x), Div(r.y, m_LocalScale.y), Div(r.z, m_LocalScale.z));
         }
@@ -247,16 +241,6 @@ namespace UnityEngine
         static float Div(float a, float b)
         {
             return b == 0f ? 0f : a / b;
-        }
-
-        static Vector3 Add(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-        }
-
-        static Vector3 Sub(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         }
 
         static Vector3 Mul(Vector3 a, Vector3 b)
@@ -279,11 +263,7 @@ namespace UnityEngine
             {
                 return a;
             }
-            return new Quaternion(
-                a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-                a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-                a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
-                a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+            return Quaternion.Mul(a, b);
         }
 
         static Quaternion Inverse(Quaternion q)
@@ -321,7 +301,7 @@ namespace UnityEngine
         internal Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
         internal Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
         internal Vector2 m_SizeDelta = new Vector2(100f, 100f);
-        internal Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
+        internal readonly Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
 
         internal RectTransform()
         {
@@ -335,7 +315,6 @@ namespace UnityEngine
                 m_AnchorMin = r.m_AnchorMin;
                 m_AnchorMax = r.m_AnchorMax;
                 m_SizeDelta = r.m_SizeDelta;
-                m_Pivot = r.m_Pivot;
             }
         }
 
@@ -367,12 +346,6 @@ namespace UnityEngine
         {
             get { return m_AnchorMax; }
             set { m_AnchorMax = value; }
-        }
-
-        public Vector2 pivot
-        {
-            get { return m_Pivot; }
-            set { m_Pivot = value; }
         }
 
         public Vector2 offsetMin

@@ -33,16 +33,13 @@ namespace UnityEngine
     public enum TouchPhase
     {
         Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Moved
     }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
-        public TouchPhase phase { get; set; }
+        public int fingerId { get; }
+        public TouchPhase phase { get; }
     }
 
     /// <summary>No finger is ever on the screen and the mouse rests at the origin.</summary>
@@ -98,13 +95,9 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Raised by Quit, so that the host can stop its loop.</summary>
-        public static event Action quitting;
-
         public static void Quit()
         {
             Debug.Log("Application.Quit");
-            quitting?.Invoke();
         }
     }
 

@@ -83,21 +83,18 @@ namespace UnityEngine.Networking
             InProgress,
             Success,
             ConnectionError,
-            ProtocolError,
-            DataProcessingError
+            ProtocolError
         }
 
         Task<HttpGetResult> pending;
 
-        public UnityWebRequest(string url, string method)
+        UnityWebRequest(string url)
         {
             this.url = url;
-            this.method = method;
         }
 
-        public string url { get; set; }
-        public string method { get; set; }
-        public DownloadHandler downloadHandler { get; set; } = new DownloadHandler();
+        public string url { get; }
+        public DownloadHandler downloadHandler { get; } = new DownloadHandler();
         public Result result { get; private set; } = Result.InProgress;
         public string error { get; private set; }
 
@@ -110,10 +107,7 @@ namespace UnityEngine.Networking
                 HttpGetResult r = StandInHttp.Finish(pending);
                 pending = null;
                 error = r.Error;
-                if (downloadHandler != null)
-                {
-                    downloadHandler.text = r.Text ?? "";
-                }
+                downloadHandler.text = r.Text ?? "";
                 result = !r.Connected ? Result.ConnectionError
                     : r.Error != null ? Result.ProtocolError
                     : Result.Success;
@@ -123,7 +117,7 @@ namespace UnityEngine.Networking
 
         public static UnityWebRequest Get(string uri)
         {
-            return new UnityWebRequest(uri, "GET");
+            return new UnityWebRequest(uri);
         }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
@@ -149,8 +143,6 @@ namespace UnityEngine.Networking
         public UnityWebRequest webRequest { get; }
 
         public override bool isDone => webRequest.isDone;
-
-        public override float progress => isDone ? 1f : 0f;
     }
 }
 
@@ -165,11 +157,8 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             pending = StandInHttp.Get(url);
         }
-
-        public string url { get; }
 
         public bool isDone
         {

@@ -10,12 +10,7 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    public abstract class UnityEventBase
-    {
-        public abstract void RemoveAllListeners();
-    }
-
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
 
@@ -24,12 +19,7 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            listeners.Remove(call);
-        }
-
-        public override void RemoveAllListeners()
+        public void RemoveAllListeners()
         {
             listeners.Clear();
         }
@@ -70,25 +60,19 @@ namespace UnityEngine.EventSystems
         }
     }
 
+    /// <summary>The argument type of the drag handlers; no drag ever happens here.</summary>
     public class PointerEventData
     {
-        public PointerEventData(EventSystem eventSystem)
-        {
-        }
     }
 
-    public interface IEventSystemHandler
+    /// <summary>Never called: the stand-in screen is never dragged.</summary>
+    public interface IBeginDragHandler
     {
     }
 
-    public interface IBeginDragHandler : IEventSystemHandler
+    /// <summary>Never called: the stand-in screen is never dragged.</summary>
+    public interface IEndDragHandler
     {
-        void OnBeginDrag(PointerEventData eventData);
-    }
-
-    public interface IEndDragHandler : IEventSystemHandler
-    {
-        void OnEndDrag(PointerEventData eventData);
     }
 }
 

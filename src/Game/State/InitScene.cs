@@ -1,12 +1,8 @@
 /*
- * The scene GameState_HotUpdate loads once the resources are checked. It brings the data up and
- * then leaves for the hall: downloads and loads the config tables (ConfigManager.DownloadJsonsDone),
- * loads the player (giving a new player a user id), Trunk.Roguelike, sends the login to BI and to
- * the tracking SDK (LogEventManager.Register_Event), holds the player at the real-name check
- * (UIRealName) until it is passed once (PlayerPrefs "realName" = 1, written by UIRealName), then
- * closes UILoading and switches to GameState_Hall with the tab and isInit of its InitSceneParam.
- * The scene also holds the fight's objects (FightManager and its children), which the Hall/Fight
- * switches use without loading a scene.
+ * The scene GameState_HotUpdate loads once the resources are checked: it loads the config tables and
+ * the player (a new player gets a user id), sends the login to BI and to the tracking SDK, holds the
+ * player at the real-name check (UIRealName) until it has been passed once (PlayerPrefs "realName"
+ * = 1), then closes UILoading and switches to the hall with the tab and isInit of InitSceneParam.
  */
 using System;
 using Game.Mgr;
@@ -38,7 +34,7 @@ namespace Game.State
 
         public override void EnterScene(SceneParam sceneParam)
         {
-            InitSceneParam param = sceneParam as InitSceneParam ?? new InitSceneParam("default", true);
+            InitSceneParam param = sceneParam as InitSceneParam;
             Trunk.ConfigMgr.DownloadJsonsDone(() =>
             {
                 LoadPlayer();

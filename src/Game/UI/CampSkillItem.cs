@@ -25,18 +25,10 @@ namespace Game.UI
         {
             _onClick = onClick;
             gameObject.name = "SkillItem" + skillId;
-            Button button = GetComponent<Button>();
-            button.onClick.RemoveAllListeners();
-            button.onClick.AddListener(OnClickSkill);
+            GetComponent<Button>().onClick.AddListener(OnClickSkill);
             _skillInfo = Singleton<CampSkillModel>.Ins.campSkillInfos.Find(a => a.ID == skillId);
-            CampSkill campSkill = null;
-            if (_skillInfo != null)
+            if (_skillInfo == null)
             {
-                Trunk.ConfigMgr.CampSkillData.CampSkillDic.TryGetValue(skillId, out campSkill);
-            }
-            if (campSkill == null)
-            {
-                _skillInfo = null;
                 LockState.SetActive(true);
                 SkillIcon.gameObject.SetActive(false);
                 SkillName.text = "";
@@ -48,16 +40,12 @@ namespace Game.UI
             SkillIcon.gameObject.SetActive(true);
             SkillIcon.sprite = ResLoad.GetSprite("ItemIconAtlas", "campskill" + skillId.ToString());
             SkillIcon.SetNativeSize();
-            SkillName.text = campSkill.skillName;
+            SkillName.text = Trunk.ConfigMgr.CampSkillData.CampSkillDic[skillId].skillName;
             RefreshLv();
         }
 
         public void RefreshLv()
         {
-            if (_skillInfo == null)
-            {
-                return;
-            }
             SkillLv.text = string.Format("LV.{0}", _skillInfo.Lv);
             UsedTag.SetActive(_skillInfo.used);
         }

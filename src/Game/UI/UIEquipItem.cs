@@ -21,7 +21,7 @@ namespace Game.UI
         {
             _itemInfo = itemInfo;
             Equip equip = Trunk.ConfigMgr.GetEquip(itemInfo.ID);
-            QualityImg.sprite = ResLoad.GetSprite("ItemIconAtlas", "item_" + _qualityTypes[Mathf.Clamp(itemInfo.Quality, 1, 4) - 1]);
+            QualityImg.sprite = ResLoad.GetSprite("ItemIconAtlas", "item_" + _qualityTypes[itemInfo.Quality - 1]);
             IconImg.sprite = ResLoad.GetSprite("ItemIconAtlas", equip.Icon);
             IconImg.SetNativeSize();
             UsedTag.SetActive(itemInfo.IsEquip);

@@ -56,10 +56,7 @@ namespace Game.UI
             model.GetReward = true;
             HandMonsterUtil.Ins.Save();
             Monster monster = Trunk.ConfigMgr.MonsterData.MonsterDic[monsterId];
-            if (monster.Reward > 0)
-            {
-                Singleton<ItemModel>.Ins.UpdateItem(new int[] { RewardItemId }, new int[] { monster.Reward }, true);
-            }
+            Singleton<ItemModel>.Ins.UpdateItem(new int[] { RewardItemId }, new int[] { monster.Reward }, true);
             Trunk.EventMgr.EventTrigger(ClientEventCode.OnGetHandMonster);
             RefreshList();
         }

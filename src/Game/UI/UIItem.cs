@@ -1,7 +1,7 @@
 /*
  * An item cell: quality frame, icon and count (shown when above 1). Show draws an item of the Item
- * table; ShowReward draws an idle reward, which is an item (10001-10003) or a piece of equipment
- * of the given quality. Both draw through one body. hasGet marks a reward already taken.
+ * table (hasGet marks a reward already taken); ShowReward draws an idle reward, which is an item
+ * (10001-10003) or a piece of equipment of the given quality.
  */
 using Game.Util;
 using UnityEngine;
@@ -44,14 +44,10 @@ namespace Game.UI
             {
                 icon = Trunk.ConfigMgr.GetEquip(id).Icon;
             }
-            quality = Mathf.Clamp(quality, 1, _qualityTypes.Length);
             QualityImg.sprite = ResLoad.GetSprite("ItemIconAtlas", "item_" + _qualityTypes[quality - 1]);
             IconImg.sprite = ResLoad.GetSprite("ItemIconAtlas", icon);
             CountTxt.text = count > 1 ? count.ToString() : "";
-            if (HasGetObj != null)
-            {
-                HasGetObj.SetActive(hasGet);
-            }
+            HasGetObj.SetActive(hasGet);
         }
     }
 }

@@ -26,16 +26,11 @@ namespace Game.UI
         public void OnClickRevive()
         {
             Trunk.PanelMgr.Close<UIReset>();
+            Action giveUp = () => _param.callBack?.Invoke(0);
             Trunk.AdsMgr.ShowAd(() =>
             {
                 _param.callBack?.Invoke(1);
-            }, "Revive", () =>
-            {
-                _param.callBack?.Invoke(0);
-            }, () =>
-            {
-                _param.callBack?.Invoke(0);
-            });
+            }, "Revive", giveUp, giveUp);
         }
 
         public class Param : UIParam

@@ -1,7 +1,7 @@
 /*
  * A pooled record of an effect that EffectTool plays: the effect object, the object it belongs to
- * and the timer that recycles it. Disposing returns the effect to the object pool, stops the timer
- * and the record to its own pool.
+ * and the timer that recycles it. Disposing stops the timer and returns the effect to the object
+ * pool and the record to its own pool.
  */
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 /*
- * Arabic numbers as Chinese numerals, as the seven-day panel writes its days: 1 -> 一,
+ * Numbers 0-9999 as Chinese numerals, as the seven-day panel writes its days: 1 -> 一,
  * 10 -> 十, 12 -> 十二, 20 -> 二十, 105 -> 一百零五.
  */
 using System.Text;
@@ -13,24 +13,9 @@ namespace Game.Util
 
         public static string ArabicToChinese(int number)
         {
-            if (number < 0)
-            {
-                return "负" + ArabicToChinese(-number);
-            }
             if (number < 10)
             {
                 return Digits[number];
-            }
-            if (number >= 10000)
-            {
-                int high = number / 10000;
-                int low = number % 10000;
-                string result = ArabicToChinese(high) + "万";
-                if (low == 0)
-                {
-                    return result;
-                }
-                return result + (low < 1000 ? "零" : "") + ArabicToChinese(low);
             }
             StringBuilder builder = new StringBuilder();
             string text = number.ToString();
