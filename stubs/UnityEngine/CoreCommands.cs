@@ -3,6 +3,7 @@
  *   wait SECONDS            run that many seconds of frames (30 a second);
  *   tap Type.Method [ARG]   the inspector binding of a button: call that public method of the
  *                           active component of that type (the newest one), then run one frame;
+ *                           Type[Member=Value] picks the one whose field or property has that value;
  *   tap PATH                press the Button at that hierarchy path (its onClick), then run one frame;
  *   tap PATH TEXT           type TEXT into the InputField at that path, then run one frame;
  *   screen                  the open panels under Trunk/Canvas with the text they show (and how
@@ -93,6 +94,17 @@ namespace UnityEngine.StandIn
 
         static void TapMethod(string typeName, string methodName, string arg, TextWriter output)
         {
+            // Type[Member=Value] picks, among the components of that type, the one whose field or
+            // property has that value (e.g. CardItem[CardId=3], one card of a list).
+            string member = null, wanted = null;
+            int bracket = typeName.IndexOf('[');
+            if (bracket > 0 && typeName.EndsWith("]") && typeName.IndexOf('=') > bracket)
+            {
+                string[] pair = typeName.Substring(bracket + 1, typeName.Length - bracket - 2).Split('=');
+                member = pair[0];
+                wanted = pair[1];
+                typeName = typeName.Substring(0, bracket);
+            }
             Component target = null;
             List<GameObject> objects = Engine.LiveObjects();
             for (int i = objects.Count - 1; i >= 0 && target == null; i--)
@@ -106,7 +118,7 @@ namespace UnityEngine.StandIn
                 {
                     Type t = c.GetType();
                     if (!c.m_Destroyed && (t.Name == typeName || t.FullName == typeName)
-                        && (!(c is Behaviour b) || b.enabled))
+                        && (!(c is Behaviour b) || b.enabled) && (member == null || MemberText(c, member) == wanted))
                     {
                         target = c;
                         break;
@@ -167,6 +179,14 @@ namespace UnityEngine.StandIn
                 Engine.LogException(e);
             }
             Engine.Step();
+        }
+
+        static string MemberText(Component c, string member)
+        {
+            FieldInfo f = c.GetType().GetField(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            PropertyInfo p = f == null ? c.GetType().GetProperty(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance) : null;
+            object value = f != null ? f.GetValue(c) : p?.GetValue(c);
+            return value?.ToString();
         }
 
         static bool TryConvert(string arg, Type type, Component target, out object value)

@@ -1060,7 +1060,7 @@ namespace Game.UI
                             info.quality = item.Item_Quality;
                             info.type = 1;
                             res.Add(info);
-                            Singleton<CampSkillModel>.Ins.campSkillInfos.Find(a => a.ID == i + 1).PieceCount++;
+                            Singleton<CampSkillModel>.Ins.campSkillInfos.Find(a => a.ID == randomRes + 1).PieceCount++;//the piece drawn (itemID 40001+randomRes), not skills 1,2,3 in turn
                         }
 
                         Trunk.SaveMgr.SetCampSkillInfo(Singleton<CampSkillModel>.Ins.campSkillInfos);
