@@ -114,6 +114,10 @@ namespace Fight
 
             }
             HitTimerKeyPool.Clear();
+            // the fight objects stay in the scene: stop this fight (its start timer, Update) so it does not run on in the hall
+            Fight.Exit();
+            FightState = EFightState.None;
+            ReBornCount = 0;
         }
         //战斗ID
         int SoliderID = -1;
@@ -260,7 +264,8 @@ namespace Fight
                 else
                 {
                     ChapterLevelId += 1;
-                    if (ChapterLevelId >= Game.Trunk.ConfigMgr.ChapterRiskData.ChapterRisk.Length)
+                    // stages are ChapterRisk IDs 1..Length: the run ends after the last one is won (>= skipped it)
+                    if (ChapterLevelId > Game.Trunk.ConfigMgr.ChapterRiskData.ChapterRisk.Length)
                     {
                         //奖励返回基地
                         Game.Trunk.Roguelike.Reset();
@@ -279,6 +284,9 @@ namespace Fight
                             ChapterLevelId = Math.Min(this.ChapterLevelId, Game.Trunk.ConfigMgr.ChapterRiskData.ChapterRisk.Length);
                             ChapterModel = Singleton<ChapterUtil>.Ins.GetChapterRiskModel(ChapterLevelId);
                             Fight.Exit();
+                            // the camps are not pooled: without this the last stage's camps stay under the new ones
+                            Destroy(CampCtrl.RedCamp.View.gameObject);
+                            Destroy(CampCtrl.BlueCamp.View.gameObject);
                             Game.Trunk.PoolMgr.ClearPool();
                             Game.Util.ResLoad.PutAtlas("CommonAtlas");
                             Game.Util.ResLoad.PutAtlas("ItemIconAtlas");
@@ -309,7 +317,7 @@ namespace Fight
             {
                 
                 Game.Trunk.TimerMgr.DoOnce(1600, () => {
-                    if (this.ReBornTime==0)
+                    if (this.ReBornCount==0) // ReBornTime is never written: the revive was offered after every fall
                     {
                         Time.timeScale = 0;
                         Game.Trunk.PanelMgr.Open<UIReset>(new UIReset.Param((type) =>

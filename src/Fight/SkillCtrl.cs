@@ -82,7 +82,7 @@ namespace Fight
             // do skill
             if (IsFiring == true)
             {
-                CurrentSkill.OnUpdate();
+                // OnUpdate above already ran the current skill this frame: a second run halved its duration
                 if(CurrentSkill.SkillState == ESkillState.FireDone)
                 {
                     CurrentSkill.SkillDone();

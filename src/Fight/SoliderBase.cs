@@ -409,6 +409,11 @@ namespace Fight
 
         public virtual void BeKilled()
         {
+            // callers run this after BeAttack already killed the unit: a second death counted the kill twice
+            if (SoliderState == ESoliderState.Death)
+            {
+                return;
+            }
             StateCtrl.SwitchState(ESoliderState.Death, null);
             SoliderCtrl.SoliderBeKilled(this);
             View.FightMgr.RemoveTimerKey(Model.ID);
@@ -708,7 +713,7 @@ namespace Fight
                     go.transform.localScale = Vector3.one;
                 }
             }
-            skill.SkillTrigger(targets);
+            skill?.SkillTrigger(targets); // Solider_6006's rebirth plays a skill without one (Skill(null, null, null))
         }
 
         public virtual void OnSkillComplete(Skill skill, List<SoliderBase> targets)

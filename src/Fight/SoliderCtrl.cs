@@ -67,7 +67,8 @@ namespace Fight
             {
                 SelfSoliderPool[i].OnUpdate();
             }
-            if (OwnCamp.Boss != null)
+            // a boss made into the pool (red chapter boss) was updated twice a frame and attacked twice as fast
+            if (OwnCamp.Boss != null && !SelfSoliderPool.Contains(OwnCamp.Boss))
             {
                 OwnCamp.Boss.OnUpdate();
             }

@@ -96,7 +96,7 @@ namespace Fight
                 View_6006.TopPoint.localPosition = new Vector3(0, 2.36f, 0);
                 Model.CurBlood = Model.BaseMaxBlood * 2;
                 Model.BaseMaxBlood = Model.BaseMaxBlood * 2;
-                Model.CurHit = (int)(Model.CurHit * 2);
+                Model.BaseMaxHit = Model.BaseMaxHit * 2; // CurHit has no setter body: writing it left the attack as it was
                 View_6006.RefreshReBronBlood();
                 if (View.BloodUI != null)
                 {

@@ -34,7 +34,7 @@ namespace Game.State
             {
                 ResLoad.PutAtlas("CommonAtlas");
                 ResLoad.PutAtlas("ItemIconAtlas");
-                ResLoad.PutAtlas(string.Format("Chapter{0}Atlas", fightParam.ChapterId));
+                ResLoad.PutAtlas("ChapterAtlas"); // the fight's readers (background, roguelike icons) use "ChapterAtlas", not Chapter{id}Atlas
                 FightMgr = GameObject.FindObjectOfType<Fight.FightManager>();
 
                 FightMgr.CreateFight(fightParam.ChapterId, fightParam.Node, () =>
@@ -68,7 +68,7 @@ namespace Game.State
             ResLoad.ClearAtlas("CommonAtlas");
             ResLoad.ClearAtlas("ItemIconAtlas");
             FightMgr.Clear();
-            ResLoad.ClearAtlas(string.Format("Chapter{0}Atlas", fightParam.ChapterId));
+            ResLoad.ClearAtlas("ChapterAtlas");
             ResCache.Clear();
             Trunk.PanelMgr.Close<UIFightPanel>();
             Trunk.PanelMgr.Close<UIRoguelikeList>();

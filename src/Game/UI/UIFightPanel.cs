@@ -54,6 +54,7 @@ namespace Game.UI
         CampSkillInfo _curSkillInfo;
         float _curSkillCD;
         int onTriggerCampSkill_3Timer;
+        int onTriggerCampSkill_1Timer;
         protected override void OnAddListener()
         {
             base.OnAddListener();
@@ -199,7 +200,7 @@ namespace Game.UI
         }
         private void Update()
         {
-            int currentStar = Trunk.FightMgr.CurrentStars;
+            int currentStar = FightManager.Instance.CurrentStars; // Trunk.FightMgr is null while the panel closes after leaving the fight
             if (CardItems != null)
             {
                 for (int i = 0; i < CardItems.Count; i++)
@@ -456,7 +457,7 @@ namespace Game.UI
             SkillEffect.gameObject.SetActive(true);
             FightManager.Instance.StartMulti = 2;
             var campSkillData = Trunk.ConfigMgr.CampSkillData.CampSkillDic[_curSkillInfo.ID];
-            Trunk.TimerMgr.DoOnce(campSkillData.skill[_curSkillInfo.Lv - 1] * 1000, () =>
+            onTriggerCampSkill_1Timer = Trunk.TimerMgr.DoOnce(campSkillData.skill[_curSkillInfo.Lv - 1] * 1000, () =>
             {
                 SkillEffect.gameObject.SetActive(false);
                 FightManager.Instance.StartMulti = 1;
@@ -470,6 +471,9 @@ namespace Game.UI
         {
             // 清理副作用
             Trunk.TimerMgr.ClearTimer(onTriggerCampSkill_3Timer);
+            // a fight that ends while skill 1 runs: its timer found the panel gone and the doubled star speed stayed for the next fights
+            Trunk.TimerMgr.ClearTimer(onTriggerCampSkill_1Timer);
+            FightManager.Instance.StartMulti = 1;
             Trunk.PanelMgr.Close<UIGuidePanel>();
         }
     }
