@@ -59,14 +59,12 @@ public class RiskShopModel : Singleton<RiskShopModel>
             odds.Add(typeOdds[i]);
         }
 
-        // the hall's chapter tab sets CampLock/HeroLock only after the daily refresh has drawn the offers:
-        // the progress decides, as there (SysUnlock 200 for the camp, chapter 1004 for the hero)
-        if (!SysUtil.Ins.GetSysUnlock(200))
+        if (SysUtil.Ins.CampLock)
         {
             odds.RemoveAt(3);
             ts.RemoveAt(3);
         }
-        if (PlayerModel.Ins.PlayerInfo.PassedChapter < 1004)
+        if (SysUtil.Ins.HeroLock)
         {
             odds.RemoveAt(2);
             ts.RemoveAt(2);

@@ -19,8 +19,8 @@ public class SysUtil : Singleton<SysUtil>
         this.SysUnlockDic = Game.Trunk.ConfigMgr.SysUnlockData.SysUnlock.ToDictionary(unlock => unlock.Sys_Id);
 
         HandUpLock = false;
-        HeroLock = false;
-        CampLock = false;
+        HeroLock = PlayerModel.Ins.PlayerInfo.PassedChapter < 1004; // from the progress, for the readers before the chapter tab
+        CampLock = !GetSysUnlock(200);
     }
 
     public void Create()

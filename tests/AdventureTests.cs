@@ -326,6 +326,7 @@ namespace Tests
             Kinds(40 / 65.0, 25 / 65.0, 0, 0);
 
             PlayerModel.Ins.UpdateChapterNode(1004, 1);
+            Play.Restart(); // the progress is read at the next start, as after the fight that made it
             Kinds(0.40, 0.25, 0.15, 0.20);
         }
 

@@ -148,7 +148,6 @@ namespace Game.UI
                     PanelMgr.Get<UIRisk>().transform.SetParent(Cont);
                     break;
             }
-            OnUpdateFightValue(null);//the chapter tab has now set the hero lock, which the total fight reads
             ShopGroup.RefreshShopInfo();
             _refreshAddEnergyBtnState();
             _refreshHandMonsterRedPoint(null);
