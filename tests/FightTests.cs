@@ -155,8 +155,10 @@ namespace Tests
             Passed(1001, 2);
             Assert.Contains("Index: 3", Play.Screen());
 
-            Tap("tap UIChapterGroup.OnClickBToRight rightBtn", "wait 1", "tap UIChapterGroup.OnClickLittleNode 0");
+            Tap("tap UIChapterGroup.OnClickLittleNode 2", "tap UIChapterGroup.OnClickBToRight rightBtn", "wait 1",
+                "tap UIChapterGroup.OnClickEnterChapter", "tap UIChapterGroup.OnClickLittleNode 0");
             Assert.Contains("请先通过前面的关卡...", Play.Screen());
+            Assert.Equal(50, Player.EnergyValue); // the pick on chapter 1 does not enter locked chapter 2
             Tap("tap UIChapterGroup.OnClickBToLeft leftBtn", "wait 1", "tap UIChapterGroup.OnClickLittleRefresh true",
                 "tap UIChapterGroup.OnClickEnterChapter", "wait 3");
             string screen = Play.Screen();
@@ -269,7 +271,7 @@ namespace Tests
             Assert.Equal(EFightState.Game, Fm.FightState);
             Assert.Equal(Guardian.Model.CurMaxBlood, Guardian.Model.CurBlood);
             Assert.Equal(Monsters, Units().Count(s => s.View.CampType == ECampType.Red));
-            Assert.Equal(50, Player.EnergyValue);
+            Assert.Equal(45, Player.EnergyValue);
 
             for (int i = 0; i < 40 && !Shows("UIReset"); i++)
             {
@@ -437,6 +439,12 @@ namespace Tests
             Tap("tap UIReset.OnClickRevive", "wait 6");
             Assert.False(Shows("UIReset"));
             Assert.True(Shows("UIGameFailed"));
+            Assert.Equal(50, Player.EnergyValue);
+
+            Tap("tap UIGameFailed.OnClickRestart");
+            Assert.Equal(45, Player.EnergyValue); // a restart costs the 5 energy of entering
+            Tap("wait 186");
+            Assert.True(Shows("UIReset")); // the restarted fight offers its own revive
         }
 
         [Fact]

@@ -59,6 +59,13 @@ namespace Tests
             Assert.Contains("commonSummonLeftTxt: 剩余3/3", s);
             Assert.DoesNotContain("TaskTxt:", s);
 
+            // 3-8 open, not passed: the map shows it and the hero stays locked
+            Singleton<PlayerModel>.Ins.UpdateChapterNode(1003, 7);
+            Play.Restart();
+            s = Play.Do("screen", "tap UIHallPanel.OnClickTab HeroTab", "screen");
+            Assert.Contains("Index: 8", s);
+            Assert.Contains("Content: 通关3-8解锁", s);
+
             // 3-8 passed: the hero tab opens
             Singleton<PlayerModel>.Ins.UpdateChapterNode(1004, 0);
             Play.Restart();
@@ -212,9 +219,8 @@ namespace Tests
         public void EachAdOfferGrantsAndStartsItsOwnCooldownKeptAfterARestart()
         {
             Play.ToHall();
-            Singleton<PlayerModel>.Ins.UpdateChapterNode(1004, 0);
-            Play.Restart();
-            string s = Play.Do("tap UIHallPanel.OnClickTab ShopTab", "screen");
+            Singleton<PlayerModel>.Ins.UpdateChapterNode(1004, 0); // the hero and the camp unlock in this session
+            string s = Play.Do("tap UIHallPanel.OnClickTab ShopTab", "tap UIHallPanel.OnClickTab DefaultTab", "wait 10", "tap UIHallPanel.OnClickTab ShopTab", "screen");
             Assert.Contains("LeftDescTxt: 开启<color=#00FF08>0/3</color>", s);
             Assert.DoesNotContain("后可再次领取", s);
             foreach (string offer in new[] { "BuyEquip", "BuySuper", "BuyBrick", "BuySkill", "CoinAdd", "MoneyAdd" })
@@ -351,12 +357,16 @@ namespace Tests
             s = Play.Do("tap CardItem_Fight.OnClickSummon", "wait 8", "screen");
             Assert.Contains("GuideStep4 (shown)", s);
             Assert.Equal(0f, UnityEngine.Time.timeScale);
+            Assert.Equal(-1, Trunk.SaveMgr.GetGuideStep()); // the fight's inner steps are not saved: a quit here replays it
             Play.Do("tap UIGuidePanel.OnClickBack", "wait 1");
             for (int i = 0; i < 60 && !s.Contains("UIGameWin"); i++)
             {
                 s = Play.Do("tap CardItem_Fight.OnClickSummon", "wait 2", "screen");
             }
             Play.Do("wait 1", "tap UIGameWin.OnClickSure", "wait 1", "tap UIGetRewardNew.OnClickCancel", "wait 5");
+            // step 6 is still shown in the hall after a level left by the pause menu
+            s = Play.Do("tap UIChapterGroup.OnClickEnterChapter", "wait 3", "tap UIFightPanel.OnClickPause", "tap UIFightSetting.OnClickBackHome", "wait 3", "screen");
+            Assert.Contains("GuideStep6 (shown)", s);
             Play.Restart();
 
             // 6: the story, the name and 500 money for the guided high summon

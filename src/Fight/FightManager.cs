@@ -75,6 +75,7 @@ namespace Fight
                 CurrentStarsTemp = CurrentStars;
             }
             _lastTime = 0;
+            ReBornCount = 0;
             Game.Trunk.EventMgr.EventTrigger(ClientEventCode.RefreshFightTimer, _lastTime, CurrentStars);
             this.SkillCtrl = new GlobalSkillCtrl(this.CampCtrl,UpEffectCont);
         }
@@ -117,7 +118,6 @@ namespace Fight
             // the fight objects stay in the scene: stop this fight (its start timer, Update) so it does not run on in the hall
             Fight.Exit();
             FightState = EFightState.None;
-            ReBornCount = 0;
         }
         //战斗ID
         int SoliderID = -1;
@@ -361,7 +361,7 @@ namespace Fight
                     Game.Trunk.PanelMgr.Get<UIFightPanel>().StopGuide3();
                     FightState = EFightState.Game;
                     CameraCtrl.SetCameraTarget(CampCtrl.BlueCamp.View.Target, 1);
-                    Game.Trunk.SaveMgr.SetGuideStep(4);
+                    Game.Trunk.SaveMgr.SetGuideStep(4, false);
                 }
                 else if (Game.Trunk.SaveMgr.currentStep == 5)
                 {

@@ -172,11 +172,18 @@ namespace Game
         }
 
         /// <summary>
-        /// 重新开始当前关卡
+        /// 重新开始当前关卡: costs the 5 energy of entering it, as OnClickEnterChapter
         /// </summary>
         public static void RestartGame()
         {
-            GameStateMgr.GetCurrentState<GameState_Fight>()?.RestartGame();
+            if (Singleton<PlayerModel>.Ins.UpdateEnergy(-5))
+            {
+                GameStateMgr.GetCurrentState<GameState_Fight>()?.RestartGame();
+            }
+            else
+            {
+                PanelMgr.Open<Game.UI.UITip>(new Game.UI.UITip.Param("体力值不足..."));
+            }
         }
 
         /// <summary>

@@ -328,7 +328,7 @@ namespace Game.UI
 				Trunk.PanelMgr.Close<UIGuidePanel>();
 			}
 			
-			if (CurrentChapter != null && CurrentNode != null)
+			if (CurrentChapter != null && CurrentNode != null && selectChapterId == CurrentChapterIndex)
 			{
 				if (Singleton<PlayerModel>.Ins.UpdateEnergy(-5))
 				{

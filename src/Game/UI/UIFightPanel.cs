@@ -307,6 +307,8 @@ namespace Game.UI
         {
             base.OnClose();
             Trunk.SoundMgr.StopMusic();
+            // on close, not OnDestroy: the panel is destroyed after its close animation, when the hall may have opened its own guide
+            Trunk.PanelMgr.Close<UIGuidePanel>();
         }
 
         public void PlayGuideSkill(Transform cont)
@@ -474,7 +476,6 @@ namespace Game.UI
             // a fight that ends while skill 1 runs: its timer found the panel gone and the doubled star speed stayed for the next fights
             Trunk.TimerMgr.ClearTimer(onTriggerCampSkill_1Timer);
             FightManager.Instance.StartMulti = 1;
-            Trunk.PanelMgr.Close<UIGuidePanel>();
         }
     }
 

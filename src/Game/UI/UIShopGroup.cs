@@ -74,6 +74,15 @@ namespace Game.UI
             InitSummonOdd();
             MoneyObj.SetActive(true);
             EnergyObj.SetActive(false);
+            // a kind unlocked after the hall opened (the chapter tab unlocks it after its story): its box starts now
+            bool heroUnlocked = _lockedItems.Contains(1001) && !Singleton<SysUtil>.Ins.HeroLock;
+            bool campUnlocked = _lockedItems.Contains(1004) && !Singleton<SysUtil>.Ins.CampLock;
+            if (heroUnlocked || campUnlocked)
+            {
+                _refreshItemList();
+                if (heroUnlocked) _refreshEquipBox();
+                if (campUnlocked) _refreshSkillBox();
+            }
         }
 
         private void ShowItemList()
@@ -109,6 +118,7 @@ namespace Game.UI
         private void _refreshItemList()
         {
             _unLockedItems = new List<int>();
+            _lockedItems.Clear();
             for (int id = 1001; id < 1005; id++)
             {
                 if (id == 1001)
