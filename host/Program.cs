@@ -3,8 +3,8 @@
  * what the first scene, "Trunk", holds (GameObject "Trunk" with child "Canvas" and the Game.Trunk
  * component), starts the server stand-ins that the settings point at, loads "Trunk", runs its first
  * frame and then runs the commands read from standard input, one a line, until the input ends or
- * `quit` (wait SECONDS, tap Type.Method [ARG], tap PATH, screen; see UnityEngine.StandIn.Commands).
- * Frames run only inside the commands.
+ * `quit` (wait SECONDS, tap Type.Method [ARG], tap PATH, screen; see UnityEngine.StandIn.Commands),
+ * and then quits the app as a player does (OnApplicationQuit). Frames run only inside the commands.
  */
 using System;
 using System.IO;
@@ -29,6 +29,7 @@ namespace Host
                     break;
                 }
             }
+            Engine.Quit();
         }
 
         // Registers the scene "Trunk", starts the server stand-ins and loads it (the tests start the same way).

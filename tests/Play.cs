@@ -19,6 +19,7 @@ namespace Tests
         {
             Environment.SetEnvironmentVariable("GAME_CONFIG_URL", "http://127.0.0.1:" + FreePort() + "/");
             Environment.SetEnvironmentVariable("GAME_STATS_URL", "http://127.0.0.1:" + FreePort());
+            Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", "12345"); // the same draws at every run
         }
 
         static string RepoFolder([CallerFilePath] string file = "")
@@ -42,9 +43,10 @@ namespace Tests
             Restart();
         }
 
-        // A new start of the game on the same save.
+        // The player quits, and a new start of the game on the same save.
         public static void Restart()
         {
+            Engine.Quit();
             Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
             Engine.Reset();
             Host.Program.Start(RepoFolder());

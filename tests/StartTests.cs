@@ -36,12 +36,13 @@ namespace Tests
         public void SecondStartSkipsTheRealNameCheckAndShowsWhatTheFirstLeft()
         {
             Play.ToHall();
-            Play.Do("tap UIChapterGroup.OnClickEnterChapter", "wait 2");
+            Play.Do("tap UIChapterGroup.OnClickEnterChapter", "wait 2", "tap UIFightPanel.OnClickPause", "tap UIFightSetting.OnClickBackHome", "wait 620");
+            Assert.Contains("Energy: 47/50", Play.Screen());
             Play.Restart();
             string screen = Play.Screen();
             Assert.Contains("UIHallPanel", screen);
             Assert.DoesNotContain("UIRealName", screen);
-            Assert.Contains("Energy: 45/50", screen);
+            Assert.Contains("Energy: 47/50", screen); // the clock goes on from where the first start stopped
         }
 
         [Fact]

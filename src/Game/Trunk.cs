@@ -3,7 +3,8 @@
  * the managers on this object, keeps it across scene loads and builds the game-state machine; Start
  * enters GameState_Start. Everything else reaches the managers through the static members here.
  * CurrentTime is the wall clock's unix seconds at start plus the unscaled time run since,
- * currentZeroTime the local midnight of that day.
+ * currentZeroTime the local midnight of that day. The clock is saved when the app quits, and a start
+ * goes on from there when that is later than the wall clock, so saved times never lie ahead of it.
  * ClearData (logout; the caller then reloads scene "Trunk") wipes the save and PlayerPrefs, stops
  * the timers, forgets the models and destroys this object and the pool root, so the reloaded
  * scene's Trunk starts a new player.
@@ -23,6 +24,7 @@ namespace Game
         private static long startUnixTime;
         private static float startRealtime;
         private static long zoneOffset;
+        private const string ClockKey = "Clock";
 
         public static PanelManager PanelMgr { get; private set; }
         public static SaveManager SaveMgr { get; private set; }
@@ -116,6 +118,7 @@ namespace Game
 
             TimerMgr = new TimerManager();
             SaveMgr = new SaveManager();
+            startUnixTime = Math.Max(startUnixTime, SaveMgr.GetTimeStamp(ClockKey));
             SoundMgr = new SoundManager(gameObject);
             AdsMgr = Add<AdsManager>();
 
@@ -142,6 +145,14 @@ namespace Game
             {
                 TimerMgr.Update(Time.deltaTime * 1000f);
                 GameStateMgr.CurrentState?.Update();
+            }
+        }
+
+        private void OnApplicationQuit()
+        {
+            if (instance == this)
+            {
+                SaveMgr.SetTimeStamp(ClockKey, CurrentTime);
             }
         }
 

@@ -113,6 +113,19 @@ namespace UnityEngine.StandIn
             }
         }
 
+        // The player quits the app (the host's `quit` or the end of its input): OnApplicationQuit to every behaviour.
+        public static void Quit()
+        {
+            EnsureContext();
+            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+            {
+                if (!mb.m_Destroyed)
+                {
+                    Call(mb, Messages.Of(mb).OnApplicationQuit);
+                }
+            }
+        }
+
         public static void Reset()
         {
             EnsureContext();
@@ -138,6 +151,7 @@ namespace UnityEngine.StandIn
             Time.s_FixedTime = 0;
             Time.s_DeltaTime = 0;
             Time.s_TimeScale = 1f;
+            Random.Reseed();
             Placeholders.Reset();
         }
 
@@ -856,7 +870,7 @@ namespace UnityEngine.StandIn
 
         static readonly Dictionary<Type, Messages> s_Cache = new Dictionary<Type, Messages>();
 
-        internal MethodInfo Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy;
+        internal MethodInfo Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit;
 
         internal MethodInfo Get(Kind kind)
         {
@@ -886,6 +900,7 @@ namespace UnityEngine.StandIn
                 m.LateUpdate = Find(type, "LateUpdate");
                 m.OnDisable = Find(type, "OnDisable");
                 m.OnDestroy = Find(type, "OnDestroy");
+                m.OnApplicationQuit = Find(type, "OnApplicationQuit");
                 s_Cache[type] = m;
             }
             return m;

@@ -1,7 +1,8 @@
 /*
  * Stand-in for Unity's math value types: Vector2, Vector3, Vector4, Quaternion, Color, Mathf and
  * UnityEngine.Random. Plain float arithmetic with the members the scripts and the other stand-ins
- * use. Random draws from one System.Random with a fixed seed.
+ * use. Random draws from one System.Random, seeded anew at each start (Engine.Reset for a restart
+ * in one process): with GAME_RANDOM_SEED when that setting is a number, else differently each time.
  */
 using System;
 using System.Globalization;
@@ -287,7 +288,18 @@ namespace UnityEngine
 
     public static class Random
     {
-        static readonly System.Random rnd = new System.Random(12345);
+        static System.Random rnd = NewRandom();
+
+        internal static void Reseed()
+        {
+            rnd = NewRandom();
+        }
+
+        static System.Random NewRandom()
+        {
+            int seed;
+            return int.TryParse(Environment.GetEnvironmentVariable("GAME_RANDOM_SEED"), out seed) ? new System.Random(seed) : new System.Random();
+        }
 
         /// <summary>An int in [minInclusive, maxExclusive); minInclusive when the range is empty.</summary>
         public static int Range(int minInclusive, int maxExclusive)
