@@ -247,6 +247,7 @@ namespace Tests
             UnityEngine.Transform slot = Trunk.PanelMgr.Get<UIRiskShop>().ItemCont.GetChild(cheap);
             Assert.True(slot.GetChild(1).gameObject.activeSelf && !slot.GetChild(0).gameObject.activeSelf);
             Tap("tap UIGetRewardNew.OnClickCancel", "wait 1");
+            Assert.Contains("is hidden", Play.Do("tap UIRiskShop.OnClickBuy " + cheap)); // the sold offer's buy button is gone
 
             int dear = cheap == 0 ? 1 : 0;
             held = Held(Offers[dear]);

@@ -152,13 +152,13 @@ namespace Tests
         public void ChapterMapPicksALevelAndEntersItForFiveEnergy()
         {
             Hall();
-            Passed(1001, 2);
-            Assert.Contains("Index: 3", Play.Screen());
+            Passed(1002, 0);
+            Assert.Contains("Index: 1", Play.Screen());
 
-            Tap("tap UIChapterGroup.OnClickLittleNode 2", "tap UIChapterGroup.OnClickBToRight rightBtn", "wait 1",
-                "tap UIChapterGroup.OnClickEnterChapter", "tap UIChapterGroup.OnClickLittleNode 0");
+            Tap("tap UIChapterGroup.OnClickBToLeft leftBtn", "wait 1", "tap UIChapterGroup.OnClickLittleNode 2", "tap UIChapterGroup.OnClickBToRight rightBtn", "wait 1",
+                "tap UIChapterGroup.OnClickEnterChapter", "tap UIChapterGroup.OnClickLittleNode 1");
             Assert.Contains("请先通过前面的关卡...", Play.Screen());
-            Assert.Equal(50, Player.EnergyValue); // the pick on chapter 1 does not enter locked chapter 2
+            Assert.Equal(50, Player.EnergyValue); // 1-3 picked on chapter 1 does not start the locked 2-3
             Tap("tap UIChapterGroup.OnClickBToLeft leftBtn", "wait 1", "tap UIChapterGroup.OnClickLittleRefresh true",
                 "tap UIChapterGroup.OnClickEnterChapter", "wait 3");
             string screen = Play.Screen();

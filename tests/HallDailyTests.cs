@@ -153,6 +153,7 @@ namespace Tests
             Assert.Contains("TaskTxt: 1. 通关第1章第1关   0/1", s);
             Assert.Contains("DoingTxt: 进行中...", s);
             Assert.False(Trunk.PanelMgr.Get<Game.UI.UITaskInfo>().GetBtn.activeSelf);
+            Assert.Contains("its button GetBtn is hidden", Play.Do("tap UITaskInfo.OnClickGet")); // the unfinished task pays nothing
 
             Singleton<PlayerModel>.Ins.UpdateChapterNode(1001, 1);
             s = Play.Do("tap UITaskInfo.OnClickCancel", "wait 1", "tap UIChapterGroup.OnClickTaskInfo", "wait 1", "screen");

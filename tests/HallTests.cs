@@ -180,6 +180,7 @@ namespace Tests
             Assert.Contains("is not interactable", Play.Do("tap Trunk/Canvas/NormalLayer/UIHallPanel/AddEnergyBtn"));
             Play.Restart();
             Assert.Contains("is not interactable", Play.Do("tap Trunk/Canvas/NormalLayer/UIHallPanel/AddEnergyBtn"));
+            Assert.Contains("tap: UIHallPanel.OnClickAddEnergy: its button AddEnergyBtn is not interactable", Play.Do("tap UIHallPanel.OnClickAddEnergy"));
         }
 
         [Fact]
@@ -268,6 +269,7 @@ namespace Tests
             Assert.Contains("Content: 次数不足...", s);
             Assert.DoesNotContain("UISummonSuccess", s);
             Assert.Contains("tap: no active button", Play.Do("tap Trunk/Canvas/NormalLayer/UIHallPanel/ShopGroup/AddCoinBtn"));
+            Assert.Contains("its button AddCoinBtn is hidden", Play.Do("tap UIShopGroup.OnClickCoinAdd"));
         }
 
         [Fact]
@@ -352,7 +354,7 @@ namespace Tests
             Assert.Contains("Step1ContentTxt: 快看快看!!前面有个女孩儿好像被围了!!", s);
             s = Play.Do("tap UIGuidePanel.OnClickBack", "wait 5", "screen");
             Assert.Contains("Step1ContentTxt: WC?哪呢????好久没遇到妹纸了!!!", s);
-            Play.Do("tap UIGuidePanel.OnClickBack", "wait 5", "tap UIGuidePanel.OnClickBack", "wait 8", "tap UIGuidePanel.OnClickBack", "wait 8");
+            Play.Do("tap UIGuidePanel.OnClickBack", "wait 5", "tap UIGuidePanel.OnClickBack", "wait 11", "tap UIGuidePanel.OnClickBack", "wait 8");
             // summon as shown; the game stops until the star counter is shown, then a summon goes on
             s = Play.Do("tap CardItem_Fight.OnClickSummon", "wait 8", "screen");
             Assert.Contains("GuideStep4 (shown)", s);

@@ -62,6 +62,7 @@ namespace Tests
         public void ARunsReportsReachTheStatsServerAndTheTrackingSdk()
         {
             Play.ToHall();
+            Game.Trunk.SaveMgr.SetGuideStep(999); // past the guided first fight, which has no pause button
             // the camp is open after 2-5, with the bricks its level-up costs
             Singleton<PlayerModel>.Ins.PlayerInfo.BrickValue = 1000;
             Singleton<PlayerModel>.Ins.UpdateChapterNode(1002, 6);
@@ -125,6 +126,7 @@ namespace Tests
         public void MutedMusicStopsAndStaysMutedAfterARestart()
         {
             Play.ToHall();
+            Game.Trunk.SaveMgr.SetGuideStep(999); // past the guided first fight, which has no pause button
             Assert.Contains("playing: bgm_hall 60%", Play.Screen());
             Play.Do("tap UIChapterGroup.OnClickSetting", "tap UIHallSetting.OnClickMusic", "tap UIHallSetting.OnClickSound", "wait 1");
             Assert.DoesNotContain("bgm_hall", Play.Screen());

@@ -36,6 +36,7 @@ namespace Tests
         public void SecondStartSkipsTheRealNameCheckAndShowsWhatTheFirstLeft()
         {
             Play.ToHall();
+            Game.Trunk.SaveMgr.SetGuideStep(999); // past the guided first fight, which has no pause button
             Play.Do("tap UIChapterGroup.OnClickEnterChapter", "wait 2", "tap UIFightPanel.OnClickPause", "tap UIFightSetting.OnClickBackHome", "wait 620");
             Assert.Contains("Energy: 47/50", Play.Screen());
             Play.Restart();

@@ -4,12 +4,15 @@
  *   tap Type.Method [ARG]   the inspector binding of a button: call that public method of the
  *                           active component of that type (the newest one), then run one frame;
  *                           Type[Member=Value] picks the one whose field or property has that value;
+ *                           refused, as a tap on Unity, while every button that prefabs.json binds
+ *                           to the method is hidden (or a parent is) or not interactable;
  *   tap PATH                press the Button at that hierarchy path (its onClick), then run one frame;
  *   tap PATH TEXT           type TEXT into the InputField at that path, then run one frame;
  *   screen                  the open panels under Trunk/Canvas with the text they show (and how
  *                           far each bar that is not full is filled, and "NAME (shown)" for an
  *                           object that the panel's prefab holds hidden, that the panel has shown
- *                           and that shows no text, e.g. a pass or fail sign), then "playing:"
+ *                           and that shows no text, e.g. a pass or fail sign, or a button bound to a
+ *                           method that can be tapped now), then "playing:"
  *                           with the clips that the audio sources play and their volume;
  *   quit                    stop (Execute returns false).
  * ARG is converted to the parameter's type: a number, text, true/false, an enum value's name, or
@@ -170,6 +173,12 @@ namespace UnityEngine.StandIn
                     + (arg == null ? " without arguments" : " taking one argument"));
                 return;
             }
+            string off = ButtonOff(target, methodName, args);
+            if (off != null)
+            {
+                output.WriteLine("tap: " + typeName + "." + methodName + ": " + off);
+                return;
+            }
             try
             {
                 method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
@@ -179,6 +188,55 @@ namespace UnityEngine.StandIn
                 Engine.LogException(e);
             }
             Engine.Step();
+        }
+
+        // Why no button bound to the method can be tapped, or null when one can (or none is known).
+        static string ButtonOff(Component target, string methodName, object[] args)
+        {
+            string off = null;
+            foreach (string path in Placeholders.ButtonPaths(target.GetType(), methodName))
+            {
+                GameObject go = ButtonObject(target, path, args.Length > 0 ? args[0] : null);
+                if (go == null || Tappable(go))
+                {
+                    return null;
+                }
+                off = off ?? "its button " + path + (go.activeInHierarchy ? " is not interactable" : " is hidden");
+            }
+            return off;
+        }
+
+        // The object at a path of prefabs.json's "buttons" from the component, or null.
+        static GameObject ButtonObject(Component c, string path, object arg)
+        {
+            Transform t = null;
+            foreach (string part in path.Split('/'))
+            {
+                if (t == null)
+                {
+                    FieldInfo f = c.GetType().GetField(part, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+                    object v = part == "{arg}" ? arg : f?.GetValue(c);
+                    t = v is GameObject g ? g.m_Transform : v is Component k && !k.m_Destroyed ? k.m_GameObject.m_Transform : null;
+                    t = t ?? c.m_GameObject.m_Transform.m_Children.Find(x => x.name == part);
+                }
+                else
+                {
+                    int index;
+                    string n = part == "{arg}" ? Convert.ToString(arg, CultureInfo.InvariantCulture) : part;
+                    t = int.TryParse(n, out index) ? (index >= 0 && index < t.m_Children.Count ? t.m_Children[index] : null) : t.m_Children.Find(x => x.name == n);
+                }
+                if (t == null || t.m_GameObject.m_Destroyed)
+                {
+                    return null;
+                }
+            }
+            return t?.m_GameObject;
+        }
+
+        static bool Tappable(GameObject go)
+        {
+            Selectable s = go.m_Components.Find(x => x is Selectable && !x.m_Destroyed) as Selectable;
+            return go.activeInHierarchy && (s == null || (s.enabled && s.interactable));
         }
 
         static string MemberText(Component c, string member)
@@ -372,7 +430,32 @@ namespace UnityEngine.StandIn
                     }
                 }
             }
+            AddTappableButtons(panel.m_Transform, shown);
             return shown;
+        }
+
+        // The buttons bound to methods of the components under t that can be tapped now.
+        static void AddTappableButtons(Transform t, HashSet<GameObject> shown)
+        {
+            if (!t.m_GameObject.activeInHierarchy)
+            {
+                return;
+            }
+            foreach (Component c in t.m_GameObject.m_Components)
+            {
+                foreach (string path in c.m_Destroyed ? new List<string>() : Placeholders.ButtonPaths(c.GetType()))
+                {
+                    GameObject go = ButtonObject(c, path, null);
+                    if (go != null && Tappable(go))
+                    {
+                        shown.Add(go);
+                    }
+                }
+            }
+            foreach (Transform child in t.m_Children.ToArray())
+            {
+                AddTappableButtons(child, shown);
+            }
         }
 
         static bool ShowsText(Transform t)

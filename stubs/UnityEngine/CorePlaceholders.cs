@@ -9,13 +9,17 @@
  * child, and GetComponent of a missing engine or UI component adds it. GameObject.Find and
  * FindObjectOfType make the scene objects that prefabs.json lists.
  *
- * prefabs.json has three parts:
+ * prefabs.json has four parts:
  *   "components": { "<class>": { "<field>": value } }   serialized values of every placeholder
  *       component of that class or of a class derived from it;
  *   "prefabs": { "<asset name>": { "<class>|<fallback class>": { "<field>": value } } }
  *       what the root of that prefab carries; "{id}" in the name matches digits and is put into the
  *       class names, "*" matches anything; "<asset name>/<path>" is an object inside the prefab;
- *   "scene": { "<path>": { "<class>": { "<field>": value } } }   objects the scenes hold.
+ *   "scene": { "<path>": { "<class>": { "<field>": value } } }   objects the scenes hold;
+ *   "buttons": { "<class>.<method>": "<path>" or [ "<path>", ... ] }   the buttons that the inspector
+ *       binds to that method, where the code hides or turns them off: the path from the component
+ *       starts with a field or a child's name, then child names or indexes; "{arg}" is the tap's argument
+ *       (the object passed, or a child index).
  * In a class list, "active": false makes the object inactive.
  * A value is a number, text (an enum by name), true/false or an array of them. On a field of
  * GameObject, Transform or component type: null leaves it empty; a number is how many blank
@@ -44,6 +48,7 @@ namespace UnityEngine.StandIn
         static JObject s_Components;
         static List<Rule> s_Prefabs;
         static JObject s_Scene;
+        static JObject s_Buttons;
 
         // References by path, set once the whole object is made.
         static GameObject s_BuildRoot;
@@ -667,6 +672,33 @@ namespace UnityEngine.StandIn
             return comp;
         }
 
+        // The paths of the buttons bound to the method of that class, or none.
+        internal static string[] ButtonPaths(Type type, string method)
+        {
+            LoadData();
+            JToken paths = s_Buttons[type.FullName + "." + method];
+            if (paths == null)
+            {
+                return new string[0];
+            }
+            return paths is JArray list ? list.ToObject<string[]>() : new[] { (string)paths };
+        }
+
+        // The paths of the buttons bound to any method of that class that need no argument.
+        internal static List<string> ButtonPaths(Type type)
+        {
+            LoadData();
+            List<string> found = new List<string>();
+            foreach (KeyValuePair<string, JToken> entry in s_Buttons)
+            {
+                if (entry.Key.StartsWith(type.FullName + ".") && entry.Key.IndexOf('.', type.FullName.Length + 1) < 0)
+                {
+                    found.AddRange(Array.FindAll(ButtonPaths(type, entry.Key.Substring(type.FullName.Length + 1)), p => !p.Contains("{arg}")));
+                }
+            }
+            return found;
+        }
+
         // ---- prefabs.json ----
 
         static void LoadData()
@@ -687,6 +719,7 @@ namespace UnityEngine.StandIn
             }
             s_Components = root["components"] as JObject ?? new JObject();
             s_Scene = root["scene"] as JObject ?? new JObject();
+            s_Buttons = root["buttons"] as JObject ?? new JObject();
             s_Prefabs = new List<Rule>();
             JObject prefabs = root["prefabs"] as JObject ?? new JObject();
             foreach (KeyValuePair<string, JToken> entry in prefabs)
