@@ -4,7 +4,8 @@
  * enters GameState_Start. Everything else reaches the managers through the static members here.
  * CurrentTime is the wall clock's unix seconds at start plus the unscaled time run since,
  * currentZeroTime the local midnight of that day. The clock is saved when the app quits, and a start
- * goes on from there when that is later than the wall clock, so saved times never lie ahead of it.
+ * goes on from there when that is later than the wall clock, so times saved in one start do not lie
+ * in the future at the next.
  * ClearData (logout; the caller then reloads scene "Trunk") wipes the save and PlayerPrefs, stops
  * the timers, forgets the models and destroys this object and the pool root, so the reloaded
  * scene's Trunk starts a new player.
