@@ -443,7 +443,11 @@ namespace UnityEngine.StandIn
             }
             foreach (Component c in t.m_GameObject.m_Components)
             {
-                foreach (string path in c.m_Destroyed ? new List<string>() : Placeholders.ButtonPaths(c.GetType()))
+                if (c.m_Destroyed)
+                {
+                    continue;
+                }
+                foreach (string path in Placeholders.ButtonPaths(c.GetType()))
                 {
                     GameObject go = ButtonObject(c, path, null);
                     if (go != null && Tappable(go))
