@@ -438,6 +438,10 @@ namespace Tests
 
             Tap("tap UIReset.OnClickRevive", "wait 6");
             Assert.False(Shows("UIReset"));
+            Assert.Equal(EFightState.Game, Fm.FightState); // revived with the level's time again
+            Assert.DoesNotContain(Timer(0), Play.Screen());
+            Tap("wait " + Fm.ChapterModel.TotalTime);
+            Assert.False(Shows("UIReset"));
             Assert.True(Shows("UIGameFailed"));
             Assert.Equal(50, Player.EnergyValue);
 
@@ -513,6 +517,65 @@ namespace Tests
             Assert.True(skill.IsCDing);
             Assert.True(soldier.SkillCtrl.GetBuff(1003));
             Assert.True(soldier.Model.CurHitSpeed < speed);
+        }
+
+        [Fact]
+        public void TheMagicKnightHealsTheHurtAllyBesideItWhenItIsItselfTheMostHurt()
+        {
+            Hall();
+            Passed(1002, 1);
+            Enter(0, 1);
+            Tap("tap UIMonsterDetail.OnClickCancel", "wait 2");
+            SoliderBase knight = Units().Single(s => s is Solider_6008);
+            SoliderBase ally = Units().Where(s => s.View.CampType == ECampType.Red && s != knight)
+                .OrderBy(s => knight.View.GetDistance(s.View.transform)).First();
+            Assert.True(knight.View.GetDistance(ally.View.transform) <= knight.Model.HitDistance);
+            knight.Model.CurBlood = knight.Model.CurMaxBlood / 4;
+            ally.Model.CurBlood = ally.Model.CurMaxBlood / 2;
+            Tap("wait 3");
+            Assert.True(ally.Model.CurBlood > ally.Model.CurMaxBlood / 2);
+        }
+
+        [Fact]
+        public void AStunMetByAShorterOneLastsItsTimeLeft()
+        {
+            Hall();
+            Enter(0, 0);
+            SoliderBase boss = Fm.CampCtrl.RedCamp.Boss;
+            Action<float> stun = seconds => boss.StateCtrl.SwitchState(ESoliderState.BeCtrl, new object[] { ECtrlType.Giddy, seconds }, false);
+            stun(2);
+            Tap("wait 3");
+            Assert.NotEqual(ESoliderState.BeCtrl, boss.SoliderState);
+            stun(3);
+            Tap("wait 0.5");
+            stun(1); // 2.5 s are left of the 3 s stun
+            Tap("wait 2");
+            Assert.Equal(ESoliderState.BeCtrl, boss.SoliderState);
+            Tap("wait 1");
+            Assert.NotEqual(ESoliderState.BeCtrl, boss.SoliderState);
+        }
+
+        [Fact]
+        public void ASoldierViewTakenAgainFromThePoolLeavesTheHitEffectsOfItsLastLifeAlone()
+        {
+            Hall();
+            Enter(0, 0);
+            TapCard(0);
+            SoliderBase first = Units().Single(s => s is Solider_1003);
+            SoliderBase monster = Units().First(s => s is Solider_6001);
+            first.BeAttack(monster, first.View.BodyPoint.position); // shows the monster's hit effect
+            UnityEngine.GameObject effect = Enumerable.Range(0, Fm.UpEffectCont.childCount).Select(i => Fm.UpEffectCont.GetChild(i).gameObject)
+                .Last(o => o.name == monster.View.OnAttackEffectName());
+            Tap("wait 1");
+            first.BeAttack(first.Model.CurBlood, first.View.BodyPoint.position);
+            Tap("wait 2.5"); // the death played, and the card cooled down
+            TapCard(0);
+            SoliderBase second = Units().Single(s => s is Solider_1003);
+            Assert.Same(first.View, second.View);
+            Guardian.BeAttack(monster, Guardian.View.BodyPoint.position); // the same effect shown again, on the guardian
+            Assert.True(effect.activeSelf);
+            second.BeAttack(second.Model.CurBlood, second.View.BodyPoint.position);
+            Assert.True(effect.activeSelf);
         }
     }
 }

@@ -24,7 +24,7 @@ namespace Fight
             var bulletObj = PoolMgr.GetObj(bulletName);
             bulletObj.transform.SetParent(hitTrigget.View.transform.parent);
             bulletObj.transform.position = new Vector3(fire.x, fire.y, hitTrigget.View.transform.position.z - 0.001f);
-            float angle = Vector2.Angle(fire, hit);
+            float angle = Vector2.Angle(Vector2.right, hit - fire) * (hit.y < fire.y ? -1 : 1);
             bulletObj.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, angle));
             float time = Vector2.Distance(fire, hit) / speed;
             bulletObj.gameObject.SetActive(true);

@@ -329,6 +329,7 @@ namespace Fight
                                 this.ReBornCount += 1;
                                 //死亡次数记录
                                 ((Solider_3001)this.CampCtrl.BlueCamp.Boss).ResetBron();
+                                if (_lastTime >= ChapterModel.TotalTime) _lastTime = 0; // a fight lost on time gets its time again
                                 this.FightState = EFightState.Game;
                             }
                         }), false);

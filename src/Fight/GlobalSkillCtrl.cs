@@ -29,7 +29,7 @@ namespace Fight
 
         public void OnUpdate()
         {
-            for (int i = 0; i < SkillEffectList.Count; i++)
+            for (int i = SkillEffectList.Count - 1; i >= 0; i--)
             {
                 SkillEffectList[i].OnUpdate();
             }
@@ -88,17 +88,19 @@ namespace Fight
                 }
             }
             public float TimerCounter;
+            float FireTime;
             public void OnUpdate(List<SoliderBase> BeFirer)
             {
-                if (TimerCounter >= Interval)
+                if (TimerCounter >= FireTime + Interval)
                 {
                     OnTryFire(BeFirer);
-                    Interval += Interval;
+                    FireTime += Interval;
                 }
                 if (TimerCounter >= Skill.Model.SkillData.Skill_Duration)
                 {
                     CompleteCallBack?.Invoke();
                     TimerCounter = 0;
+                    FireTime = 0;
                 }
                 TimerCounter += Time.deltaTime;
             }
@@ -178,6 +180,7 @@ namespace Fight
             public Action<SoliderBase, List<SoliderBase>> SkillCompleteCallBack;
             public bool IsComplete = false;
             float TimeCounter = 0;
+            float FireTime = 0;
             public void Create(
                 SoliderBase Firer,
                 List<SoliderBase> BeFirers,
@@ -196,16 +199,17 @@ namespace Fight
                 this.SkillCompleteCallBack = SkillCompleteCallBack;
                 SkillStartCallBack?.Invoke(Firer, BeFirers);
                 TimeCounter = 0;
+                FireTime = 0;
                 IsComplete = false;
             }
             public void OnUpdate()
             {
                 if (IsComplete)
                     return;
-                if (TimeCounter >= Interval)
+                if (TimeCounter >= FireTime + Interval)
                 {
                     SkillFireCallBack?.Invoke(Firer, BeFirers);
-                    Interval += Interval;
+                    FireTime += Interval;
                 }
                 if (TimeCounter >= Duration)
                 {

@@ -53,9 +53,8 @@ namespace Fight
                 {
                     if (item.Model.SoliderId == 1004 && item.SoliderState == ESoliderState.Skill)
                     {//蛮族战士自身释放技能 不能被恋里有你buff 
-                        // Returning here ends the whole search with no target, so allies later in
-                        // the order are not checked on this call.
-                        return;
+                        // Skipped: allies later in the order are still checked.
+                        continue;
                     }
                     SkillTargets.Add(item);
                     return;

@@ -52,14 +52,13 @@ namespace Fight
             for (int i = 0; i < list.Count; i++)
             {
                 var s = list[i];
-                if (s.SoliderState != ESoliderState.Death && (float)(s.Model.CurBlood) / s.Model.CurMaxBlood < minBlood)
+                if (s != SkillOwner && s.SoliderState != ESoliderState.Death && (float)(s.Model.CurBlood) / s.Model.CurMaxBlood < minBlood)
                 {
                     targetSolider = s;
                     minBlood = (float)(s.Model.CurBlood) / s.Model.CurMaxBlood;
                 }
             }
-            // The owner is rejected after selection, so if it has the lowest ratio no one is
-            // targeted, even when another ally is hurt.
+            // The owner is skipped in the selection, so the most hurt of the others is targeted.
             if(targetSolider!=null && targetSolider!=SkillOwner)
             {
                 SkillTargets.Add(targetSolider);

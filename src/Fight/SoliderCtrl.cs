@@ -155,7 +155,7 @@ namespace Fight
                 }
                 if (tarSolider != null)
                 {
-                    if (solider == tarCamp.Boss && solider.View.CampType == ECampType.Blue)
+                    if (tarSolider == tarCamp.Boss && solider.View.CampType == ECampType.Blue)
                     {
                         solider.MoveTarget = tarCamp.View.Target2;
                     }

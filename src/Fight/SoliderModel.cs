@@ -193,7 +193,7 @@ namespace Fight
         public bool IsHitTrigger()
         {
             int value = Random.Range(0, 100);
-            return value <= HitTTValue;
+            return value < HitTTValue;
         }
     }
 }

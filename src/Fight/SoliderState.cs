@@ -98,6 +98,7 @@ namespace Fight
             {
                 this.Duration = float.Parse(objs[1].ToString());
             }
+            TimeCounter = 0;
             if (_showBuff == false)
             {
                 EffectTool.Ins.BuffTrigger(Solider, 1005);
@@ -127,6 +128,7 @@ namespace Fight
             {
                 this.Duration = float.Parse(objs[1].ToString());
             }
+            TimeCounter = 0;
             if (_showBuff == false)
             {
                 EffectTool.Ins.BuffTrigger(Solider, 1005);
@@ -157,6 +159,7 @@ namespace Fight
             {
                 this.Duration = float.Parse(objs[1].ToString());
             }
+            TimeCounter = 0;
             if (Solider.View.Pathfinding != null)
             {
                 Solider.View.Pathfinding.UpdateState(SideScrollerPathfinding.PathfindingState.MovingStop);
@@ -178,6 +181,7 @@ namespace Fight
                 _showBuff = true;
                 Solider.View.Pathfinding.Knockback(dir, () => {
                     EffectTool.Ins.BuffComplete(Solider, 1005);
+                    _showBuff = false;
                     Solider.View.Pathfinding.UpdateState(SideScrollerPathfinding.PathfindingState.MovingStop);
                     Solider.StateCtrl.SwitchState(ESoliderState.Idle);
                 });
@@ -197,6 +201,7 @@ namespace Fight
             {
                 this.Duration = float.Parse(objs[1].ToString());
             }
+            TimeCounter = 0;
             //添加buff
             if (_showBuff == false)
             {
@@ -315,7 +320,10 @@ namespace Fight
         public override void OnUpdate()
         {
             base.OnUpdate();
-            Pathfinding.UpdateTarget(Solider.MoveTarget);
+            if (Pathfinding != null)
+            {
+                Pathfinding.UpdateTarget(Solider.MoveTarget);
+            }
         }
         public override void OnExit()
         {

@@ -359,10 +359,14 @@ namespace Fight
 
             if (FightPanel != null && CreateTalk)
             {
-                SoliderTalk = FightPanel.CreateTalk(Model.SoliderData.soliderv, CampType);
+                if (SoliderTalk != null)
+                {
+                    Trunk.PoolMgr.PutObj(SoliderTalk.gameObject);
+                }
+                var talk = SoliderTalk = FightPanel.CreateTalk(Model.SoliderData.soliderv, CampType);
                 Trunk.TimerMgr.DoOnce(2000, () =>
                 {
-                    if (SoliderTalk != null)
+                    if (SoliderTalk != null && SoliderTalk == talk)
                     {
                         Trunk.PoolMgr.PutObj(SoliderTalk.gameObject);
                         SoliderTalk = null;
@@ -513,6 +517,7 @@ namespace Fight
         public virtual void BeKilled()
         {
             BeKilledCallBack?.Invoke();
+            BeKilledCallBack = null;
             foreach (var item in BuffDic)
             {
                 Trunk.PoolMgr.PutObj(item.Value);
@@ -597,7 +602,7 @@ namespace Fight
         public GameObject FireEffect(string effectName)
         {
             var effect = Trunk.PoolMgr.GetObj(effectName);
-            EffectPools.Remove(effect);
+            EffectPools.Add(effect);
             return effect;
         }
 
