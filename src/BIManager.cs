@@ -153,11 +153,15 @@ public class BIManager : MonoBehaviour
         Game.Trunk.HttpMgr.SendMsg(url, (res) => {
             Debug.Log("Response: " + res);
             BIEnterFight_s2c_data ret = LC.Newtonsoft.Json.JsonConvert.DeserializeObject<BIEnterFight_s2c_data>(res);
-            // Only a ret of 1 replaces battleId. Otherwise any previous id stays, and the next
-            // exit report uses it.
+            // Only a ret of 1 gives a battleId. Otherwise the previous id is cleared, and no exit
+            // report is sent for this level.
             if(ret.ret == 1)
             {
                 battleId = ret.battleId;
+            }
+            else
+            {
+                battleId = null;
             }
         });
     }
@@ -178,8 +182,8 @@ public class BIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Written only by EnterFightReport's response and read by ExitFightReport; nothing here clears
-    /// it.
+    /// Written only by EnterFightReport's response and read by ExitFightReport; a start response
+    /// whose ret is not 1 clears it.
     /// </summary>
     string battleId;
     /// <summary>

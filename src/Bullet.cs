@@ -50,7 +50,7 @@ public class Bullet : MonoBehaviour
             return;
         }
 
-        Vector2 dir = hitPoint - transform.position;
+        Vector2 dir = ((Vector2)(hitPoint - transform.position)).normalized;
         Vector3 moveDir = new Vector3(dir.x, dir.y, 0);
         transform.position += moveDir * speed * Time.deltaTime;
     }

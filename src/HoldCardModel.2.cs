@@ -27,13 +27,12 @@ public class HoldCardModel : Singleton<HoldCardModel>
       int fightTotalCount = 0;
       for (int i = 0; i < HoldCards.Count; i++)
       {
-         if (HoldCards[i].CardPot >= 0 && fightTotalCount <= 5)
+         if (HoldCards[i].CardPot >= 0 && fightTotalCount < 5)
          {
             FightCards.Add(HoldCards[i]);
             fightTotalCount++;
          }
-
-         if (fightTotalCount > 5)
+         else if (fightTotalCount >= 5)
          {
             HoldCards[i].CardPot = -1;
          }
@@ -80,6 +79,7 @@ public class HoldCardModel : Singleton<HoldCardModel>
       info.AttackExtra = cardValue.AttackLvAdd;
       info.Blood = cardValue.Blood;
       info.BloodExtra = cardValue.BloodLvAdd;
+      info.Fight = cardValue.FightValue;
    }
 
    public void LvUpCard(int id, int cost)
@@ -135,6 +135,7 @@ public class HoldCardModel : Singleton<HoldCardModel>
       }
       //再加入
       card.CardPot = carPot;
+      FightCards.Remove(card);
       FightCards.Add(card);
       Game.Trunk.SaveMgr.SaveHandCards(HoldCards);
       Game.Trunk.EventMgr.EventTrigger(ClientEventCode.UpdataFightValue);

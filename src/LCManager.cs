@@ -8,6 +8,7 @@
 using LeanCloud;
 using LeanCloud.Storage;
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -41,7 +42,7 @@ public class LCManager : MonoBehaviour
     { { 10001,"PlayerInfo" },
       { 10002,"CardInfo" } };
 
-    Queue<CallBackObj> MsgQueue = new Queue<CallBackObj>();
+    ConcurrentQueue<CallBackObj> MsgQueue = new ConcurrentQueue<CallBackObj>();
     public void Init()
     {
         // 初始化
@@ -54,9 +55,9 @@ public class LCManager : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        if(MsgQueue.Count > 0)
+        if(MsgQueue.TryDequeue(out CallBackObj callObj))
         {
-            MsgQueue.Dequeue().Trigger();
+            callObj.Trigger();
         }
     }
 

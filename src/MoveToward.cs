@@ -88,7 +88,7 @@ public class MoveToward : MonoBehaviour
         }
         else
         {
-            targetPos = new Vector2(target.position.x, transform.position.y);
+            targetPos = new Vector2(target.position.x, target.position.y);
             updateNormal = (targetPos - new Vector2(transform.position.x, transform.position.y)).normalized;
         }
         Vector2 curMove = updateNormal * Time.deltaTime * Speed;

@@ -54,9 +54,9 @@ public class PlayerModel : Singleton<PlayerModel>
                 {
                     //添加能量
                     this.UpdateEnergy(1);
-                    //保存到本地
-                    Game.Trunk.SaveMgr.SetTimeStamp("loginStamp", TimerUtil.GetNowTicks());
                 }
+                //保存到本地
+                Game.Trunk.SaveMgr.SetTimeStamp("loginStamp", TimerUtil.GetNowTicks());
             }
         });
     }
@@ -127,6 +127,8 @@ public class PlayerModel : Singleton<PlayerModel>
 
     private bool GetNewEnergy(long proTimeStamp,long nextTimeStamp)
     {
+        //保存起始时间到本地
+        Game.Trunk.SaveMgr.SetTimeStamp("loginStamp", TimerUtil.GetNowTicks());
         if (PlayerModel.Ins.PlayerInfo.EnergyValue < PlayerModel.Ins.PlayerInfo.MaxEnergyValue)//开始状态能量未满
         {
             int remain = (int)(nextTimeStamp - proTimeStamp) / energyTime;
@@ -136,8 +138,6 @@ public class PlayerModel : Singleton<PlayerModel>
             remain = Mathf.Min(remain, PlayerModel.Ins.PlayerInfo.MaxEnergyValue - PlayerModel.Ins.PlayerInfo.EnergyValue);
             this.UpdateEnergy(remain);
 
-            //保存起始时间到本地
-            Game.Trunk.SaveMgr.SetTimeStamp("loginStamp", TimerUtil.GetNowTicks());
             return true;
         }
 

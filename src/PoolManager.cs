@@ -1,5 +1,5 @@
 /*
- * Reuses GameObjects by name. Each name keys a list of every instance created for it, and an
+ * Reuses GameObjects by name. Each name keys a list of the live instances created for it, and an
  * instance counts as free when it is inactive. GetObj returns the first inactive instance, or
  * instantiates a new one from ResCache, then activates it. PutObj deactivates an object and
  * parents it under a per-name holder beneath a persistent root. Init must run first to create the
@@ -118,10 +118,11 @@ public class PoolManager : MonoBehaviour
 
         var pool = GetPool(objName);
         // The list counts every instance created under this name, in use or not. At 1000 entries a
-        // returned object is destroyed instead of parked. An object that GetObj did not create is
-        // parked but never added to the list, so GetObj cannot hand it out.
+        // returned object leaves the list and is destroyed instead of parked. An object that GetObj
+        // did not create is parked but never added to the list, so GetObj cannot hand it out.
         if(pool.Count >= MAXSIZE)
         {
+            pool.Remove(obj);
             Destroy(obj);
             return;
         }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Game.UI;
 
-public class RedPointMode : Singleton<PlotModel>
+public class RedPointMode : Singleton<RedPointMode>
 {
     public bool RefreshSevenRedPoint()
     {

@@ -14,11 +14,18 @@ public class ResHotUpdateMgr
         if (await ResHotUpdateTool.InitHotUpdate())
         {
             long size = await ResHotUpdateTool.GetDownloadResSize(resKeys);
-            if (size > 0)
+            if (ResHotUpdateTool.CurState == HotUpdateState.DownloadError)
+            {
+                callBack?.Invoke(EHotUpdateRes.NetWorkError);
+            }
+            else if (size > 0)
             {
                 DownLoadRes(resKeys, () =>
                 {
                     callBack?.Invoke(EHotUpdateRes.Success);
+                }, () =>
+                {
+                    callBack?.Invoke(EHotUpdateRes.NetWorkError);
                 });
             }
             else
@@ -41,9 +48,9 @@ public class ResHotUpdateMgr
         completeCallBack?.Invoke();
     }
 
-    public static void DownLoadRes(ArrayList resKeys, Action callBack = null)
+    public static void DownLoadRes(ArrayList resKeys, Action callBack = null, Action onError = null)
     {
-        ResHotUpdateTool.DownloadResource(resKeys, OnResDownloadProgress, null, OnDownLoadComplete);
+        ResHotUpdateTool.DownloadResource(resKeys, OnResDownloadProgress, onError, OnDownLoadComplete);
         void OnResDownloadProgress(float p)
         {
             EventMgr.EventTrigger(ClientEventCode.RefreshLoading, p, $"资源更新中..." + ((Math.Round(p, 2) * 100).ToString() + "%"));

@@ -37,6 +37,7 @@ public class ResHotUpdateTool
         }
 
         List<string> total = checkHandler.Result;
+        bool checkSucceeded = checkHandler.Status == AsyncOperationStatus.Succeeded;
         if (total != null && total.Count> 0)
         {
             CurState = HotUpdateState.UpdateCatalogs;
@@ -51,7 +52,7 @@ public class ResHotUpdateTool
         }
         Addressables.Release(checkHandler);
 
-        return true;
+        return checkSucceeded;
     }
 
     public static async Task<long> GetDownloadResSize(ArrayList labels, 

@@ -190,7 +190,7 @@ public class RiskShopModel : Singleton<RiskShopModel>
     public RiskShopItem GetRiskShopSkill()
     {
         RiskShopItem item = new RiskShopItem();
-        int type = MathUtil.GetOdds(coinTypes) + 1;
+        int type = MathUtil.GetOdds(skillOdds) + 1;
         int id = 0;
         int quality = 0;
         switch (type)

@@ -29,7 +29,10 @@ public class SysUtil : Singleton<SysUtil>
         {
             if (!GetSysUnlock(item.Key))
             {
-                LockSys.Add(item.Key);
+                if (!LockSys.Contains(item.Key))
+                {
+                    LockSys.Add(item.Key);
+                }
             }
             else
             {

@@ -74,7 +74,7 @@ public class TaskModel : Singleton<TaskModel>
         if(CurrentTask != null)
         {
             callBack?.Invoke(CurrentTask);
-            TaskInfo.TaskId = ++CurrentTask.ID;
+            TaskInfo.TaskId = CurrentTask.ID + 1;
             TaskInfo.TaskState = (int)ETaskState.Going;
             UpdateCurrentTask();
             Game.Trunk.EventMgr.EventTrigger(ClientEventCode.UpdateTaskUpdate);

@@ -12,6 +12,7 @@ public class UIFight_LittelHead : MonoBehaviour
     {
         HeadIcon.sprite = Game.Util.ResLoad.GetSprite("ItemIconAtlas", res);
         HeadIcon.SetNativeSize();
+        Dis = RNode.transform.localPosition.x - LNode.transform.localPosition.x;
         if (campType == ECampType.Red)
         {
             transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
@@ -22,7 +23,6 @@ public class UIFight_LittelHead : MonoBehaviour
             transform.localRotation = Quaternion.Euler(new Vector3(0, 180, 0));
             RefreshPro(0);
         }
-        Dis = RNode.transform.localPosition.x - LNode.transform.localPosition.x;
     }
 
     float Dis;

@@ -45,7 +45,7 @@ public class UIPanelBase : MonoBehaviour
             Destroy(gameObject);
             return;
         }
-        animator.Play("uiclose", 0, 0);
+        animator.Play(closeAni, 0, 0);
         int closeTimer = -1;
         closeTimer = Game.Trunk.TimerMgr.DoOnce(333, () =>
         {

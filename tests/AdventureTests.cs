@@ -329,6 +329,15 @@ namespace Tests
             PlayerModel.Ins.UpdateChapterNode(1004, 1);
             Play.Restart(); // the progress is read at the next start, as after the fight that made it
             Kinds(0.40, 0.25, 0.15, 0.20);
+
+            // the camp-skill pieces by the skill odds (35, 35, 30)
+            int[] skills = new int[3];
+            for (int i = 0; i < 4000; i++)
+            {
+                skills[RiskShopModel.Ins.GetRiskShopSkill().id - 40001]++;
+            }
+            Assert.InRange(skills[0] / 4000.0, 0.32, 0.38);
+            Assert.InRange(skills[2] / 4000.0, 0.27, 0.33);
         }
 
         // The share of each kind (card, coins, equipment, camp-skill pieces) in 4000 offers drawn.

@@ -167,6 +167,8 @@ namespace Tests
             Assert.Equal(45, Player.EnergyValue);
             Assert.Equal(Fm.ChapterModel.backImg, Fm.ChapterBG.sprite.name);
             Assert.Equal(EFightState.Game, Fm.FightState);
+            UIFight_LittelHead head = Trunk.PanelMgr.Get<UIFightPanel>().CreateLittleHead(1003, ECampType.Red);
+            Assert.Equal(head.RNode.localPosition.x, head.transform.localPosition.x); // a red head starts at the right end
 
             Tap("tap UIFightPanel.OnClickPause", "tap UIFightSetting.OnClickBackHome", "wait 3");
             Singleton<PlayerModel>.Ins.UpdateEnergy(-42);
@@ -175,6 +177,22 @@ namespace Tests
             Assert.Contains("体力值不足...", screen);
             Assert.DoesNotContain("UIFightPanel", screen);
             Assert.Equal(3, Player.EnergyValue);
+        }
+
+        [Fact]
+        public void APoolAtItsCapDestroysAReturnedObjectAndCountsItNoMore()
+        {
+            Play.NewPlayer();
+            List<UnityEngine.GameObject> taken = new List<UnityEngine.GameObject>();
+            for (int i = 0; i < 1000; i++)
+            {
+                taken.Add(Trunk.PoolMgr.GetObj("UISoliderTalk"));
+            }
+            Trunk.PoolMgr.PutObj(taken[0]);
+            Trunk.PoolMgr.PutObj(taken[1]); // 999 left: parked
+            Play.Do("wait 1");
+            Assert.True(taken[0] == null);
+            Assert.Same(taken[1], Trunk.PoolMgr.GetObj("UISoliderTalk"));
         }
 
         [Fact]

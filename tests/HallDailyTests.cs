@@ -163,6 +163,7 @@ namespace Tests
             Assert.Contains("CountTxt: 300", s);
             Assert.Contains("Coin: 1.3K", s);
             Assert.Contains("TaskTxt: 2. 累计招募1次   0/1", s);
+            Assert.Equal(1001, Trunk.ConfigMgr.TaskItem.TaskItemDic[1001].ID); // the claimed task's row keeps its id
             Play.Restart();
             Assert.Contains("TaskTxt: 2. 累计招募1次   0/1", Play.Screen());
         }

@@ -97,6 +97,7 @@ namespace Tests
             Assert.Contains("Lv: 2", s);
             Assert.Contains("Exp: [10%]", s);
             Assert.Contains("UIPlayerLvUp", s);
+            Assert.Equal(300, Player.FightValue); // the saved fight value follows the card's level
 
             // too few pieces: nothing is spent
             s = Play.Do("wait 2", "tap UIPlayerLvUp.OnClickCancel", "tap UISoliderCardInfo.OnClickLvUp", "wait 1", "screen");
@@ -152,6 +153,20 @@ namespace Tests
             Assert.Contains("Fight: 1150", s);
             Play.Restart();
             Assert.Contains("Fight: 1150", Play.Screen());
+
+            // a lineup card moved to another slot leaves its old one and takes the other card's place
+            CardInfo moved = Singleton<HoldCardModel>.Ins.FightCards[0];
+            Singleton<HoldCardModel>.Ins.CardToFight(moved, moved.CardPot % 5 + 1);
+            Assert.Equal(4, Singleton<HoldCardModel>.Ins.FightCards.Count);
+            Assert.Single(Singleton<HoldCardModel>.Ins.FightCards, moved);
+
+            // a save with six cards in slots: five join the lineup, the sixth leaves its slot
+            List<CardInfo> held = Singleton<HoldCardModel>.Ins.HoldCards;
+            held.ForEach(a => a.CardPot = held.IndexOf(a) % 5 + 1);
+            Trunk.SaveMgr.SaveHandCards(held);
+            Play.Restart();
+            Assert.Equal(5, Singleton<HoldCardModel>.Ins.FightCards.Count);
+            Assert.All(Singleton<HoldCardModel>.Ins.FightCards, a => Assert.True(a.CardPot > 0));
         }
 
         [Fact]

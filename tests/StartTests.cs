@@ -47,6 +47,20 @@ namespace Tests
         }
 
         [Fact]
+        public void EnergyComesBackAfterARestartOnlyForTheTimeBelowFull()
+        {
+            Play.ToHall();
+            Singleton<PlayerModel>.Ins.UpdateEnergy(-1);
+            Assert.Contains("Energy: 50/50", Play.Do("wait 300", "screen"));
+            // full for 15 minutes, then 5 spent: a start a minute later gives none of them back
+            Play.Do("wait 900");
+            Singleton<PlayerModel>.Ins.UpdateEnergy(-5);
+            Play.Do("wait 60");
+            Play.Restart();
+            Assert.Contains("Energy: 45/50", Play.Screen());
+        }
+
+        [Fact]
         public void RealNameRefusesAWrongIdNumberAndPassesWhenTriedAgain()
         {
             Play.NewPlayer();
