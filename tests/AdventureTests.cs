@@ -285,6 +285,7 @@ namespace Tests
             Assert.Equal(offers, Describe(Offers));
 
             List<RiskShopItem> before = Offers;
+            RiskShopModel.Ins.RiskShopInfo.timeStemp = Game.Util.TimerUtil.GetNowTicks() - 86400 + 5; // the day's countdown ends during the cooldown
             Tap("tap UIRiskShop.OnClickRefresh", "wait 4");
             Assert.Contains("Counter: 1/3", Play.Screen());
             Assert.NotSame(before, Offers);
@@ -298,7 +299,12 @@ namespace Tests
                 Play.Do("wait 310");
                 Assert.False(Trunk.PanelMgr.Get<UIRiskShop>().CDObj.activeSelf);
                 Tap("tap UIRiskShop.OnClickRefresh", "wait 4");
-                Assert.Contains("Counter: " + i + "/3", Play.Screen());
+                string cooldown = Play.Screen();
+                Assert.Contains("Counter: " + i + "/3", cooldown);
+                if (i < 3) // the third leaves no cooldown
+                {
+                    Assert.Matches("RefreshTimer: 0(5:00|4:5)", cooldown); // redrawn each second since the day's end, it still ticks once a second
+                }
             }
             Play.Do("wait 310");
             Tap("tap UIRiskShop.OnClickRefresh");

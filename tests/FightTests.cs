@@ -154,6 +154,12 @@ namespace Tests
             Hall();
             Passed(1002, 0);
             Assert.Contains("Index: 1", Play.Screen());
+            // a drag begun while an arrow's scroll plays ends that scroll: both arrows answer again
+            Tap("tap UIChapterGroup.OnClickBToLeft leftBtn", "wait 0.2");
+            ScrollUtil drag = Trunk.PanelMgr.Get<UIHallPanel>().ChapterGroup.ScrollUtil;
+            drag.OnBeginDrag(null);
+            drag.OnEndDrag(null);
+            Tap("wait 1", "tap UIChapterGroup.OnClickBToRight rightBtn", "wait 1");
 
             Tap("tap UIChapterGroup.OnClickBToLeft leftBtn", "wait 1", "tap UIChapterGroup.OnClickLittleNode 2", "tap UIChapterGroup.OnClickBToRight rightBtn", "wait 1",
                 "tap UIChapterGroup.OnClickEnterChapter", "tap UIChapterGroup.OnClickLittleNode 1");
@@ -480,6 +486,17 @@ namespace Tests
             Assert.Equal(ESoliderState.Death, boss.SoliderState);
             Assert.True(Shows("UIGameWin"));
             Assert.Equal(Monsters, Player.TotalJibaiMonster);
+
+            // a pooled bomb recycled by time plays its whole time again when it is reused
+            Game.Util.EffectUtil bomb = Trunk.PoolMgr.GetObj("Bullet_3001Bomb").GetComponent<Game.Util.EffectUtil>();
+            bomb.RecycleType = Game.Util.RecycleType.Time;
+            bomb.RecycleDelay = 1;
+            bomb.Create(UnityEngine.Vector3.zero);
+            Frames(1.5f, () => { });
+            Assert.False(bomb.gameObject.activeSelf);
+            Fight.EffectTool.Ins.Bomb(UnityEngine.Vector3.zero, "Bullet_3001Bomb");
+            Frames(0.5f, () => { });
+            Assert.True(bomb.gameObject.activeSelf);
         }
 
         [Fact]

@@ -72,6 +72,15 @@ namespace Tests
             Assert.Contains("BloodTxt: 2017", s);
             Assert.Contains("AttackTxt: 447", s);
             Assert.DoesNotContain("UIEquipDetail", s);
+
+            // the twin claws worn and taken off: no weapon model stays on the hero
+            Singleton<HeroModel>.Ins.EquipGet(9011, 1);
+            Play.Do("tap UIHeroGroup.OnClickBoxTab wuqi", "tap UIEquipItem.OnClickEquip", "wait 1", "tap UIEquipDetail.OnClickEquip", "wait 1");
+            Game.UI.UIHeroGroup hero = (Game.UI.UIHeroGroup)Trunk.PanelMgr.Get<Game.UI.UIHallPanel>().HeroTab.HallTab;
+            Assert.Equal(9011, Singleton<HeroModel>.Ins.HeroEquip.WuqiEquip.ID);
+            Assert.True(hero.Wuqi_left.gameObject.activeSelf && hero.Wuqi_Right.gameObject.activeSelf);
+            Play.Do(Hero + "0", "wait 1", "tap UIEquipDetail.OnClickUnEquip", "wait 1");
+            Assert.False(hero.Wuqi_left.gameObject.activeSelf || hero.Wuqi_Right.gameObject.activeSelf || hero.Wuqi.gameObject.activeSelf);
         }
 
         [Fact]

@@ -123,9 +123,10 @@ namespace Tests
             GiveCards(2, 10, 4, 5, 11);
             Singleton<HoldCardModel>.Ins.LvUpCard(3, 0);
             Play.Restart();
+            Trunk.ConfigMgr.CardData.Card[11].State = 0; // a card turned off in the table is left out, the cards after it are not
             // by quality: 投石手 (quality 3) first; by level: 步兵 (level 2) first
             string s = Play.Do("tap UIHallPanel.OnClickTab SoliderTab", "screen");
-            Assert.Contains("CardCollectTxt: 6/24", s);
+            Assert.Contains("CardCollectTxt: 6/23", s);
             Assert.StartsWith("LevelTxt: <color=#9D541F>1", s.Substring(s.IndexOf("LevelTxt:")));
             s = Play.Do("tap UICardGroup.OnClickSort", "screen");
             Assert.StartsWith("LevelTxt: <color=#67340F>2", s.Substring(s.IndexOf("LevelTxt:")));
@@ -247,6 +248,20 @@ namespace Tests
             Assert.Contains("Content: 领取冷却中...", Play.Do("wait 200", "tap UIShopGroup.OnClickBuySuper", "screen"));
             s = Play.Do("wait 160", "screen");
             Assert.DoesNotContain("后可再次领取", s);
+        }
+
+        [Fact]
+        public void ACooldownRunningWhenTheShopIsRefreshedStillHoldsTheNextClaim()
+        {
+            Play.ToHall();
+            Singleton<PlayerModel>.Ins.UpdateChapterNode(1004, 0);
+            Play.Restart();
+            string claims = "tap UIShopGroup.OnClickBuyEquip|wait 4|tap UIGetRewardNew.OnClickCancel|tap UIShopGroup.OnClickCommonSummon|wait 6|tap UISummonSuccess.OnClickSure";
+            Play.Do(("tap UIHallPanel.OnClickTab ShopTab|" + claims).Split('|'));
+            Trunk.PanelMgr.Get<Game.UI.UIHallPanel>().ShopGroup.RefreshShopInfo();
+            Play.Do(("wait 300|" + claims).Split('|'));
+            Assert.Contains("Content: 领取冷却中...", Play.Do("wait 2", "tap UIShopGroup.OnClickBuyEquip", "screen"));
+            Assert.Contains("Content: 召唤冷却中...", Play.Do("wait 2", "tap UIShopGroup.OnClickCommonSummon", "screen"));
         }
 
         [Fact]

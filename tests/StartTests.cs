@@ -172,6 +172,19 @@ namespace Tests
                 checkedSheets++;
             }
             Assert.True(checkedSheets >= 30, checkedSheets + " sheets");
+
+            // a start whose downloads fail goes on with the tables the last start saved
+            string url = Environment.GetEnvironmentVariable("GAME_CONFIG_URL");
+            Environment.SetEnvironmentVariable("GAME_CONFIG_URL", url + "gone/");
+            try
+            {
+                Play.Restart();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GAME_CONFIG_URL", url);
+            }
+            Assert.Contains("UIHallPanel", Play.Screen());
         }
 
         [Fact]

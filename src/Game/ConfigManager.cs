@@ -175,8 +175,8 @@ namespace Game
                 wirter.Write(bytes, 0, bytes.Length);
 
                 wirter.Dispose();
-                callBack?.Invoke(www.text);
             }
+            callBack?.Invoke(www.text);//a failed download leaves Load the copy saved by an earlier start
 
         }
 

@@ -182,11 +182,22 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
-        /// <summary>Stops the tween where it is, without calling OnComplete.</summary>
-        public static void Kill(this Tween t)
+        /// <summary>Stops the tween where it is, without calling OnComplete; with complete, it first takes its end value and calls OnComplete.</summary>
+        public static void Kill(this Tween t, bool complete = false)
         {
             if (t != null)
             {
+                if (complete && !t.killed && !t.done)
+                {
+                    if (!t.started)
+                    {
+                        t.started = true;
+                        t.Startup();
+                    }
+                    t.Goto(t.duration);
+                    t.done = true;
+                    Tween.Call(t.onComplete);
+                }
                 t.killed = true;
             }
         }

@@ -119,7 +119,7 @@ namespace Game.UI
                 {
                     if (cards[i].State == 0)
                     {
-                        return;
+                        continue;
                     }
                     
                     CardItem item = GameObject.Instantiate(cardItem, Content).GetComponent<CardItem>();

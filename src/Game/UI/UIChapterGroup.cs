@@ -346,7 +346,7 @@ namespace Game.UI
 		{
 		    if (ScrollTween != null)
 		    {
-		        ScrollTween.Kill();
+		        ScrollTween.Kill(true);
 		    }
 		}
 

@@ -329,6 +329,8 @@ namespace Game.UI
             else
             {
                 Wuqi.gameObject.SetActive(false);
+                Wuqi_left.gameObject.SetActive(false);
+                Wuqi_Right.gameObject.SetActive(false);
                 
                 WuqiIcon.gameObject.SetActive(false);
                 WuqiQuality.gameObject.SetActive(false);

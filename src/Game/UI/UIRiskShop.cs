@@ -60,10 +60,11 @@ namespace Game.UI
 
         private void _refreshShow()
         {
-            // Stop the previous countdown first, because this method also runs from inside that
-            // countdown and from the reroll callback; without this, loops would stack and the
-            // display would tick faster.
+            // Stop the previous countdowns first (the reroll cooldown too), because this method also
+            // runs from inside that countdown and from the reroll callback; without this, loops would
+            // stack and the display would tick faster.
             Trunk.TimerMgr.ClearTimer(couterTimer);
+            Trunk.TimerMgr.ClearTimer(refreshTimer);
             // Remaining time is the period minus the time elapsed since the shop's stamp; for
             // example, 3600 elapsed leaves 86400 - 3600 = 82800, shown as 23:00:00.
             leftTime = TimerUtil.GetNowTicks() - RiskShopModel.Ins.RiskShopInfo.timeStemp;

@@ -646,6 +646,7 @@ namespace Game.UI
             {
                 isCding = true;
                 TimerCounterTxt.text = _getEquipBoxDesc(leftTime);
+                Trunk.TimerMgr.ClearTimer(refreshEquipBoxWatchTimer);
                 refreshEquipBoxWatchTimer = Trunk.TimerMgr.DoLoop(1000, () =>
                 {
                     leftTime--;
@@ -737,6 +738,7 @@ namespace Game.UI
             {
                 _superBoxCding = true;
                 SuperWatchTxt.text = _getSuperBoxDesc(leftTime);
+                Trunk.TimerMgr.ClearTimer(refreshSuperBoxWatchTimer);
                 refreshSuperBoxWatchTimer = Trunk.TimerMgr.DoLoop(1000, () =>
                 {
                     leftTime--;
@@ -876,6 +878,7 @@ namespace Game.UI
             {
                 _brickBoxCding = true;
                 BrickWatchTxt.text = _getBrickBoxDesc(leftTime);
+                Trunk.TimerMgr.ClearTimer(refreshBrickBoxWatchTimer);
                 refreshBrickBoxWatchTimer = Trunk.TimerMgr.DoLoop(1000, () =>
                 {
                     leftTime--;
@@ -1017,6 +1020,7 @@ namespace Game.UI
             {
                 _skillBoxCding = true;
                 SkillWatchTxt.text = _getSkillBoxDesc(leftTime);
+                Trunk.TimerMgr.ClearTimer(refreshSkillBoxWatchTimer);
                 refreshSkillBoxWatchTimer = Trunk.TimerMgr.DoLoop(1000, () =>
                 {
                     leftTime--;
@@ -1190,6 +1194,7 @@ namespace Game.UI
             {
                 _commonSummonCding = true;
                 commonSummonLeftTxt.text = _getCommonSummonDesc(leftTime);
+                Trunk.TimerMgr.ClearTimer(refreshcommonSummonWatchTimer);
                 refreshcommonSummonWatchTimer = Trunk.TimerMgr.DoLoop(1000, () =>
                 {
                     leftTime--;
@@ -1319,6 +1324,7 @@ namespace Game.UI
             {
                 _limitSummonCding = true;
                 limitSummonLeftTxt.text = _getlimitSummonDesc(leftTime);
+                Trunk.TimerMgr.ClearTimer(refreshlimitSummonWatchTimer);
                 refreshlimitSummonWatchTimer = Trunk.TimerMgr.DoLoop(1000, () =>
                 {
                     leftTime--;
@@ -1415,6 +1421,7 @@ namespace Game.UI
             {
                 _AddCoinCding = true;
                 CoinWatchTxt.text = _getAddCoinDesc(leftTime);
+                Trunk.TimerMgr.ClearTimer(refreshAddCoinWatchTimer);
                 refreshAddCoinWatchTimer = Trunk.TimerMgr.DoLoop(1000, () =>
                 {
                     leftTime--;
@@ -1537,6 +1544,7 @@ namespace Game.UI
             {
                 _AddMoneyCding = true;
                 MoneyWatchTxt.text = _getAddMoneyDesc(leftTime);
+                Trunk.TimerMgr.ClearTimer(refreshAddMoneyWatchTimer);
                 refreshAddMoneyWatchTimer = Trunk.TimerMgr.DoLoop(1000, () =>
                 {
                     leftTime--;

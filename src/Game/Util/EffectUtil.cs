@@ -85,6 +85,7 @@ namespace Game.Util
         public void Create(Vector3 point)
         {
             PlaySpine();
+            TimeCounter = 0;
             if (EffectType == EffectType.Bomb)
             {
                 var effectParent = GetEffectParent();
