@@ -274,7 +274,7 @@ namespace Game.UI
             go.transform.SetParent(FloatValueCont);
             float randomX = 0;
             float randomY = 0;
-            if (UnityEngine.Random.Range(-1, 1) > 0)
+            if (UnityEngine.Random.Range(-1f, 1f) > 0)
             {
                 randomX = UnityEngine.Random.Range(-50, -20);
             }
@@ -283,7 +283,7 @@ namespace Game.UI
                 randomX = UnityEngine.Random.Range(20, 50);
             }
 
-            if (UnityEngine.Random.Range(-1, 1) > 0)
+            if (UnityEngine.Random.Range(-1f, 1f) > 0)
             {
                 randomY = UnityEngine.Random.Range(-50, -20);
             }

@@ -19,7 +19,7 @@ namespace Game.UI
             Banner.transform.localPosition = Vector3.zero;
             Banner.alpha = 1;
 
-            this.tween1 = Banner.DOFade(1, 0.5f).SetDelay(1);
+            this.tween1 = Banner.DOFade(0, 0.5f).SetDelay(1);
             this.tween2 = (Banner.transform as RectTransform).DOAnchorPosY(400, 1.5f).OnComplete(() => {
                 this.tween1 = null;
                 this.tween2 = null;
