@@ -95,6 +95,29 @@ namespace Tests
             Engine.Step();
         }
 
+        // The lineup: these cards, in this order, in the fight's card row.
+        static void Lineup(params int[] ids)
+        {
+            HoldCardModel cards = Singleton<HoldCardModel>.Ins;
+            cards.UpdateCards(ids.ToList());
+            cards.FightCards.ForEach(c => c.CardPot = -1);
+            cards.FightCards.Clear();
+            for (int i = 0; i < ids.Length; i++)
+            {
+                cards.CardToFight(cards.GetHoldCard(ids[i]), i);
+            }
+        }
+
+        // Runs frames until the condition holds, at most `seconds` of game time.
+        static void Until(float seconds, Func<bool> done)
+        {
+            for (int i = 0; i < (int)(seconds * 30) && !done(); i++)
+            {
+                Engine.Step();
+            }
+            Assert.True(done());
+        }
+
         static IEnumerable<SoliderBase> Units()
         {
             foreach (Camp camp in new Camp[] { Fm.CampCtrl.RedCamp, Fm.CampCtrl.BlueCamp })
@@ -513,6 +536,54 @@ namespace Tests
             Assert.True(skill.IsCDing);
             Assert.True(soldier.SkillCtrl.GetBuff(1003));
             Assert.True(soldier.Model.CurHitSpeed < speed);
+        }
+
+        [Fact]
+        public void TheWerewolfsSweepHitsEveryFoeInReachWithItsSkillValueFacingLeftAndAKillSkipsNoOne()
+        {
+            Hall();
+            Lineup(18);
+            Enter(0, 0);
+            TapCard(0);
+            SoliderBase wolf = Units().Single(s => s is Solider_1018);
+            SoliderBase boss = Fm.CampCtrl.RedCamp.Boss;
+            wolf.View.transform.position = boss.View.transform.position + new UnityEngine.Vector3(0.5f, 0, 0); // past the boss: every foe is on its left
+            Until(20, () => wolf.View.AttackAniName == "role_casting2"); // the sweep after the skill's strikes
+            List<SoliderBase> monsters = Units().Where(s => s.View.CampType == ECampType.Red && s != boss).ToList();
+            monsters.ForEach(s => s.Model.CurBlood = 1); // each falls to the sweep, one after another in the pool
+            int blood = boss.Model.CurBlood;
+            Until(1, () => boss.Model.CurBlood != blood);
+            Assert.Equal(-1f, wolf.View.transform.localScale.x);
+            Assert.Equal(UnityEngine.Mathf.CeilToInt(wolf.Model.CurHit * wolf.SkillCtrl.OwnSkills[0].Model.SkillCurrentValue / 100f), blood - boss.Model.CurBlood);
+            Assert.All(monsters, s => Assert.Equal(ESoliderState.Death, s.SoliderState));
+        }
+
+        [Fact]
+        public void ASoldierKilledInItsDashStopsAndOneKnockedBackInItsStrikesStaysControlled()
+        {
+            Hall();
+            Lineup(23, 15);
+            Enter(0, 0);
+            SoliderBase boss = Fm.CampCtrl.RedCamp.Boss;
+            Units().Where(s => s.View.CampType == ECampType.Red).ToList().ForEach(s => s.Model.CurBlood = 100000); // foes that last till the skills
+            TapCard(0);
+            SoliderBase rhino = Units().Single(s => s is Solider_1023);
+            Until(20, () => rhino.SoliderState == ESoliderState.Skill);
+            rhino.Model.CurBlood = 1;
+            rhino.BeAttack(boss, rhino.View.BodyPoint.position); // killed as its dash starts
+            UnityEngine.Vector3 at = rhino.View.transform.position;
+            Frames(1, () => Assert.Equal(at, rhino.View.transform.position));
+            Assert.Equal(ESoliderState.Death, rhino.SoliderState);
+
+            TapCard(1);
+            SoliderBase mage = Units().Single(s => s is Solider_1015);
+            Until(20, () => mage.SoliderState == ESoliderState.Skill);
+            Frames(0.3f, () => { });
+            mage.StateCtrl.SwitchState(ESoliderState.BeCtrl, new object[] { ECtrlType.KnockBack, UnityEngine.Vector3.left }); // knocked back in its first strike, as Solider_6002 does
+            Frames(0.3f, () => { }); // past the strike's half second, within the knockback
+            Assert.Equal(ESoliderState.BeCtrl, mage.SoliderState);
+            Assert.Equal(SideScrollerPathfinding.PathfindingState.Knockback, mage.View.Pathfinding.currentState);
+            Until(1, () => mage.SoliderState != ESoliderState.BeCtrl); // free again once the knockback ends
         }
     }
 }

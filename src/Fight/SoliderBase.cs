@@ -637,7 +637,7 @@ namespace Fight
                     SoliderBase enemy = CurEnmeys[i];
                     if (!enemy.CanBeAttack())
                     {
-                        return;
+                        continue;
                     }
                     enemy.BeAttack(this, enemy.View.TopPoint.position);
                 }

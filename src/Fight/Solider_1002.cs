@@ -25,12 +25,13 @@ namespace Fight
                     {
                         var cur_enemy = CurEnmeys[i];
                         if (cur_enemy.CanBeAttack() == false)
-                            return;
+                            continue;
                         cur_enemy.BeAttack(this, cur_enemy.View.TopPoint.position);
                         if (cur_enemy.Model.CurBlood <= 0)
                         {
                             cur_enemy.BeKilled();
                             CurEnmeys.Remove(cur_enemy);
+                            i--;
                         }
                     }
                 }

@@ -20,7 +20,7 @@ namespace Fight
                         var c = CurEnmeys[i];
                         if (!c.CanBeAttack())
                         {
-                            return;
+                            continue;
                         }
                     
                         c.BeAttack(this, c.View.TopPoint.position, (int)100);

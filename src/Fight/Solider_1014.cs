@@ -48,7 +48,7 @@ namespace Fight
         {
             if (starTween != null)
             {
-                starTween.Kill();
+                starTween.Kill(true);
             }
 
             if (starTween1 != null)
@@ -79,7 +79,7 @@ namespace Fight
                         var c = CurEnmeys[i];
                         if (!c.CanBeAttack())
                         {
-                            return;
+                            continue;
                         }
                     
                         c.BeAttack(this, c.View.transform.position, (int)100);

@@ -53,7 +53,7 @@ namespace Fight
             _skillCount = 0;
             _skillAttack(targets[0], _skillCount, () =>
                 {
-                    if (SoliderState != ESoliderState.Death)
+                    if (SoliderState != ESoliderState.Death && SoliderState != ESoliderState.BeCtrl)
                     {
                         StateCtrl.SwitchState(ESoliderState.Idle);
                     }

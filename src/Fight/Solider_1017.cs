@@ -13,7 +13,7 @@ namespace Fight
 
         public override void OnSkillTrigger(Skill skill, List<SoliderBase> targets)
         {
-            for (int i = 0; i < SoliderCtrl.OtherSoliderPool.Count; i++)
+            for (int i = SoliderCtrl.OtherSoliderPool.Count - 1; i >= 0; i--)
             {
                 var enemy = SoliderCtrl.OtherSoliderPool[i];
                 float enemyX = Mathf.Abs(enemy.View.transform.position.x - targets[0].View.transform.position.x);

@@ -113,7 +113,7 @@ namespace Fight
             if (skillAttackCounter >= 7)
             {
                 Vector3 dir = View.transform.localScale.x > 0 ? Vector3.right : Vector3.left;
-                for (int i = 0; i < SoliderCtrl.OtherSoliderPool.Count; i++)
+                for (int i = SoliderCtrl.OtherSoliderPool.Count - 1; i >= 0; i--)
                 {
                     var ene = SoliderCtrl.OtherSoliderPool[i];
                     if (ene != null && ene.SoliderState != ESoliderState.Death && ene.CanBeAttack())
@@ -125,7 +125,7 @@ namespace Fight
 
                         if (dir.x < 0 && View.transform.position.x > ene.View.transform.position.x && View.transform.position.x - ene.View.transform.position.x <= 3)
                         {
-                            ene.BeAttack(this, ene.View.BodyPoint.position, (int)(100));
+                            ene.BeAttack(this, ene.View.BodyPoint.position, SkillCtrl.OwnSkills[0].Model.SkillCurrentValue);
                         }
                     }
                 }

@@ -56,7 +56,7 @@ namespace Fight
                    if (isSkilling)//技能中
                    {
                        var soliders = SoliderCtrl.OtherSoliderPool;
-                       for (int i = 0; i < soliders.Count; i++)
+                       for (int i = soliders.Count - 1; i >= 0; i--)
                        {
                            var enemy = soliders[i];
                            if (enemy != null && enemy.CanBeAttack() && Math.Abs(enemy.View.transform.position.x - centerpos.x) <= 1.5f)
@@ -72,7 +72,7 @@ namespace Fight
                            var c = bs[i];
                            if (!c.CanBeAttack())
                            {
-                               return;
+                               continue;
                            }
 
                            c.BeAttack(this, c.View.TopPoint.position, (int)(100));

@@ -51,7 +51,7 @@ namespace Fight
 
                     });
 
-                for (int i = 0; i < SoliderCtrl.OtherSoliderPool.Count; i++)
+                for (int i = SoliderCtrl.OtherSoliderPool.Count - 1; i >= 0; i--)
                 {
                     var target = SoliderCtrl.OtherSoliderPool[i];
                     if (target.SoliderState != ESoliderState.Death && target.CanBeAttack() && Vector2.Distance(centerPos, target.View.transform.position) < 1.5f)
@@ -66,7 +66,7 @@ namespace Fight
         {
             if (starTween != null)
             {
-                starTween.Kill();
+                starTween.Kill(true);
             }
             if (starTween1 != null)
             {

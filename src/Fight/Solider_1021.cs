@@ -25,7 +25,7 @@ namespace Fight
             {
                 Trunk.TimerMgr.ClearTimer(skillTriggerTimer);
                 var enemys = SoliderCtrl.OtherSoliderPool;
-                for (int i = 0; i < enemys.Count; i++)
+                for (int i = enemys.Count - 1; i >= 0; i--)
                 {
                     var target = enemys[i];
                     if (target.SoliderState != ESoliderState.Death && target.CanBeAttack() &&

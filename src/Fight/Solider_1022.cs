@@ -36,7 +36,7 @@ namespace Fight
             });
             Trunk.TimerMgr.DoOnce(350, () =>
             {
-                for (int i = 0; i < SoliderCtrl.OtherSoliderPool.Count; i++)
+                for (int i = SoliderCtrl.OtherSoliderPool.Count - 1; i >= 0; i--)
                 {
                     var target = SoliderCtrl.OtherSoliderPool[i];
                     if (target != null && target.SoliderState != ESoliderState.Death && target.CanBeAttack() && Vector2.Distance(target.View.transform.position, centerPos) < 2f)
@@ -56,7 +56,7 @@ namespace Fight
             {
                 moveTween = null;
                 Trunk.PoolMgr.PutObj(skillObj);
-                for (int i = 0; i < SoliderCtrl.OtherSoliderPool.Count; i++)
+                for (int i = SoliderCtrl.OtherSoliderPool.Count - 1; i >= 0; i--)
                 {
                     var target = SoliderCtrl.OtherSoliderPool[i];
                     if (target != null && target.SoldierType != ESoldierType.Boss && target.SoliderState != ESoliderState.Death && View.GetDistance(target.View.transform) < 2f)

@@ -26,19 +26,19 @@ namespace Fight
             Vector3 endPos = enemy.View.transform.position;
             endPos = new Vector3(endPos.x - 1, endPos.y, endPos.z);
             Vector3 dir = this.View.transform.position.x < enemy.View.transform.position.x ? Vector3.right : Vector3.left;
-            View.transform.DOMove(endPos, 0.5f).OnComplete(() =>
+            Tween dash = View.transform.DOMove(endPos, 0.5f).OnComplete(() =>
             {
                 StateCtrl.SwitchState(ESoliderState.Idle);
             }).OnUpdate(() =>
             {
-                for (int i = 0; i < SoliderCtrl.OtherSoliderPool.Count; i++)
+                for (int i = SoliderCtrl.OtherSoliderPool.Count - 1; i >= 0; i--)
                 {
                     var target = SoliderCtrl.OtherSoliderPool[i];
                     if (target != null && target != enemy && target.SoldierType != ESoldierType.Boss && target.SoliderState != ESoliderState.Death && target.View.GetDistance(View.transform) <= 1.5f &&
                         !knockbackEnemys.Contains(target))
                     {
                         knockbackEnemys.Add(target);
-                        target.BeAttack(this, enemy.View.BodyPoint.position);
+                        target.BeAttack(this, target.View.BodyPoint.position);
                         if (target.CanBeKnockback())
                         {
                             target.StateCtrl.SwitchState(ESoliderState.BeCtrl, new object[] { ECtrlType.KnockBack, dir });
@@ -46,6 +46,7 @@ namespace Fight
                     }
                 }
             });
+            BeKilledCallBack += (e) => dash.Kill();
             base.OnSkillStart(skill, targets);
         }
         public override void OnSkillComplete(Skill skill, List<SoliderBase> targets)

@@ -165,7 +165,7 @@ namespace Fight
                         var s1 = bs[i];
                         if (s1.CanBeAttack() == false)
                         {
-                            return;
+                            continue;
                         }
 
                         s1.BeAttack(this, s1.View.TopPoint.position);
@@ -246,6 +246,7 @@ namespace Fight
                         {
                             s1.BeKilled();
                             CurEnmeys.Remove(s1);
+                            i--;
                         }
                     }
                 }
@@ -346,7 +347,7 @@ namespace Fight
                             var s2 = SoliderCtrl.OtherSoliderPool[i1];
                             if (s2.CanBeAttack() == false)
                             {
-                                return;
+                                continue;
                             }
 
                             if (Mathf.Abs(View.transform.position.x - s2.View.transform.position.x) <= 1.5f &&
@@ -357,6 +358,7 @@ namespace Fight
                                 {
                                     s2.BeKilled();
                                     CurEnmeys.Remove(s2);
+                                    i1--;
                                 }
                             }
                         }
@@ -462,7 +464,7 @@ namespace Fight
                 _attackCount++;
             }
 
-            if (_attackCount == 1)
+            if (_attackCount == 1 && CurEnmeys.Count > 0)
             {
                 var curDroneSoldier = CurEnmeys[0];
                 curDroneSoldier.View.TriggerEffect("HeroWeapon_3",
@@ -582,7 +584,7 @@ namespace Fight
                         var s2 = SoliderCtrl.OtherSoliderPool[i1];
                         if (s2.CanBeAttack() == false)
                         {
-                            return;
+                            continue;
                         }
 
                         if (Mathf.Abs(s1.View.transform.position.x - s2.View.transform.position.x) <= 1.5f &&
@@ -593,6 +595,7 @@ namespace Fight
                             {
                                 s2.BeKilled();
                                 CurEnmeys.Remove(s2);
+                                i1--;
                             }
                         }
                     }
@@ -641,6 +644,7 @@ namespace Fight
                             {
                                 s2.BeKilled();
                                 CurEnmeys.Remove(s2);
+                                i1--;
                             }
                         }
                     }
@@ -655,6 +659,7 @@ namespace Fight
                             {
                                 s2.BeKilled();
                                 CurEnmeys.Remove(s2);
+                                i1--;
                             }
                         }
                     }
@@ -868,6 +873,7 @@ namespace Fight
                             {
                                 otherSolider.BeKilled();
                                 CurEnmeys.Remove(otherSolider);
+                                i--;
                             }
                         }
                     }
@@ -927,10 +933,11 @@ namespace Fight
                                 {
                                     s2.BeKilled();
                                     CurEnmeys.Remove(s2);
+                                    i1--;
                                 }
                             }
                         }
-                        else
+                        else if (View.transform.localScale.x <= 0f)
                         {
                             if (s2 != s1 && s2.View.transform.position.x <= s1.View.transform.position.x &&
                                 Mathf.Abs(s2.View.transform.position.y - s1.View.transform.position.y) <= 1f &&
@@ -941,6 +948,7 @@ namespace Fight
                                 {
                                     s2.BeKilled();
                                     CurEnmeys.Remove(s2);
+                                    i1--;
                                 }
                             }
                         }
@@ -1020,6 +1028,7 @@ namespace Fight
                                 {
                                     otherSolider.BeKilled();
                                     CurEnmeys.Remove(otherSolider);
+                                    i--;
                                 }
                             }
                         }
@@ -1067,6 +1076,7 @@ namespace Fight
                                 {
                                     otherSolider.BeKilled();
                                     CurEnmeys.Remove(otherSolider);
+                                    i--;
                                 }
                             }
                         }

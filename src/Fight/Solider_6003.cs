@@ -45,7 +45,7 @@ namespace Fight
                         var beshoot = bs[i];
                         if (!beshoot.CanBeAttack())
                         {
-                            return;
+                            continue;
                         }
                         beshoot.BeAttack(this, beshoot.View.TopPoint.position);
                     }

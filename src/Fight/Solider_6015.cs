@@ -24,7 +24,7 @@ namespace Fight
                     {
                         var cur_enemy = CurEnmeys[i];
                         if (cur_enemy.CanBeAttack() == false)
-                            return;
+                            continue;
                         cur_enemy.BeAttack(this, cur_enemy.View.TopPoint.position);
                     }
                 }

@@ -182,11 +182,16 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
-        /// <summary>Stops the tween where it is, without calling OnComplete.</summary>
-        public static void Kill(this Tween t)
+        /// <summary>Stops the tween where it is, without calling OnComplete; with complete, sets it to its end and calls OnComplete first.</summary>
+        public static void Kill(this Tween t, bool complete = false)
         {
             if (t != null)
             {
+                if (complete && !t.killed && !t.done)
+                {
+                    t.elapsed = t.delay + t.duration;
+                    t.Advance(0f);
+                }
                 t.killed = true;
             }
         }
