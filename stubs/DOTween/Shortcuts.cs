@@ -182,21 +182,15 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
-        /// <summary>Stops the tween where it is, without calling OnComplete; with complete, it first takes its end value and calls OnComplete.</summary>
+        /// <summary>Stops the tween where it is, without calling OnComplete; with complete, sets it to its end and calls OnComplete first.</summary>
         public static void Kill(this Tween t, bool complete = false)
         {
             if (t != null)
             {
                 if (complete && !t.killed && !t.done)
                 {
-                    if (!t.started)
-                    {
-                        t.started = true;
-                        t.Startup();
-                    }
-                    t.Goto(t.duration);
-                    t.done = true;
-                    Tween.Call(t.onComplete);
+                    t.elapsed = t.delay + t.duration;
+                    t.Advance(0f);
                 }
                 t.killed = true;
             }
