@@ -397,14 +397,8 @@ namespace Tests
             };
             string errors = Errors(() => fights.ToList().ForEach(f =>
             {
+                Lineup(f.Cards);
                 HoldCardModel cards = Singleton<HoldCardModel>.Ins;
-                cards.UpdateCards(f.Cards.ToList());
-                cards.FightCards.ForEach(c => c.CardPot = -1);
-                cards.FightCards.Clear();
-                for (int i = 0; i < f.Cards.Length; i++)
-                {
-                    cards.CardToFight(cards.GetHoldCard(f.Cards[i]), i);
-                }
                 while (cards.GetHoldCard(11).Lv < 10)
                 {
                     cards.LvUpCard(11, 0); // the bomber lives to its skill
