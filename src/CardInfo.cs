@@ -17,28 +17,3 @@ public class CardInfo
         get { return Game.Trunk.ConfigMgr.GetCard(Id); }
     }
 }
-
-
-public class CampInfo
-{
-    public int Blood;
-    public int Attack;
-    public int Level = 1;
-
-    public CampInfo()
-    {
-        Level = 1;
-        Blood = 1000;
-        Attack = 50;
-    }
-}
-
-
-public class ShopItemInfo
-{
-    public int itemId;
-    public int buyCount;
-    public int buyCount2;
-    public long buyTime;
-    
-}
