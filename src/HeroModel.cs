@@ -136,10 +136,10 @@ public class HeroModel : Singleton<HeroModel>
     {
         for (int i = 0; i < equipItems.Count; i++)
         {
-            EquipItemInfo itemInfo2 = equipItems[i];
-            if (HeroEquip.AllEquips.Contains(itemInfo2))
+            EquipItemInfo equipItem = equipItems[i];
+            if (HeroEquip.AllEquips.Contains(equipItem))
             {
-                HeroEquip.AllEquips.Remove(itemInfo2);
+                HeroEquip.AllEquips.Remove(equipItem);
             }
         }
         itemInfo.Quality++;
@@ -410,7 +410,7 @@ public class HeroEquipInfo
     /// <returns></returns>
     public HeroAttributeData GetEquipAddAttribute(EquipItemInfo equipItem, HeroAttributeData heroBase)
     {
-        HeroAttributeData itemInfo = new HeroAttributeData();
+        HeroAttributeData extraAttribute = new HeroAttributeData();
         Equip equipData = Game.Trunk.ConfigMgr.GetEquip(equipItem.ID);
         float attackRatio = 0f;
         float bloodRatio = 0f;
@@ -443,10 +443,10 @@ public class HeroEquipInfo
                 break;
         }
         
-        itemInfo.CurAttack = Mathf.CeilToInt(heroBase.CurAttack * attackRatio);
-        itemInfo.CurBlood = Mathf.CeilToInt(heroBase.CurBlood * bloodRatio);
+        extraAttribute.CurAttack = Mathf.CeilToInt(heroBase.CurAttack * attackRatio);
+        extraAttribute.CurBlood = Mathf.CeilToInt(heroBase.CurBlood * bloodRatio);
 
-        return itemInfo;
+        return extraAttribute;
     }
     
 }

@@ -36,13 +36,13 @@ public class ResHotUpdateTool
             await Task.Delay(50);
         }
 
-        List<string> total = checkHandler.Result;
+        List<string> catalogs = checkHandler.Result;
         bool checkSucceeded = checkHandler.Status == AsyncOperationStatus.Succeeded;
-        if (total != null && total.Count> 0)
+        if (catalogs != null && catalogs.Count> 0)
         {
             CurState = HotUpdateState.UpdateCatalogs;
             AsyncOperationHandle<List<IResourceLocator>> updateHandler =
-                Addressables.UpdateCatalogs(total, false);
+                Addressables.UpdateCatalogs(catalogs, false);
             while (!updateHandler.IsDone)
             {
                 await Task.Delay(50);

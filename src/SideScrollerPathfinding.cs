@@ -90,9 +90,9 @@ public class SideScrollerPathfinding : MonoBehaviour
         Vector3 targetPos = new Vector3(currentTarget.position.x, currentTarget.position.y, currentTarget.position.y);
         Vector3 direction = (targetPos - transform.position).normalized;
         float currentDir = Mathf.Sign(transform.localScale.x);
-        float dir_X = Mathf.Abs(transform.position.x - targetPos.x);
-        float dir_Y = Mathf.Abs(transform.position.y - targetPos.y);
-        if (dir_X > stopDistance.x || dir_Y > stopDistance.y)
+        float dist_X = Mathf.Abs(transform.position.x - targetPos.x);
+        float dist_Y = Mathf.Abs(transform.position.y - targetPos.y);
+        if (dist_X > stopDistance.x || dist_Y > stopDistance.y)
         {
             //击退后会有一帧的缓冲时间，防止归位发生的变向
             if (knockbackTimer <= 0.05f)
@@ -124,9 +124,9 @@ public class SideScrollerPathfinding : MonoBehaviour
 
     }
 
-    public void UpdateTarget(Transform taregt)
+    public void UpdateTarget(Transform target)
     {
-        currentTarget = taregt;
+        currentTarget = target;
     }
     public void UpdateState(PathfindingState moveState)
     {
