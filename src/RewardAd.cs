@@ -66,9 +66,9 @@ public class RewardAd
     /// Logs the shown, best, bidding, cached and load info from the current ad's mediation manager,
     /// and reports the shown ad's sub-channel to LogEventMgr. It needs rewardAd to be set.
     /// </summary>
-    static void LogMediationInfo(RewardAd example)
+    static void LogMediationInfo(RewardAd rewardAd)
     {
-        MediationAdEcpmInfo showEcpm = example.rewardAd.GetMediationManager().GetShowEcpm();
+        MediationAdEcpmInfo showEcpm = rewardAd.rewardAd.GetMediationManager().GetShowEcpm();
         if (showEcpm != null)
         {
             LogUtils.LogMediationAdEcpmInfo(showEcpm, "GetShowEcpm");
@@ -77,25 +77,25 @@ public class RewardAd
             Game.Trunk.LogEventMgr.ShowAds_Event(showEcpm.subChannel, rewardId, true);
         }
 
-        MediationAdEcpmInfo bestEcpm = example.rewardAd.GetMediationManager().GetBestEcpm();
+        MediationAdEcpmInfo bestEcpm = rewardAd.rewardAd.GetMediationManager().GetBestEcpm();
         if (bestEcpm != null)
         {
             LogUtils.LogMediationAdEcpmInfo(bestEcpm, "GetBestEcpm");
         }
 
-        List<MediationAdEcpmInfo> multiBiddingList = example.rewardAd.GetMediationManager().GetMultiBiddingEcpm();
+        List<MediationAdEcpmInfo> multiBiddingList = rewardAd.rewardAd.GetMediationManager().GetMultiBiddingEcpm();
         foreach (var item in multiBiddingList)
         {
             LogUtils.LogMediationAdEcpmInfo(item, "GetMultiBiddingEcpm");
         }
 
-        List<MediationAdEcpmInfo> cacheList = example.rewardAd.GetMediationManager().GetCacheList();
+        List<MediationAdEcpmInfo> cacheList = rewardAd.rewardAd.GetMediationManager().GetCacheList();
         foreach (var item in cacheList)
         {
             LogUtils.LogMediationAdEcpmInfo(item, "GetCacheList");
         }
 
-        List<MediationAdLoadInfo> loadInfoList = example.rewardAd.GetMediationManager().GetAdLoadInfo();
+        List<MediationAdLoadInfo> loadInfoList = rewardAd.rewardAd.GetMediationManager().GetAdLoadInfo();
         foreach (var item in loadInfoList)
         {
             LogUtils.LogAdLoadInfo(item);
@@ -147,15 +147,12 @@ public class RewardAd
         }
         public void OnAdShow()
         {
-            var currentThreadId = Thread.CurrentThread.ManagedThreadId;
-            var mainThreadId = Example.MainThreadId;
             // Unlike the handlers guarded by AdsManager.MainThreadId, this logging runs on
             // whatever thread the show event arrives on.
             LogMediationInfo(rewardAd);
         }
         public void OnAdVideoBarClick()
         {
-            bool isMainThread = Thread.CurrentThread.ManagedThreadId == Example.MainThreadId;
         }
         public void OnAdClose()
         {
@@ -185,7 +182,6 @@ public class RewardAd
 
         public void OnVideoComplete()
         {
-            bool isMainThread = Thread.CurrentThread.ManagedThreadId == Example.MainThreadId;
         }
         public void OnVideoError()
         {
@@ -234,22 +230,18 @@ public class RewardAd
     /// </summary>
     public sealed class RewardAgainAdInteractionListener : IRewardAdInteractionListener
     {
-        private AdsManager example;
-        public RewardAgainAdInteractionListener(AdsManager example)
+        private AdsManager adsManager;
+        public RewardAgainAdInteractionListener(AdsManager adsManager)
         {
-            this.example = example;
+            this.adsManager = adsManager;
         }
         public void OnAdShow()
         {
             Debug.Log("CSJM_Unity " + $"again rewardVideoAd show on main thread: {Thread.CurrentThread.ManagedThreadId == Example.MainThreadId}");
-            var currentThreadId = Thread.CurrentThread.ManagedThreadId;
-            var mainThreadId = Example.MainThreadId;
         }
         public void OnAdVideoBarClick()
         {
             Debug.Log("CSJM_Unity " + $"again rewardVideoAd bar click on main thread: {Thread.CurrentThread.ManagedThreadId == Example.MainThreadId}");
-            var currentThreadId = Thread.CurrentThread.ManagedThreadId;
-            var mainThreadId = Example.MainThreadId;
         }
         public void OnAdClose()
         {
@@ -258,27 +250,19 @@ public class RewardAd
         public void OnVideoSkip()
         {
             Debug.Log("CSJM_Unity " + $"again rewardVideoAd skip on main thread: {Thread.CurrentThread.ManagedThreadId == Example.MainThreadId}");
-            var currentThreadId = Thread.CurrentThread.ManagedThreadId;
-            var mainThreadId = Example.MainThreadId;
         }
 
         public void OnVideoComplete()
         {
             Debug.Log("CSJM_Unity " + $"again rewardVideoAd complete on main thread: {Thread.CurrentThread.ManagedThreadId == Example.MainThreadId}");
-            var currentThreadId = Thread.CurrentThread.ManagedThreadId;
-            var mainThreadId = Example.MainThreadId;
         }
         public void OnVideoError()
         {
             Debug.LogError("CSJM_Unity " + $"again rewardVideoAd error on main thread: {Thread.CurrentThread.ManagedThreadId == Example.MainThreadId}");
-            var currentThreadId = Thread.CurrentThread.ManagedThreadId;
-            var mainThreadId = Example.MainThreadId;
         }
         public void OnRewardArrived(bool isRewardValid, int rewardType, IRewardBundleModel extraInfo)
         {
             Debug.Log("CSJM_Unity " + $"again OnRewardArrived verify:{isRewardValid} rewardType:{rewardType} extraInfo:{extraInfo} on main thread: {Thread.CurrentThread.ManagedThreadId == Example.MainThreadId}");
-            var currentThreadId = Thread.CurrentThread.ManagedThreadId;
-            var mainThreadId = Example.MainThreadId;
         }
     }
 
