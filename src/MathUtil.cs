@@ -217,7 +217,7 @@ public static class MathUtil
         {
             return seconds;
         }
-        return Math.Min(seconds, (long)row.MaxTime);
+        return Math.Min(seconds, row.MaxTime);
     }
 
     /// <summary>

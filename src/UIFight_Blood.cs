@@ -39,7 +39,7 @@ public class UIFight_Blood : MonoBehaviour
     }
     public void RefreshBlood(int curBlood, int totalBlood)
     {
-        BloodFill.fillAmount = ((float)curBlood / (float)totalBlood);
+        BloodFill.fillAmount = (float)curBlood / totalBlood;
         bloodTxt.text = string.Format("{0}/{1}", curBlood, totalBlood);
     }
 

@@ -62,7 +62,7 @@ namespace Quick
                             float max = 4 * 1.0f / 3;
                             multiple = IsPhone() ? (multiple > min ? 1 : multiple / min) : (multiple > max ? 1.0f : multiple / max - 0.02f);
 
-                            ((RectTransform)adInfo.target).localScale = new Vector3(adInfo.scale * multiple, adInfo.scale * multiple, ((RectTransform)adInfo.target).localScale.z);
+                            adInfo.target.localScale = new Vector3(adInfo.scale * multiple, adInfo.scale * multiple, adInfo.target.localScale.z);
                             adInfo.target.anchoredPosition3D = adInfo.offsetBaseOnOrigial ? Vector3.zero + adInfo.positionOffset : adInfo.target.anchoredPosition3D + adInfo.positionOffset;
                         }
                         catch (System.Exception e)
