@@ -26,7 +26,7 @@ public class FightChapter : FightBase
 
             FightManager.Instance.InitStars = 30;
             FightManager.Instance.CurrentStarsTemp = 30;
-            FightManager.Instance.CurrentStars = (int)Mathf.FloorToInt(FightManager.Instance.CurrentStarsTemp);
+            FightManager.Instance.CurrentStars = Mathf.FloorToInt(FightManager.Instance.CurrentStarsTemp);
         }
         else
         {
@@ -42,10 +42,10 @@ public class FightChapter : FightBase
              {
                  Game.Trunk.PanelMgr.Close<UIWaring>();
 
-                 int monsterId1 = model.extraParam1 != null && model.extraParam1.Length > 0 ? model.extraParam1[0] : -1;
-                 if (monsterId1 > 0 && Singleton<HandMonsterUtil>.Ins.GetMonster(monsterId1))
+                 int monsterId = model.extraParam1 != null && model.extraParam1.Length > 0 ? model.extraParam1[0] : -1;
+                 if (monsterId > 0 && Singleton<HandMonsterUtil>.Ins.GetMonster(monsterId))
                  {
-                     Game.Trunk.PanelMgr.Open<Game.UI.UIMonsterDetail>(new Game.UI.UIMonsterDetail.Param(monsterId1, () =>
+                     Game.Trunk.PanelMgr.Open<Game.UI.UIMonsterDetail>(new Game.UI.UIMonsterDetail.Param(monsterId, () =>
                      {
                          Game.Trunk.SoundMgr.PlaySound("bgm_fight");
                          FightManager.Instance.FightState = EFightState.Game;

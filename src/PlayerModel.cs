@@ -282,8 +282,8 @@ public class PlayerModel : Singleton<PlayerModel>
         long proStamp = Game.Trunk.SaveMgr.GetTimeStamp("TimeReward");
         int passTime = (int)(TimerUtil.GetNowTicks() - proStamp);
         int chapter = PlayerModel.Ins.PlayerInfo.PassedChapter;
-        float ex = passTime / (float)3600;
-        MathUtil.GetChapterRewardOne(chapter, ex);
+        float hours = passTime / 3600f;
+        MathUtil.GetChapterRewardOne(chapter, hours);
         if (passTime >= 60)
         {
             TimeReward rewardData;
@@ -296,9 +296,9 @@ public class PlayerModel : Singleton<PlayerModel>
                     if (UnityEngine.Random.Range(0, 1000) <= rewardData.ItemWeight[i])
                     {
                         int item = rewardData.Items[i];
-                        int value1 = Mathf.Min(rewardData.Values[i] * counter, rewardData.MaxValues[i]);
+                        int itemValue = Mathf.Min(rewardData.Values[i] * counter, rewardData.MaxValues[i]);
                         itemid.Add(item);
-                        value.Add(value1);
+                        value.Add(itemValue);
                     }
 
                 }
