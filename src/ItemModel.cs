@@ -36,8 +36,7 @@ public class ItemModel : Singleton<ItemModel>
             int id = itemIds[i];
             int itemCount = itemCounts[i];
             Item itemData = Game.Trunk.ConfigMgr.ItemData.ItemDic[id];
-            int type = itemData.Item_Type;
-            switch (type)
+            switch (itemData.Item_Type)
             {
                 case 1:
                     switch (itemData.ID)

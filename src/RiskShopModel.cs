@@ -9,10 +9,10 @@ using UnityEngine;
 public class RiskShopModel : Singleton<RiskShopModel>
 {
     private int[] typeOdds = { 40, 25, 15, 20 };
-    private int[] roleQualitys = { 40, 30, 30, 10 };
+    private int[] roleQualityOdds = { 40, 30, 30, 10 };
     private int[] roleCounts = { 10, 8, 5, 3 };
     private int[] roleCosts = { 200, 500, 1000, 2000 };
-    private int[] coinTypes = { 55, 35, 10 };
+    private int[] coinTypeOdds = { 55, 35, 10 };
     private int[] coinCosts = { 200, 500, 1000 };
     private int[] equipTypeOdds = { 16, 28, 28, 28 };
     private int[] equipQualityOdds = { 40, 30, 20, 10 };
@@ -53,7 +53,7 @@ public class RiskShopModel : Singleton<RiskShopModel>
     public RiskShopItem GetRiskShopItem()
     {
         List<int> odds = new List<int>();
-        List<int> ts = new List<int> { 1, 2, 3, 4 };
+        List<int> types = new List<int> { 1, 2, 3, 4 };
         for (int i = 0; i < typeOdds.Length; i++)
         {
             odds.Add(typeOdds[i]);
@@ -62,15 +62,15 @@ public class RiskShopModel : Singleton<RiskShopModel>
         if (SysUtil.Ins.CampLock)
         {
             odds.RemoveAt(3);
-            ts.RemoveAt(3);
+            types.RemoveAt(3);
         }
         if (SysUtil.Ins.HeroLock)
         {
             odds.RemoveAt(2);
-            ts.RemoveAt(2);
+            types.RemoveAt(2);
         }
 
-        var type = ts[MathUtil.GetOdds(odds.ToArray())];
+        var type = types[MathUtil.GetOdds(odds.ToArray())];
         switch (type)
         {
             case 1:
@@ -90,7 +90,7 @@ public class RiskShopModel : Singleton<RiskShopModel>
         RiskShopItem item = new RiskShopItem();
         var cards = Game.Trunk.ConfigMgr.CardData.Card;
 
-        int quality = MathUtil.GetOdds(roleQualitys) + 1;
+        int quality = MathUtil.GetOdds(roleQualityOdds) + 1;
         List<int> ids = new List<int>();
         for (int i = 0; i < cards.Length; i++)
         {
@@ -100,8 +100,7 @@ public class RiskShopModel : Singleton<RiskShopModel>
                 ids.Add(card.ID);
             }
         }
-        var id = ids[UnityEngine.Random.Range(0, ids.Count)];
-        item.id = id;
+        item.id = ids[UnityEngine.Random.Range(0, ids.Count)];
         item.type = 1;
         item.quality = quality;
         item.count = roleCounts[quality - 1];
@@ -120,7 +119,7 @@ public class RiskShopModel : Singleton<RiskShopModel>
     public RiskShopItem GetRiskShopCoin()
     {
         RiskShopItem item = new RiskShopItem();
-        int type = MathUtil.GetOdds(coinTypes) + 1;
+        int type = MathUtil.GetOdds(coinTypeOdds) + 1;
         int id = 0;
         int num = 0;
         int quality = 0;

@@ -107,8 +107,6 @@ public class RoguelikeInfoData
     }
     public int GetRoguelikeValue()
     {
-        var min = roguelike.maxValue;
-        var needValue = roguelike.addValue * count;
-        return Mathf.Min(min, needValue);
+        return Mathf.Min(roguelike.maxValue, roguelike.addValue * count);
     }
 }

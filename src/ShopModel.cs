@@ -53,8 +53,7 @@ public class ShopModel : Singleton<ShopModel>
 
     public ShopItemInfo GetItemInfo(int id)
     {
-        var info = ItemInfos.Find(a => a.itemId == id);
-        return info;
+        return ItemInfos.Find(a => a.itemId == id);
     }
 
     public void ResetShopData()

@@ -91,8 +91,7 @@ public class TaskModel : Singleton<TaskModel>
     }
     public string GetTaskName()
     {
-        string ret = "";
-        return ret;
+        return "";
     }
     public string GetTaskDesc()
     {
@@ -109,17 +108,17 @@ public class TaskModel : Singleton<TaskModel>
     }
     private bool CheckPassedChapter(TaskItem taskItem)
     {
-        int m_curChapter = Singleton<PlayerModel>.Ins.PlayerInfo.PassedChapter - 1000;
-        int m_curNode = Singleton<PlayerModel>.Ins.PlayerInfo.PassedChapterNode;
+        int curChapter = Singleton<PlayerModel>.Ins.PlayerInfo.PassedChapter - 1000;
+        int curNode = Singleton<PlayerModel>.Ins.PlayerInfo.PassedChapterNode;
         if (taskItem.TaskTarget.Length > 1)
         {
-            if(m_curChapter == taskItem.TaskTarget[0])
+            if(curChapter == taskItem.TaskTarget[0])
             {
-                return m_curNode >= taskItem.TaskTarget[1];
+                return curNode >= taskItem.TaskTarget[1];
             }
             else
             {
-                return m_curChapter > taskItem.TaskTarget[0];
+                return curChapter > taskItem.TaskTarget[0];
             }
         }
         else
