@@ -20,7 +20,7 @@ public class SysUtil : Singleton<SysUtil>
 
         HandUpLock = false;
         HeroLock = PlayerModel.Ins.PlayerInfo.PassedChapter < 1004; // from the progress, for the readers before the chapter tab
-        CampLock = !GetSysUnlock(200);
+        CampLock = !GetSysUnlock((int)ESysCode.Camp);
     }
 
     public void Create()
