@@ -82,7 +82,7 @@ public class ESkill : MonoBehaviour
         for (int i = 0; i < soliders.Count; i++)
         {
 
-            this.Skill.OnBeSklll(soliders[i]);
+            this.Skill.OnBeSkill(soliders[i]);
         }
     }
 

@@ -94,7 +94,7 @@ namespace Fight
 
         }
         //打中后做什么
-        public virtual void OnBeSklll(SoliderBase solider)
+        public virtual void OnBeSkill(SoliderBase solider)
         {
 
         }
