@@ -36,7 +36,7 @@ namespace Fight
         public void CreateFight(int chapterId, int node, Action completeCallBack)
         {
             SoliderID = -1;
-            if (chapterId == 2001)
+            if (chapterId == ChapterUtil.RiskChapterId)
             {
                 ChapterModel = Singleton<ChapterUtil>.Ins.GetChapterRiskModel(node);
             }
@@ -48,7 +48,7 @@ namespace Fight
             {
                 FightType = EFightType.GM;
             }
-            else if(chapterId==2001)
+            else if(chapterId==ChapterUtil.RiskChapterId)
             {
                 FightType = EFightType.Risk;
             }
@@ -179,8 +179,7 @@ namespace Fight
                         RewardInfo r = new RewardInfo();
                         r.itemid = chapterRisk.rewardIds1[i];
                         r.count = chapterRisk.rewardValues1[i];
-                        Item itemlist = Trunk.ConfigMgr.ItemData.ItemDic[r.itemid];
-                        r.quality = itemlist.Item_Quality;
+                        r.quality = Trunk.ConfigMgr.ItemData.ItemDic[r.itemid].Item_Quality;
                         r.type = 1;
                         ls.Add(r);
                     }
@@ -220,34 +219,34 @@ namespace Fight
                 {
 
                     var dic = Game.Trunk.ConfigMgr.ChapterData.ChapterDic[ChapterId];
-                    int k = ChapterLevelId;
-                    int i = ChapterId;
+                    int node = ChapterLevelId;
+                    int chapter = ChapterId;
                     int passNode = ChapterId*100 + ChapterLevelId;
                     // 当前关是当前章节最后一关  下一关传下一章节
                     if (Singleton<ChapterUtil>.Ins.ChapterDic[ChapterId].Count == ChapterLevelId)
                     {
-                        i = ChapterId + 1;
-                        if (Game.Trunk.ConfigMgr.ChapterData.ChapterDic.ContainsKey(i))
+                        chapter = ChapterId + 1;
+                        if (Game.Trunk.ConfigMgr.ChapterData.ChapterDic.ContainsKey(chapter))
                         {
-                            k = 0;
+                            node = 0;
                         }
                         else
                         {
-                            i = ChapterId;
+                            chapter = ChapterId;
                         }
                     }
 
                     if (Singleton<PlayerModel>.Ins.PlayerInfo.PassedChapter <= ChapterId && ChapterLevelId >= Singleton<PlayerModel>.Ins.PlayerInfo.PassedChapterNode)
                     {
-                        Singleton<PlayerModel>.Ins.UpdateChapterNode(i, k);
+                        Singleton<PlayerModel>.Ins.UpdateChapterNode(chapter, node);
 
-                        if (i == 1001 && k == 1)
+                        if (chapter == 1001 && node == 1)
                         {
                             Dictionary<string, object> paramet = new Dictionary<string, object>();
                             paramet["param1"] = "Passed Level.1";
                             Trunk.LogEventMgr.Behavior_Event("event_3", paramet);
                         }
-                        if (i == 1002 && k == 2)
+                        if (chapter == 1002 && node == 2)
                         {
                             Dictionary<string, object> paramet = new Dictionary<string, object>();
                             paramet["param1"] = "Passed Level.5";
@@ -264,7 +263,7 @@ namespace Fight
                 else
                 {
                     ChapterLevelId += 1;
-                    // stages are ChapterRisk IDs 1..Length: the run ends after the last one is won (>= skipped it)
+                    // stages are ChapterRisk IDs 1..Length: the run ends after the last one is won
                     if (ChapterLevelId > Game.Trunk.ConfigMgr.ChapterRiskData.ChapterRisk.Length)
                     {
                         //奖励返回基地
@@ -290,9 +289,9 @@ namespace Fight
                             Game.Trunk.PoolMgr.ClearPool();
                             Game.Util.ResLoad.PutAtlas("CommonAtlas");
                             Game.Util.ResLoad.PutAtlas("ItemIconAtlas");
-                            CreateFight(2001, ChapterLevelId, () => {
+                            CreateFight(ChapterUtil.RiskChapterId, ChapterLevelId, () => {
                                 Game.Trunk.PanelMgr.Close<UILoading>();
-                                Game.Trunk.PanelMgr.Open<UIFightPanel>(new FightUIParam(2001, ChapterLevelId), false);
+                                Game.Trunk.PanelMgr.Open<UIFightPanel>(new FightUIParam(ChapterUtil.RiskChapterId, ChapterLevelId), false);
                             });
                            
 
@@ -317,7 +316,7 @@ namespace Fight
             {
                 
                 Game.Trunk.TimerMgr.DoOnce(1600, () => {
-                    if (this.ReBornCount==0) // ReBornTime is never written: the revive was offered after every fall
+                    if (this.ReBornCount==0)
                     {
                         Time.timeScale = 0;
                         Game.Trunk.PanelMgr.Open<UIReset>(new UIReset.Param((type) =>
@@ -328,7 +327,7 @@ namespace Fight
                             {
                                 this.ReBornCount += 1;
                                 //死亡次数记录
-                                ((Solider_3001)this.CampCtrl.BlueCamp.Boss).ResetBron();
+                                ((Solider_3001)this.CampCtrl.BlueCamp.Boss).ResetBorn();
                                 if (_lastTime >= ChapterModel.TotalTime) _lastTime = 0; // a fight lost on time gets its time again
                                 this.FightState = EFightState.Game;
                             }

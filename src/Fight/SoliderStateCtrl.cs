@@ -3,7 +3,7 @@
  * BeCtrl remembers the time left of a stun), entered with OnEnter(objs) after the old state's
  * OnExit. Switching to the state already current enters it again (a new stun refreshes it). A dead
  * soldier stays dead unless the switch is forced (force = true: the camp guardian reborn,
- * Solider_3001.ResetBron).
+ * Solider_3001.ResetBorn).
  */
 using System.Collections.Generic;
 

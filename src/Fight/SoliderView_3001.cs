@@ -55,24 +55,24 @@ namespace Fight
             UnityEngine.Object.Destroy(BloodUI.gameObject);
             Game.Trunk.TimerMgr.DoOnce(333, () =>
             {
-                BadCar.gameObject.SetActive(true);
-                newCar.gameObject.SetActive(false);
+                BadCar.SetActive(true);
+                newCar.SetActive(false);
                 Skeleton.gameObject.SetActive(false);
             });
             
-            BombEffect.gameObject.SetActive(true);
+            BombEffect.SetActive(true);
             Game.Trunk.TimerMgr.DoOnce(933, () =>
             {
-                BombEffect.gameObject.SetActive(false);
+                BombEffect.SetActive(false);
             } );
         }
 
-        public void ReBron()
+        public void ReBorn()
         {
-            BadCar.gameObject.SetActive(false);
-            newCar.gameObject.SetActive(true);
+            BadCar.SetActive(false);
+            newCar.SetActive(true);
             Skeleton.gameObject.SetActive(true);
-            BombEffect.gameObject.SetActive(false);
+            BombEffect.SetActive(false);
         }
     }
 }

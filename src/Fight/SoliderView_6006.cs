@@ -34,7 +34,7 @@ namespace Fight
                 Skeleton.gameObject.SetActive(true);
             }
         }
-        public void RefreshReBronBlood()
+        public void RefreshReBornBlood()
         {
             if (BloodUI != null)
             {

@@ -23,13 +23,13 @@ namespace Fight
             _isInvincible = false;
 
         }
-        public void ResetBron()
+        public void ResetBorn()
         {
             Model.CurBlood = Model.CurMaxBlood;
             View.RefreshBlood();
             _isInvincible = true;
             StateCtrl.SwitchState(ESoliderState.Idle,null,true);
-            (View as SoliderView_3001).ReBron();
+            (View as SoliderView_3001).ReBorn();
             Game.Trunk.TimerMgr.DoOnce(5000,()=> {
                 _isInvincible = false;
             });

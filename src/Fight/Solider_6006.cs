@@ -97,7 +97,7 @@ namespace Fight
                 Model.CurBlood = Model.BaseMaxBlood * 2;
                 Model.BaseMaxBlood = Model.BaseMaxBlood * 2;
                 Model.BaseMaxHit = Model.BaseMaxHit * 2; // CurHit has no setter body: writing it left the attack as it was
-                View_6006.RefreshReBronBlood();
+                View_6006.RefreshReBornBlood();
                 if (View.BloodUI != null)
                 {
                     View.BloodUI.transform.localScale = Vector3.one * 1.3f;
