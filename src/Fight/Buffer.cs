@@ -149,7 +149,7 @@ namespace Fight
             this.durationTime = 3;
             int _counter = 1;
             _bufferTimerId = Game.Trunk.TimerMgr.DoLoop(1000, () => {
-                if (Owner.View == null) // the fight was left and its soldiers destroyed: the burn ran on in the hall
+                if (Owner.View == null) // the fight was left and its soldiers destroyed
                 {
                     Game.Trunk.TimerMgr.ClearTimer(_bufferTimerId);
                     return;

@@ -16,7 +16,6 @@ namespace Fight
         public SoliderBase Owner;
         Dictionary<int, Action<int>> CompleteCallBack = new Dictionary<int, Action<int>>();
         public Dictionary<int, int> SkillCounter;
-        public List<SoliderBase> targetSolidersTenmp;
         public SkillCtrl(SoliderBase soldier)
         {
             Owner = soldier;
@@ -82,7 +81,6 @@ namespace Fight
             // do skill
             if (IsFiring == true)
             {
-                // OnUpdate above already ran the current skill this frame: a second run halved its duration
                 if(CurrentSkill.SkillState == ESkillState.FireDone)
                 {
                     CurrentSkill.SkillDone();
@@ -113,8 +111,7 @@ namespace Fight
         {
             // 根据技能去找目标
             skill.CheckFireTarget();
-            targetSolidersTenmp = skill.SkillTargets;
-            if (targetSolidersTenmp.Count > 0)// 技能对应的目标对象  
+            if (skill.SkillTargets.Count > 0)// 技能对应的目标对象  
             {
                 if (ReadySkills.Contains(skill))
                 {

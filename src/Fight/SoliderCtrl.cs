@@ -67,7 +67,7 @@ namespace Fight
             {
                 SelfSoliderPool[i].OnUpdate();
             }
-            // a boss made into the pool (red chapter boss) was updated twice a frame and attacked twice as fast
+            // a boss made into the pool (red chapter boss) is updated with it above
             if (OwnCamp.Boss != null && !SelfSoliderPool.Contains(OwnCamp.Boss))
             {
                 OwnCamp.Boss.OnUpdate();
@@ -76,13 +76,13 @@ namespace Fight
         #endregion
         #region 摄像机相关的方法
         //获取离摄像机最近的目标
-        public Transform GetCameraTarget(Transform s, Transform defaultTarget)
+        public Transform GetCameraTarget(Transform enemyTarget, Transform defaultTarget)
         {
             float dis = 999;
             targetTmp = defaultTarget;
             for (int i = 0; i < SelfSoliderPool.Count; i++)
             {
-                float tmpDis = SelfSoliderPool[i].View.GetDistance(s);
+                float tmpDis = SelfSoliderPool[i].View.GetDistance(enemyTarget);
                 if (tmpDis < dis)
                 {
                     targetTmp = SelfSoliderPool[i].View.transform;
