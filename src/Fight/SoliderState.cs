@@ -89,10 +89,10 @@ namespace Fight
         {
             if (this.Duration != 0)
             {
-                float dealyDuration = Duration - TimeCounter;
-                dealyDuration = System.Math.Max(dealyDuration,0);
+                float timeLeft = Duration - TimeCounter;
+                timeLeft = System.Math.Max(timeLeft,0);
                 this.Duration = float.Parse(objs[1].ToString());
-                this.Duration = System.Math.Max(Duration, dealyDuration);
+                this.Duration = System.Math.Max(Duration, timeLeft);
             }
             else
             {
@@ -119,10 +119,10 @@ namespace Fight
         {
             if (this.Duration != 0)
             {
-                float dealyDuration = Duration - TimeCounter;
-                dealyDuration = System.Math.Max(dealyDuration, 0);
+                float timeLeft = Duration - TimeCounter;
+                timeLeft = System.Math.Max(timeLeft, 0);
                 this.Duration = float.Parse(objs[1].ToString());
-                this.Duration = System.Math.Max(Duration, dealyDuration);
+                this.Duration = System.Math.Max(Duration, timeLeft);
             }
             else
             {
@@ -150,10 +150,10 @@ namespace Fight
         {
             if (this.Duration != 0)
             {
-                float dealyDuration = Duration - TimeCounter;
-                dealyDuration = System.Math.Max(dealyDuration, 0);
+                float timeLeft = Duration - TimeCounter;
+                timeLeft = System.Math.Max(timeLeft, 0);
                 this.Duration = float.Parse(objs[1].ToString());
-                this.Duration = System.Math.Max(Duration, dealyDuration);
+                this.Duration = System.Math.Max(Duration, timeLeft);
             }
             else
             {
@@ -192,10 +192,10 @@ namespace Fight
         {
             if (this.Duration != 0)
             {
-                float dealyDuration = Duration - TimeCounter;
-                dealyDuration = System.Math.Max(dealyDuration, 0);
+                float timeLeft = Duration - TimeCounter;
+                timeLeft = System.Math.Max(timeLeft, 0);
                 this.Duration = float.Parse(objs[1].ToString());
-                this.Duration = System.Math.Max(Duration, dealyDuration);
+                this.Duration = System.Math.Max(Duration, timeLeft);
             }
             else
             {
@@ -250,13 +250,13 @@ namespace Fight
             {
                 if (objs[0] != null)
                 {
-                    SoliderBase solider = objs[0] as SoliderBase;
-                    solider.SoliderCtrl.OtherSoliderPool.Remove(Solider);
-                    if (solider != null)
+                    SoliderBase firer = objs[0] as SoliderBase;
+                    firer.SoliderCtrl.OtherSoliderPool.Remove(Solider);
+                    if (firer != null)
                     {
-                        if (solider.CurEnmeys.Count > 0)
+                        if (firer.CurEnmeys.Count > 0)
                         {
-                            solider.CurEnmeys.Remove(Solider);
+                            firer.CurEnmeys.Remove(Solider);
                         }
                     }                   
 
