@@ -33,11 +33,11 @@ namespace Fight
         }
         class SummonWaveInfo
         {
-            public int Summon;
+            public int SummonTime;
             public List<SoliderBase> soliders;
-            public SummonWaveInfo(int Summon, List<SoliderBase> soliders)
+            public SummonWaveInfo(int SummonTime, List<SoliderBase> soliders)
             {
-                this.Summon = Summon;
+                this.SummonTime = SummonTime;
                 this.soliders = soliders;
             }
         }
@@ -132,7 +132,7 @@ namespace Fight
         {
             if (ChapterModel.Chapter < 1005)
                 return;
-            if (((float)BeKilledMonsterCount / (float)TotalMonsterCount) >= 0.7f)
+            if (((float)BeKilledMonsterCount / TotalMonsterCount) >= 0.7f)
             {
                 for (int i = 0; i < SummonWaveList.Count; i++)
                 {
@@ -219,14 +219,13 @@ namespace Fight
                 solider.BeKilledCallBack += BeKilled;
                 SummonWaveInfo waveInfo = SummonWaveList.Find((a) =>
                 {
-                    return a.Summon == ChapterModel.summoncd[i];
+                    return a.SummonTime == ChapterModel.summoncd[i];
                 });
                 if (waveInfo == null)
                 {
-                    int tempSummon = ChapterModel.summoncd[i];
                     List<SoliderBase> list = new List<SoliderBase>();
                     list.Add(solider);
-                    waveInfo = new SummonWaveInfo(tempSummon, list);
+                    waveInfo = new SummonWaveInfo(ChapterModel.summoncd[i], list);
                     SummonWaveList.Add(waveInfo);
                 }
                 else
@@ -237,7 +236,7 @@ namespace Fight
             CampState = ECampState.None;
             SummonWaveList.Sort((a, b) =>
             {
-                return a.Summon.CompareTo(b.Summon);
+                return a.SummonTime.CompareTo(b.SummonTime);
             });
             ReadySummon();
         }
@@ -255,21 +254,21 @@ namespace Fight
                 while (IsSummoning && SummonWaveList.Count > 0)
                 {
                     SummonWaveInfo info = SummonWaveList[0];
-                    if (info.Summon <= ms)
+                    if (info.SummonTime <= ms)
                     {
                         Summon();
                     }
-                    if (CampState == ECampState.Done || info.Summon > ms)
+                    if (CampState == ECampState.Done || info.SummonTime > ms)
                     {
                         IsSummoning = false;
                     }
                 }
                 if (!IsSummoning && CurrentMonster.Count == 1 && SummonWaveList.Count > 0)
                 {
-                    SoliderBase temp = CurrentMonster[0];
-                    if (((float)temp.Model.CurBlood / (float)temp.Model.CurMaxBlood) <= 0.3f)
+                    SoliderBase lastMonster = CurrentMonster[0];
+                    if (((float)lastMonster.Model.CurBlood / lastMonster.Model.CurMaxBlood) <= 0.3f)
                     {
-                        int nextSummonTime = SummonWaveList[0].Summon;
+                        int nextSummonTime = SummonWaveList[0].SummonTime;
                         Summon();
                         IsSummoning = true;
                         int defferentTime = nextSummonTime - ms;
@@ -277,7 +276,7 @@ namespace Fight
                         {
                             for (int i = 0; i < SummonWaveList.Count; i++)
                             {
-                                SummonWaveList[i].Summon -= defferentTime;
+                                SummonWaveList[i].SummonTime -= defferentTime;
                             }
                         }
                     }
@@ -351,9 +350,9 @@ namespace Fight
                     SummonWaveList.RemoveAt(0);
                     for (int i = 0; i < info.soliders.Count; i++)
                     {
-                        SoliderBase temp = info.soliders[i];
-                        temp.CanWalk = true;
-                        CurrentMonster.Add(temp);
+                        SoliderBase monster = info.soliders[i];
+                        monster.CanWalk = true;
+                        CurrentMonster.Add(monster);
                     }
                 }
             }
@@ -389,9 +388,9 @@ namespace Fight
                         SummonWaveList.RemoveAt(0);
                         for (int i = 0; i < info.soliders.Count; i++)
                         {
-                            SoliderBase temp = info.soliders[i];
-                            temp.CanWalk = true;
-                            CurrentMonster.Add(temp);
+                            SoliderBase monster = info.soliders[i];
+                            monster.CanWalk = true;
+                            CurrentMonster.Add(monster);
                         }
                         return;
                     }
