@@ -27,7 +27,7 @@ namespace Fight
             float angle = Vector2.Angle(Vector2.right, hit - fire) * (hit.y < fire.y ? -1 : 1);
             bulletObj.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, angle));
             float time = Vector2.Distance(fire, hit) / speed;
-            bulletObj.gameObject.SetActive(true);
+            bulletObj.SetActive(true);
             bulletObj.transform.DOMove(new Vector3(hit.x, hit.y, bulletObj.transform.position.z), time).OnComplete(() =>
             {
                 //放回资源池

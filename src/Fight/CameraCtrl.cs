@@ -48,9 +48,9 @@ namespace Fight
 
         private void Awake()
         {
-            var tHeight = Camera.main.orthographicSize * 2;
-            var tWidth = Screen.width * 1.0f / Screen.height;
-            CameraWidth = tHeight * tWidth;
+            var viewHeight = Camera.main.orthographicSize * 2;
+            var aspect = Screen.width * 1.0f / Screen.height;
+            CameraWidth = viewHeight * aspect;
             MinCameraCenX = MinCameraX + CameraWidth / 2;
             MaxCameraCenX = MaxCameraX - CameraWidth / 2;
             CamTran = Camera.main.transform.parent;
@@ -103,8 +103,8 @@ namespace Fight
             if (duration <= 0)
             {
                 targetx = GetCameraX(Target.position.x);
-                CamTran.transform.position = new Vector3(targetx, CamTran.transform.position.y,
-                    CamTran.transform.position.z);
+                CamTran.position = new Vector3(targetx, CamTran.position.y,
+                    CamTran.position.z);
             }
         }
 
@@ -119,21 +119,21 @@ namespace Fight
                 }
                 else if (CurCameraState == ECameraState.Set && Target != null)
                 {
-                    distance = Mathf.Abs(Target.position.x - CamTran.transform.position.x);
+                    distance = Mathf.Abs(Target.position.x - CamTran.position.x);
                     if (distance <= 0.01f)
                     {
                         CurCameraState = ECameraState.Follow;
                     }
                     else
                     {
-                        targetx = Mathf.SmoothDamp(CamTran.transform.position.x, Target.position.x, ref currentVelocity,
+                        targetx = Mathf.SmoothDamp(CamTran.position.x, Target.position.x, ref currentVelocity,
                             Mathf.Max(MinSmoothTime, distance / MaxSpeed), MaxSpeed);
                     }
                 }
             }
 
             targetx = GetCameraX(targetx);
-            CamTran.transform.position = new Vector3(targetx, CamTran.transform.position.y,CamTran.transform.position.z);
+            CamTran.position = new Vector3(targetx, CamTran.position.y,CamTran.position.z);
         }
 
 #region Touch

@@ -35,7 +35,7 @@ namespace Fight
 
 		}
 
-		public override void BeHit(int value, UnityEngine.Vector2 vector2, SoliderBase solider)
+		public override void BeHit(int value, UnityEngine.Vector2 hitPoint, SoliderBase solider)
 		{
             BloodUI.RefreshBlood(Model.CurBlood, Model.CurMaxBlood);
         }

@@ -43,10 +43,10 @@ namespace Fight
         }
         public void OnTriggerHit(SoliderBase triger)
         {
-            var camp = triger.View.CampType == ECampType.Blue? triger.View.FightMgr.CampCtrl.RedCamp.SoliderCtrl.SelfSoliderPool : triger.View.FightMgr.CampCtrl.BlueCamp.SoliderCtrl.SelfSoliderPool;
-            for (int i = 0; i < camp.Count; i++)
+            var enemies = triger.View.CampType == ECampType.Blue? triger.View.FightMgr.CampCtrl.RedCamp.SoliderCtrl.SelfSoliderPool : triger.View.FightMgr.CampCtrl.BlueCamp.SoliderCtrl.SelfSoliderPool;
+            for (int i = 0; i < enemies.Count; i++)
             {
-                var solider = camp[i];
+                var solider = enemies[i];
                 if (solider.SoliderState != ESoliderState.Death && solider.View.GetDistance(transform) <=1)
                 {
                     solider.BeAttack(triger,solider.View.BodyPoint.position);

@@ -74,8 +74,8 @@ namespace Fight
             }
             public void CreateSkillView(Transform content)
             {
-                SoliderEffect SkillEffect = Game.Trunk.ConfigMgr.SoliderEffectData.SoliderEffectDic[Skill.Model.SkillData.Skill_Ceffect];
-                SkillObj = Game.Trunk.PoolMgr.GetObj(SkillEffect.Effect_Name);
+                SoliderEffect effectRow = Game.Trunk.ConfigMgr.SoliderEffectData.SoliderEffectDic[Skill.Model.SkillData.Skill_Ceffect];
+                SkillObj = Game.Trunk.PoolMgr.GetObj(effectRow.Effect_Name);
                 SkillObj.transform.SetParent(content);
                 SkillObj.transform.position = FirePos;
                 if (CampType == ECampType.Blue)

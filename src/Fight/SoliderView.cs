@@ -134,7 +134,7 @@ namespace Fight
 
             if (BloodUI != null)
             {
-                BloodUI.RefreshPostion(Camera.main.WorldToScreenPoint(TopPoint.transform.position));
+                BloodUI.RefreshPostion(Camera.main.WorldToScreenPoint(TopPoint.position));
             }
         }
 
@@ -142,7 +142,7 @@ namespace Fight
         {
             if (BloodUI != null)
             {
-                BloodUI.RefreshPostion(Camera.main.WorldToScreenPoint(TopPoint.transform.position));
+                BloodUI.RefreshPostion(Camera.main.WorldToScreenPoint(TopPoint.position));
             }
 
             if (LittelHead != null)
@@ -152,7 +152,7 @@ namespace Fight
 
             if (SoliderTalk != null && TopPoint != null)
             {
-                SoliderTalk.RefreshPostion(Camera.main.WorldToScreenPoint(TopPoint.transform.position));
+                SoliderTalk.RefreshPostion(Camera.main.WorldToScreenPoint(TopPoint.position));
                 if (!SoliderTalk.gameObject.activeSelf)
                 {
                     SoliderTalk.gameObject.SetActive(true);
@@ -162,11 +162,11 @@ namespace Fight
 
         private void SetAnimationStartPoint(SkeletonAnimation skeletonAnimation, float startPoint)
         {
-            var animationName = skeletonAnimation.state.GetCurrent(0).Animation;
-            var animationDuration = animationName.Duration;
+            var currentAnimation = skeletonAnimation.state.GetCurrent(0).Animation;
+            var animationDuration = currentAnimation.Duration;
             var animationScaledStartPoint = animationDuration * startPoint;
 
-            skeletonAnimation.state.SetAnimation(0, animationName, true);
+            skeletonAnimation.state.SetAnimation(0, currentAnimation, true);
             skeletonAnimation.Update(animationScaledStartPoint);
             skeletonAnimation.state.Apply(skeletonAnimation.skeleton);
         }
@@ -648,9 +648,7 @@ namespace Fight
                 return EffectDic[effectName];
             }
             
-            GameObject effect = null;
-
-            effect = EffectUtil.CreateEffectOnce(this, effectName, aniName, parent, isRecycle, isLoop, () =>
+            GameObject effect = EffectUtil.CreateEffectOnce(this, effectName, aniName, parent, isRecycle, isLoop, () =>
             {
                 if (isRecycle)
                 {
