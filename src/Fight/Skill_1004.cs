@@ -29,8 +29,7 @@ namespace Fight
         public override void CheckFireTarget()
         {
             SkillTargets.Clear();
-            var aims = SkillOwner.AimEmemys;
-            if (aims.Count > 0)
+            if (SkillOwner.AimEmemys.Count > 0)
             {
                 // Only the owner goes into SkillTargets, so the enemies in AimEmemys serve only as
                 // the trigger condition.

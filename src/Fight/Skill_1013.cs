@@ -39,16 +39,16 @@ namespace Fight
                 SoliderBase targetSolider = null;
                 // Starting at 1 with a strict < means soldiers at full blood are never chosen and,
                 // on a tie, the earlier one stays; 40/100 (0.4) beats 30/50 (0.6).
-                float minBlood = 1f;
+                float minBloodRatio = 1f;
                 for (int i = 0; i < targets.Count; i++)
                 {
                     var s = targets[i];
-                    float p = (float)(s.Model.CurBlood) / s.Model.CurMaxBlood;
+                    float bloodRatio = (float)(s.Model.CurBlood) / s.Model.CurMaxBlood;
                     // Only soldiers within distance 1 of the owner count.
-                    if (p< minBlood && SkillOwner.View.GetDistance(s.View.transform) <1f)
+                    if (bloodRatio< minBloodRatio && SkillOwner.View.GetDistance(s.View.transform) <1f)
                     {
                         targetSolider = s;
-                        minBlood = p;
+                        minBloodRatio = bloodRatio;
                     }
                 }
                 if (targetSolider!=null)

@@ -48,14 +48,14 @@ namespace Fight
             SoliderBase targetSolider = null;
             // Starting at 1 with a strict < excludes full-blood soldiers. Ratios 0.8 and 0.5 yield
             // the 0.5 one, and the earlier soldier wins a tie.
-            float minBlood = 1f;
+            float minBloodRatio = 1f;
             for (int i = 0; i < list.Count; i++)
             {
                 var s = list[i];
-                if (s != SkillOwner && s.SoliderState != ESoliderState.Death && (float)(s.Model.CurBlood) / s.Model.CurMaxBlood < minBlood)
+                if (s != SkillOwner && s.SoliderState != ESoliderState.Death && (float)(s.Model.CurBlood) / s.Model.CurMaxBlood < minBloodRatio)
                 {
                     targetSolider = s;
-                    minBlood = (float)(s.Model.CurBlood) / s.Model.CurMaxBlood;
+                    minBloodRatio = (float)(s.Model.CurBlood) / s.Model.CurMaxBlood;
                 }
             }
             // The owner is skipped in the selection, so the most hurt of the others is targeted.

@@ -118,8 +118,8 @@ namespace Fight
                 RHand.gameObject.SetActive(true);
                 LHand.Initialize(true);
                 RHand.Initialize(true);
-                LHand.Skeleton.SetSkin($"kongbai_zuoshou");
-                RHand.Skeleton.SetSkin($"kongbai_youshou");
+                LHand.Skeleton.SetSkin("kongbai_zuoshou");
+                RHand.Skeleton.SetSkin("kongbai_youshou");
             }
             
             int downEquipId = 1;
