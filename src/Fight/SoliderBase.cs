@@ -39,8 +39,8 @@ namespace Fight
         /// <summary>
         /// 记录被其它士兵攻击的次数
         /// </summary>
-        public Dictionary<int, int> SoliderAttackCount1 = new Dictionary<int, int>();
-        public Dictionary<int, int> SoliderAttackCount2 = new Dictionary<int, int>();
+        public Dictionary<int, int> BeAttackCountBySoliderId = new Dictionary<int, int>();
+        public Dictionary<int, int> BeAttackCountById = new Dictionary<int, int>();
         public Action<SoliderBase> BeAttackCallBack;
         public Action<SoliderBase> StartAttackCallBack;
 
@@ -70,8 +70,8 @@ namespace Fight
             Model = model;
             StateCtrl = new SoliderStateCtrl(this);
             SkillCtrl = new SkillCtrl(this);
-            SoliderAttackCount1.Clear();
-            SoliderAttackCount2.Clear();
+            BeAttackCountBySoliderId.Clear();
+            BeAttackCountById.Clear();
             AttackCD = 9999;
         }
         /// <summary>
@@ -138,7 +138,7 @@ namespace Fight
             {
                 attackPrecent = firer.CriticalPrecent();
             }
-            int value = Mathf.CeilToInt((float)(firer.Model.CurHit) * (attackPrecent / 100f));
+            int value = Mathf.CeilToInt(firer.Model.CurHit * (attackPrecent / 100f));
             Model.RefreshBlood(value);
             View.BeHit(value, hitPoint, firer);
             BeAttackCallBack?.Invoke(firer);
@@ -162,7 +162,7 @@ namespace Fight
             {
                 return;
             }
-            int value = Mathf.CeilToInt((float)hitValue * (attackPrecent / 100f));
+            int value = Mathf.CeilToInt(hitValue * (attackPrecent / 100f));
             Model.RefreshBlood(value);
             View.BeHit(value, hitPoint);
             BeAttackCallBack?.Invoke(null);
@@ -218,21 +218,21 @@ namespace Fight
         /// <param name="firer"></param>
         protected virtual void RefreshBeAttackData(SoliderBase firer)
         {
-            if (!SoliderAttackCount1.ContainsKey(firer.Model.SoliderId))
+            if (!BeAttackCountBySoliderId.ContainsKey(firer.Model.SoliderId))
             {
-                SoliderAttackCount1.Add(firer.Model.SoliderId, 1);
+                BeAttackCountBySoliderId.Add(firer.Model.SoliderId, 1);
             }
             else
             {
-                SoliderAttackCount1[firer.Model.SoliderId]++;
+                BeAttackCountBySoliderId[firer.Model.SoliderId]++;
             }
-            if (!SoliderAttackCount2.ContainsKey(firer.ID))
+            if (!BeAttackCountById.ContainsKey(firer.ID))
             {
-                SoliderAttackCount2.Add(firer.ID, 1);
+                BeAttackCountById.Add(firer.ID, 1);
             }
             else
             {
-                SoliderAttackCount2[firer.ID]++;
+                BeAttackCountById[firer.ID]++;
             }
         }
         /// <summary>
@@ -242,9 +242,9 @@ namespace Fight
         /// <returns></returns>
         public int GetSoliderBeAttackCountBySoliderId(int soliderId)
         {
-            if (SoliderAttackCount1.ContainsKey(soliderId))
+            if (BeAttackCountBySoliderId.ContainsKey(soliderId))
             {
-                return SoliderAttackCount1[soliderId];
+                return BeAttackCountBySoliderId[soliderId];
             }
             return 0;
         }
@@ -255,9 +255,9 @@ namespace Fight
         /// <returns></returns>
         public int GetSoliderBeAttackCountById(int id)
         {
-            if (SoliderAttackCount2.ContainsKey(id))
+            if (BeAttackCountById.ContainsKey(id))
             {
-                return SoliderAttackCount2[id];
+                return BeAttackCountById[id];
             }
             return 0;
         }
@@ -279,8 +279,8 @@ namespace Fight
         {
             if (solider.CampType == this.CampType)
             {
-                SoliderBase solider1 = AimAllys.Find(a => a.Model.ID == solider.Model.ID);
-                if (solider1 == null)
+                SoliderBase aimingAlly = AimAllys.Find(a => a.Model.ID == solider.Model.ID);
+                if (aimingAlly == null)
                 {
                     AimAllys.Add(solider);
                     solider.BeKilledCallBack += (SoliderBase e) =>
@@ -290,8 +290,8 @@ namespace Fight
                 }
                 return;
             }
-            SoliderBase solider2 = AimEmemys.Find(a => a.Model.ID == solider.Model.ID);
-            if (solider2 == null)
+            SoliderBase aimingEnemy = AimEmemys.Find(a => a.Model.ID == solider.Model.ID);
+            if (aimingEnemy == null)
             {
                 AimEmemys.Add(solider);
                 solider.BeKilledCallBack += (SoliderBase e) =>
@@ -305,8 +305,8 @@ namespace Fight
         {
             if (solider.CampType == this.CampType)
             {
-                SoliderBase solider1 = AimAllys.Find(a => a.Model.ID == solider.Model.ID);
-                if (solider1 != null)
+                SoliderBase aimingAlly = AimAllys.Find(a => a.Model.ID == solider.Model.ID);
+                if (aimingAlly != null)
                 {
                     AimAllys.Remove(solider);
                     solider.BeKilledCallBack -= (SoliderBase e) =>
@@ -316,8 +316,8 @@ namespace Fight
                 }
                 return;
             }
-            SoliderBase solider2 = AimEmemys.Find(a => a.Model.ID == solider.Model.ID);
-            if (solider2 != null)
+            SoliderBase aimingEnemy = AimEmemys.Find(a => a.Model.ID == solider.Model.ID);
+            if (aimingEnemy != null)
             {
                 AimEmemys.Remove(solider);
                 solider.BeKilledCallBack -= (SoliderBase e) =>
@@ -338,7 +338,7 @@ namespace Fight
             View.BeCure(curValue, hitPoint);
         }
 
-        public virtual void BeAttack1(SoliderBase solider, Vector2 hitPoint, int hitPrecent)
+        public virtual void BeAttackByPrecent(SoliderBase solider, Vector2 hitPoint, int hitPrecent)
         {
             if (!solider.Model.IsHitTrigger()) //触击
             {
@@ -349,25 +349,25 @@ namespace Fight
                 return;
             }
             //常規傷害
-            int hitValue = Mathf.CeilToInt((float)(solider.Model.CurHit) * (hitPrecent / 100f));
+            int hitValue = Mathf.CeilToInt(solider.Model.CurHit * (hitPrecent / 100f));
             Model.RefreshBlood(hitValue);
             View.BeHit(hitValue, hitPoint, solider);
             BeAttackCallBack?.Invoke(solider);
-            if (!SoliderAttackCount1.ContainsKey(solider.Model.SoliderId))
+            if (!BeAttackCountBySoliderId.ContainsKey(solider.Model.SoliderId))
             {
-                SoliderAttackCount1.Add(solider.Model.SoliderId, 1);
+                BeAttackCountBySoliderId.Add(solider.Model.SoliderId, 1);
             }
             else
             {
-                SoliderAttackCount1[solider.Model.SoliderId]++;
+                BeAttackCountBySoliderId[solider.Model.SoliderId]++;
             }
-            if (!SoliderAttackCount2.ContainsKey(solider.ID))
+            if (!BeAttackCountById.ContainsKey(solider.ID))
             {
-                SoliderAttackCount2.Add(solider.ID, 1);
+                BeAttackCountById.Add(solider.ID, 1);
             }
             else
             {
-                SoliderAttackCount2[solider.ID]++;
+                BeAttackCountById[solider.ID]++;
             }
 
         }
@@ -388,28 +388,28 @@ namespace Fight
             BeAttackCallBack?.Invoke(solider);
 
 
-            if (!SoliderAttackCount1.ContainsKey(solider.Model.SoliderId))
+            if (!BeAttackCountBySoliderId.ContainsKey(solider.Model.SoliderId))
             {
-                SoliderAttackCount1.Add(solider.Model.SoliderId, 1);
+                BeAttackCountBySoliderId.Add(solider.Model.SoliderId, 1);
             }
             else
             {
-                SoliderAttackCount1[solider.Model.SoliderId]++;
+                BeAttackCountBySoliderId[solider.Model.SoliderId]++;
             }
-            if (!SoliderAttackCount2.ContainsKey(solider.ID))
+            if (!BeAttackCountById.ContainsKey(solider.ID))
             {
-                SoliderAttackCount2.Add(solider.ID, 1);
+                BeAttackCountById.Add(solider.ID, 1);
             }
             else
             {
-                SoliderAttackCount2[solider.ID]++;
+                BeAttackCountById[solider.ID]++;
             }
 
         }
 
         public virtual void BeKilled()
         {
-            // callers run this after BeAttack already killed the unit: a second death counted the kill twice
+            // callers run this after BeAttack already killed the unit
             if (SoliderState == ESoliderState.Death)
             {
                 return;
