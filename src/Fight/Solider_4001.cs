@@ -466,14 +466,14 @@ namespace Fight
 
             if (_attackCount == 1 && CurEnmeys.Count > 0)
             {
-                var curDroneSoldier = CurEnmeys[0];
-                curDroneSoldier.View.TriggerEffect("HeroWeapon_3",
+                var target = CurEnmeys[0];
+                target.View.TriggerEffect("HeroWeapon_3",
                         "JN3_lose",
                         FightManager.Instance.UpEffectCont)
                     .transform.position = 
-                    new Vector3(curDroneSoldier.View.BodyPoint.position.x , 
-                        curDroneSoldier.View.TopPoint.position.y,
-                        curDroneSoldier.View.transform.position.z - 0.001f );
+                    new Vector3(target.View.BodyPoint.position.x , 
+                        target.View.TopPoint.position.y,
+                        target.View.transform.position.z - 0.001f );
                 _attackCount++;
             }
             else if (_attackCount == 2)
@@ -535,14 +535,14 @@ namespace Fight
                 if (s1 == null || s1.CanBeAttack() == false)
                     return;
 
-                var rando = UnityEngine.Random.Range(20, 300);
-                if (rando <= 60)
+                var attackPrecent = UnityEngine.Random.Range(20, 300);
+                if (attackPrecent <= 60)
                 {
                     s1.View.TriggerEffect("HeroWeapon_4_1",
                         "JN4_lose",
                         FightManager.Instance.UpEffectCont).transform.position = new Vector3(s1.View.BodyPoint.position.x, s1.View.TopPoint.position.y, s1.View.transform.position.z - 0.001f);
                 }
-                else if (rando >= 200)
+                else if (attackPrecent >= 200)
                 {
                     s1.View.TriggerEffect("HeroWeapon_4_2",
                         "JN4_win",
@@ -550,7 +550,7 @@ namespace Fight
                     
                 }
 
-                s1.BeAttack(this, s1.View.BodyPoint.position, rando);
+                s1.BeAttack(this, s1.View.BodyPoint.position, attackPrecent);
                 if (s1.Model.CurBlood <= 0)
                 {
                     s1.BeKilled();
@@ -776,8 +776,8 @@ namespace Fight
                 if (s1 == null || s1.CanBeAttack() == false)
                     return;
 
-                var droneSoldierKeepAttackerCount = s1.GetSoliderBeAttackCountBySoliderId(4001);
-                droneSoldierKeepAttackerCount = Mathf.Min(10, droneSoldierKeepAttackerCount);
+                var beAttackCount = s1.GetSoliderBeAttackCountBySoliderId(4001);
+                beAttackCount = Mathf.Min(10, beAttackCount);
 
                 GameObject effect = null;
                 View.EffectDic.TryGetValue("HeroWeapon_11", out effect);
@@ -786,12 +786,12 @@ namespace Fight
                     Game.Trunk.PoolMgr.PutObj(effect);
                     View.EffectDic.Remove("HeroWeapon_11");
                 }
-                s1.View.TriggerEffect("HeroWeapon_11","JN11_maozhua" + Math.Min(10, (droneSoldierKeepAttackerCount + 1)),null,false,true,true).transform.position = 
+                s1.View.TriggerEffect("HeroWeapon_11","JN11_maozhua" + Math.Min(10, (beAttackCount + 1)),null,false,true,true).transform.position = 
                     new Vector3(s1.View.BodyPoint.position.x ,
                         s1.View.TopPoint.position.y, 
                         s1.View.transform.position.z - 0.001f);
                 
-                s1.BeAttack(this, s1.View.BodyPoint.position, 100 + droneSoldierKeepAttackerCount * 5);
+                s1.BeAttack(this, s1.View.BodyPoint.position, 100 + beAttackCount * 5);
                 if (s1.Model.CurBlood <= 0)
                 {
                     s1.BeKilled();
@@ -848,25 +848,25 @@ namespace Fight
 
             if (CurEnmeys.Count > 0)
             {
-                var curDroneSoldier = CurEnmeys[0];
-                var droneSoldierPos = curDroneSoldier.View.transform.position;
-                if (curDroneSoldier != null && curDroneSoldier.CanBeAttack())
+                var target = CurEnmeys[0];
+                var targetPos = target.View.transform.position;
+                if (target != null && target.CanBeAttack())
                 {
                     //攻击主要目标
-                    curDroneSoldier.BeAttack(this, curDroneSoldier.View.BodyPoint.position);
-                    if (curDroneSoldier.Model.CurBlood <= 0)
+                    target.BeAttack(this, target.View.BodyPoint.position);
+                    if (target.Model.CurBlood <= 0)
                     {
-                        curDroneSoldier.BeKilled();
-                        CurEnmeys.Remove(curDroneSoldier);
+                        target.BeKilled();
+                        CurEnmeys.Remove(target);
                     }
                 }
 
                 for (var i = 0; i < SoliderCtrl.OtherSoliderPool.Count; i++)
                 {
                     var otherSolider = SoliderCtrl.OtherSoliderPool[i];
-                    if (otherSolider != null && otherSolider.CanBeAttack() && otherSolider != curDroneSoldier)
+                    if (otherSolider != null && otherSolider.CanBeAttack() && otherSolider != target)
                     {
-                        if (Vector2.Distance(otherSolider.View.transform.position, droneSoldierPos) <= 1.5f)
+                        if (Vector2.Distance(otherSolider.View.transform.position, targetPos) <= 1.5f)
                         {
                             otherSolider.BeAttack(this, otherSolider.View.BodyPoint.position);
                             if (otherSolider.Model.CurBlood <= 0)
@@ -882,10 +882,10 @@ namespace Fight
                 if (this._weaponSkillTrigger)
                 {
                     //击飞主要目标，重新搜索2单位内敌人
-                    var left = this.View.transform.position.x < curDroneSoldier.View.transform.position.x
+                    var dir = this.View.transform.position.x < target.View.transform.position.x
                         ? Vector3.right
                         : Vector3.left;
-                    curDroneSoldier.View.Pathfinding.Knockback(left, null);
+                    target.View.Pathfinding.Knockback(dir, null);
                     this.SearchEnemys(2);
                 }
             }
@@ -1124,10 +1124,10 @@ namespace Fight
             }
         }
 
-        public override void BeAttack(SoliderBase solider, Vector2 hitPoint, int prencent = 100)
+        public override void BeAttack(SoliderBase solider, Vector2 hitPoint, int attackPrecent = 100)
         {
             //受伤时10％概率立即反击
-            base.BeAttack(solider, hitPoint, prencent);
+            base.BeAttack(solider, hitPoint, attackPrecent);
             if (this._weaponId == 10)
             {
                 if (CurEnmeys.Count > 0)
