@@ -16,7 +16,7 @@ namespace Fight
                 skill.SkillTrigger(bs);
             });
             targetEnemy.StateCtrl.SwitchState(ESoliderState.BeCtrl, new object[]{ECtrlType.Giddy,3});
-            targetEnemy.BeAttack(this, targetEnemy.View.BodyPoint.position, (int)skill.Model.SkillCurrentValue);
+            targetEnemy.BeAttack(this, targetEnemy.View.BodyPoint.position, skill.Model.SkillCurrentValue);
         }
     }
 }

@@ -58,7 +58,7 @@ namespace Fight
                         StateCtrl.SwitchState(ESoliderState.Idle);
                     }
                 },
-                (int)skill.Model.SkillCurrentValue + 100);
+                skill.Model.SkillCurrentValue + 100);
         }
 
         private void _skillAttack(SoliderBase enemy, int counter, Action completeCallBack, int extraValue)

@@ -38,7 +38,7 @@ namespace Fight
 
                     if (enemy.SoliderState != ESoliderState.Death)
                     {
-                        enemy.BeAttack(this, enemy.View.BodyPoint.position, (int)skill.Model.SkillCurrentValue);
+                        enemy.BeAttack(this, enemy.View.BodyPoint.position, skill.Model.SkillCurrentValue);
                     }
                 }
             }

@@ -14,7 +14,7 @@ namespace Fight
     public class Solider_1020 : SoliderBase
     {
         Tween starTween;
-        Tween starTween1;
+        Tween starScaleTween;
         int onSkillTriggerTimer = -1;
         public Solider_1020(SoliderModel model) : base(model)
         {
@@ -25,17 +25,17 @@ namespace Fight
         {
             Vector3 centerPos = targets[0].View.transform.position;
             EffectTool.Ins.Skill(this, targets[0], "Skill_1020Effect");
-            onSkillTriggerTimer = Trunk.TimerMgr.DoOnce((int)(1f * 400f), () =>
+            onSkillTriggerTimer = Trunk.TimerMgr.DoOnce(400, () =>
             {
                 Trunk.TimerMgr.ClearTimer(onSkillTriggerTimer);
                 GameObject starEffect = Trunk.PoolMgr.GetObj("Skill_1014Effect");
-                UIFightPanel uifight = Trunk.PanelMgr.Get<UIFightPanel>();
-                starEffect.transform.SetParent(uifight.transform.parent);
+                UIFightPanel fightPanel = Trunk.PanelMgr.Get<UIFightPanel>();
+                starEffect.transform.SetParent(fightPanel.transform.parent);
                 starEffect.transform.localScale = Vector3.one * 0.2f;
-                Vector2 en;
-                RectTransformUtility.ScreenPointToLocalPointInRectangle(uifight.transform as RectTransform, Camera.main.WorldToScreenPoint(centerPos), null, out en);
-                (starEffect.transform as RectTransform).anchoredPosition = en;
-                var endPos = uifight.TotalStarts.transform.position;
+                Vector2 localPos;
+                RectTransformUtility.ScreenPointToLocalPointInRectangle(fightPanel.transform as RectTransform, Camera.main.WorldToScreenPoint(centerPos), null, out localPos);
+                (starEffect.transform as RectTransform).anchoredPosition = localPos;
+                var endPos = fightPanel.TotalStarts.transform.position;
 
                 starTween = starEffect.transform.DOMove(endPos, 1f).
                     OnComplete(() =>
@@ -44,10 +44,10 @@ namespace Fight
                         Trunk.PoolMgr.PutObj(starEffect);
                         FightManager.Instance.CurrentStarsTemp += skill.Model.SkillCurrentValue;
                     }).SetEase(Ease.Linear);
-                starTween1 = starEffect.transform.DOScale(Vector3.one, 1f).SetEase(Ease.Linear).
+                starScaleTween = starEffect.transform.DOScale(Vector3.one, 1f).SetEase(Ease.Linear).
                     OnComplete(() =>
                     {
-                        starTween1 = null;
+                        starScaleTween = null;
 
                     });
 
@@ -68,9 +68,9 @@ namespace Fight
             {
                 starTween.Kill(true);
             }
-            if (starTween1 != null)
+            if (starScaleTween != null)
             {
-                starTween1.Kill();
+                starScaleTween.Kill();
             }
             Trunk.TimerMgr.ClearTimer(onSkillTriggerTimer);
             base.BeKilled();

@@ -28,10 +28,9 @@ namespace Fight
         public override void OnSkillTrigger(Skill skill, List<SoliderBase> targets)
         {
             Vector3 centerPos = targets[0].View.transform.position;
-            Vector3 endPos = new Vector3(centerPos.x, centerPos.y, centerPos.z);
             skillObj = EffectTool.Ins.Skill(this, targets[0], "Skill_1022Effect");
-            skillObj.transform.position = endPos;
-            skillObj.transform.DOMove(endPos, 0.5f).OnComplete(() =>
+            skillObj.transform.position = centerPos;
+            skillObj.transform.DOMove(centerPos, 0.5f).OnComplete(() =>
             {
             });
             Trunk.TimerMgr.DoOnce(350, () =>

@@ -12,7 +12,7 @@ namespace Fight
         public override void Born(Transform content, Vector3 bornPos, ECampType campType)
         {
 
-            GameObject go = Game.Trunk.PoolMgr.GetObj("Solider"+this.Model.SoliderId) as GameObject;
+            GameObject go = Game.Trunk.PoolMgr.GetObj("Solider"+this.Model.SoliderId);
             go.transform.SetParent(content);
             go.transform.localPosition = bornPos;
             View = go.GetComponent<SoliderView>();
@@ -48,11 +48,10 @@ namespace Fight
         }
         public override void OnAttack()
         {
-            var enemys = CurEnmeys;
-            if (enemys.Count > 0)
+            if (CurEnmeys.Count > 0)
             {
-                if(enemys[0]!=null)
-                    EffectTool.Ins.Bomb(enemys[0].View.BodyPoint.position + new Vector3(0, 0, -0.01f), "Bullet_3001Bomb");
+                if(CurEnmeys[0]!=null)
+                    EffectTool.Ins.Bomb(CurEnmeys[0].View.BodyPoint.position + new Vector3(0, 0, -0.01f), "Bullet_3001Bomb");
             }
            base.OnAttack();
         }
@@ -64,7 +63,7 @@ namespace Fight
                 skill.SkillTrigger(bs);
             });
         }
-        public override void BeAttack(SoliderBase solider, Vector2 hitPoint, int prencent = 100)
+        public override void BeAttack(SoliderBase solider, Vector2 hitPoint, int attackPrecent = 100)
         {
             if (_isInvincible == true)
             {

@@ -17,7 +17,7 @@ namespace Fight
             base.OnSkillTrigger(skill, targets);
         }
 
-        public override void BeAttack(SoliderBase solider, Vector2 hitPoint , int prencent = 100)
+        public override void BeAttack(SoliderBase solider, Vector2 hitPoint , int attackPrecent = 100)
         {
             base.BeAttack(solider, hitPoint , 100);
             if (!CanWalk)
@@ -27,16 +27,16 @@ namespace Fight
         }
 
         
-        int _timer1;
+        int _skillTimer;
 
         public override void OnSkillStart(Skill skill, List<SoliderBase> targets)
         {
             if (targets.Count > 0)
             {
                 var enemy = targets[0];
-                _timer1 = Trunk.TimerMgr.DoOnce(1800, () =>
+                _skillTimer = Trunk.TimerMgr.DoOnce(1800, () =>
                 {
-                    Trunk.TimerMgr.ClearTimer(_timer1);
+                    Trunk.TimerMgr.ClearTimer(_skillTimer);
 
                     CameraCtrl.Instance.ShakeCamera(0.5f, 0.1f , 5 , 30);
                     if (enemy.SoliderState != ESoliderState.Death)
@@ -75,7 +75,7 @@ namespace Fight
         public override void BeKilled(SoliderBase firer)
         {
             base.BeKilled(firer);
-            Trunk.TimerMgr.ClearTimer(_timer1);
+            Trunk.TimerMgr.ClearTimer(_skillTimer);
         }
     }
 }

@@ -96,17 +96,17 @@ namespace Fight
                 View_6006.TopPoint.localPosition = new Vector3(0, 2.36f, 0);
                 Model.CurBlood = Model.BaseMaxBlood * 2;
                 Model.BaseMaxBlood = Model.BaseMaxBlood * 2;
-                Model.BaseMaxHit = Model.BaseMaxHit * 2; // CurHit has no setter body: writing it left the attack as it was
+                Model.BaseMaxHit = Model.BaseMaxHit * 2; // CurHit has no setter body
                 View_6006.RefreshReBornBlood();
                 if (View.BloodUI != null)
                 {
                     View.BloodUI.transform.localScale = Vector3.one * 1.3f;
-                    View.BloodUI.transform.gameObject.SetActive(true);
+                    View.BloodUI.gameObject.SetActive(true);
                 }
                 StateCtrl.SwitchState(ESoliderState.Idle);
             });
             if (View.BloodUI != null)
-                View.BloodUI.transform.gameObject.SetActive(false);
+                View.BloodUI.gameObject.SetActive(false);
             base.OnSkillStart(skill, targets);
         }
 

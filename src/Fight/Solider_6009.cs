@@ -40,11 +40,11 @@ namespace Fight
                     SoliderBase target = CurEnmeys[0];
                     if (target == null || target.CanBeAttack() == false)
                         return;
-                    var v = 100;
+                    var attackPrecent = 100;
                     if(target.Model.SoliderId == 1002 || target.Model.SoliderId == 1016 || target.Model.SoliderId == 1017 
                        || target.Model.SoliderId == 1019 || target.Model.SoliderId == 1021 || target.Model.SoliderId == 1024)
-                        v = 70;
-                    target.BeAttack(this, target.View.BodyPoint.position, v);
+                        attackPrecent = 70;
+                    target.BeAttack(this, target.View.BodyPoint.position, attackPrecent);
                 }
             });
         }
