@@ -17,17 +17,17 @@ namespace Fight
                 {
                     for (int i = 0; i < CurEnmeys.Count; i++)
                     {
-                        var c = CurEnmeys[i];
-                        if (!c.CanBeAttack())
+                        var enemy = CurEnmeys[i];
+                        if (!enemy.CanBeAttack())
                         {
                             continue;
                         }
                     
-                        c.BeAttack(this, c.View.TopPoint.position, (int)100);
-                        if (c.Model.CurBlood <= 0)
+                        enemy.BeAttack(this, enemy.View.TopPoint.position, 100);
+                        if (enemy.Model.CurBlood <= 0)
                         {
-                            c.BeKilled();
-                            CurEnmeys.Remove(c);
+                            enemy.BeKilled();
+                            CurEnmeys.Remove(enemy);
                             i--;
                         }
                     }
@@ -37,12 +37,11 @@ namespace Fight
 
         public override void OnSkillTrigger(Skill skill, List<SoliderBase> targets)
         {
-            List<SoliderBase> enemys = targets;
             this.View.OnShoot(this, targets, "Bullet_1012Skill", (s, bs)=>
             {
-                if (enemys.Count > 0)
+                if (targets.Count > 0)
                 {
-                    skill.SkillTrigger(enemys);
+                    skill.SkillTrigger(targets);
                 }
             });
         }

@@ -19,13 +19,13 @@ namespace Fight
                 {
                     for (int i = 0; i < CurEnmeys.Count; i++)
                     {
-                        var c = CurEnmeys[i];
-                        if (!c.CanBeAttack())
+                        var enemy = CurEnmeys[i];
+                        if (!enemy.CanBeAttack())
                         {
                             continue;
                         }
                     
-                        c.BeAttack(this, c.View.TopPoint.position, (int)100);
+                        enemy.BeAttack(this, enemy.View.TopPoint.position, 100);
                     }
                 }
             });
@@ -33,17 +33,16 @@ namespace Fight
 
         public override void OnSkillTrigger(Skill skill, List<SoliderBase> targets)
         {
-            List<SoliderBase> enemys = targets;
             View.OnShoot(this, targets, "Bullet_1013Skill", (s, bs) =>
             {
-                if (enemys.Count > 0)
+                if (targets.Count > 0)
                 {
-                    enemys[0].BeCure((int)((Model.CurHit * skill.Model.SkillCurrentValue) / 100f),
-                        enemys[0].View.BodyPoint.position);
+                    targets[0].BeCure((int)((Model.CurHit * skill.Model.SkillCurrentValue) / 100f),
+                        targets[0].View.BodyPoint.position);
 
-                    GameObject efect = enemys[0].View.TriggerEffect("Solider1013_SkillEffect1", "role_casting3",
-                        enemys[0].View.EffectCont, true, false, true);
-                    enemys[0].BeKilledCallBack += (e) =>
+                    GameObject efect = targets[0].View.TriggerEffect("Solider1013_SkillEffect1", "role_casting3",
+                        targets[0].View.EffectCont, true, false, true);
+                    targets[0].BeKilledCallBack += (e) =>
                     {
                         if (efect != null)
                         {

@@ -11,7 +11,7 @@ namespace Fight
     public class Solider_1014:SoliderBase
     {
         private Tween  starTween;
-        private Tween starTween1;
+        private Tween starScaleTween;
         private int _onShootTimer = -1;
 
         public Solider_1014(SoliderModel model) : base(model)
@@ -38,9 +38,9 @@ namespace Fight
                 FightManager.Instance.CurrentStarsTemp += skill.Model.SkillCurrentValue;
             }).SetEase(Ease.Linear);
 
-            starTween1 = starEffect.transform.DOScale(Vector3.one, 1).OnComplete(() =>
+            starScaleTween = starEffect.transform.DOScale(Vector3.one, 1).OnComplete(() =>
             {
-                starTween1 = null;
+                starScaleTween = null;
             }).SetEase(Ease.Linear);
         }
 
@@ -51,9 +51,9 @@ namespace Fight
                 starTween.Kill(true);
             }
 
-            if (starTween1 != null)
+            if (starScaleTween != null)
             {
-                starTween1.Kill();
+                starScaleTween.Kill();
             }
             Trunk.TimerMgr.ClearTimer(_onShootTimer);
             base.BeKilled();
@@ -76,13 +76,13 @@ namespace Fight
                     Trunk.TimerMgr.ClearTimer(_onShootTimer);
                     for (int i = 0; i < CurEnmeys.Count; i++)
                     {
-                        var c = CurEnmeys[i];
-                        if (!c.CanBeAttack())
+                        var enemy = CurEnmeys[i];
+                        if (!enemy.CanBeAttack())
                         {
                             continue;
                         }
                     
-                        c.BeAttack(this, c.View.transform.position, (int)100);
+                        enemy.BeAttack(this, enemy.View.transform.position, 100);
                     }
                 });
             }

@@ -23,9 +23,9 @@ namespace Fight
         {
             roleCont = View.Skeleton.transform;
             Model.CurAddBlood = Mathf.CeilToInt(Model.CurMaxBlood * 0.25f);
-            float topY = this.View.TopPoint.transform.localPosition.y;
+            float topY = this.View.TopPoint.localPosition.y;
             isSkilling = true;
-            this.View.TopPoint.transform.DOLocalMoveY(topY * 1.2f, 0.3f);
+            this.View.TopPoint.DOLocalMoveY(topY * 1.2f, 0.3f);
             skillTween = roleCont.DOScale(new Vector3(1.2f, 1.2f, 1.2f), 0.3f).OnComplete(() =>
             {
                 skillTween = null;
@@ -34,7 +34,7 @@ namespace Fight
                 {
                     Trunk.TimerMgr.ClearTimer(skillTimer);
                     Model.CurAddBlood = 0;
-                    this.View.TopPoint.transform.DOLocalMoveY(topY, 0.3f);
+                    this.View.TopPoint.DOLocalMoveY(topY, 0.3f);
                     StateCtrl.SwitchState(ESoliderState.Skill);
                     skillTween = roleCont.DOScale(Vector3.one, 0.3f).OnComplete(() =>
                     {
@@ -61,7 +61,7 @@ namespace Fight
                            var enemy = soliders[i];
                            if (enemy != null && enemy.CanBeAttack() && Math.Abs(enemy.View.transform.position.x - centerpos.x) <= 1.5f)
                            {
-                               enemy.BeAttack(this, enemy.View.TopPoint.position, (int)(100));
+                               enemy.BeAttack(this, enemy.View.TopPoint.position, 100);
                            }
                        }
                    }
@@ -69,13 +69,13 @@ namespace Fight
                    {
                        for (int i = 0; i < bs.Count; i++)
                        {
-                           var c = bs[i];
-                           if (!c.CanBeAttack())
+                           var enemy = bs[i];
+                           if (!enemy.CanBeAttack())
                            {
                                continue;
                            }
 
-                           c.BeAttack(this, c.View.TopPoint.position, (int)(100));
+                           enemy.BeAttack(this, enemy.View.TopPoint.position, 100);
                        }
                    }
                 });

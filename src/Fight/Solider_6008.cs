@@ -19,10 +19,9 @@ namespace Fight
         #region 逻辑处理
         public override void OnShoot()
         {
-            var tempEnemys = CurEnmeys;
-            if (tempEnemys.Count > 0 && tempEnemys[0].SoliderState != ESoliderState.Death)
+            if (CurEnmeys.Count > 0 && CurEnmeys[0].SoliderState != ESoliderState.Death)
             {
-                var battleObj = tempEnemys[0];
+                var battleObj = CurEnmeys[0];
                 var obj = EffectTool.Ins.Shoot(this, battleObj, "Bullet_6008", (s, bs) =>
                 {
                     if (CurEnmeys.Count > 0)
@@ -62,14 +61,13 @@ namespace Fight
         }
         public override void OnSkillTrigger(Skill skill, List<SoliderBase> targets)
         {
-            var tempEnemys = targets;
-            if (tempEnemys.Count > 0 && tempEnemys[0].SoliderState != ESoliderState.Death)
+            if (targets.Count > 0 && targets[0].SoliderState != ESoliderState.Death)
             {
-                var beShooter = tempEnemys[0];
+                var beShooter = targets[0];
                 var obj = EffectTool.Ins.Shoot(this, beShooter, "Bullet_6008", (s, bs) =>
                 {
                     if (beShooter.SoliderState != ESoliderState.Death)
-                        beShooter.BeCure((int)(Model.CurHit * 0.5f), tempEnemys[0].View.BodyPoint.position);
+                        beShooter.BeCure((int)(Model.CurHit * 0.5f), targets[0].View.BodyPoint.position);
                 });
                 obj.transform.localScale = View.Skeleton.transform.localScale;
             }
