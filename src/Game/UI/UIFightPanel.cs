@@ -75,15 +75,15 @@ namespace Game.UI
         {
             float timer = float.Parse(objs[0].ToString());
             RefreshTimer((int)timer);
-            int starts = int.Parse(objs[1].ToString());
-            RefreshStar(starts);
+            int stars = int.Parse(objs[1].ToString());
+            RefreshStar(stars);
         }
         protected override void OnInit(UIParam param)
         {
             base.OnInit(param);
             Param = param as FightUIParam;
-            TotalTime = Param.ChapterId == 2001 ? Singleton<ChapterUtil>.Ins.GetChapterRiskModel(Param.Node).TotalTime : Singleton<ChapterUtil>.Ins.ChapterDic[Param.ChapterId][Param.Node].TotalTime;
-            if (Param.ChapterId != 2001)
+            TotalTime = Param.ChapterId == ChapterUtil.RiskChapterId ? Singleton<ChapterUtil>.Ins.GetChapterRiskModel(Param.Node).TotalTime : Singleton<ChapterUtil>.Ins.ChapterDic[Param.ChapterId][Param.Node].TotalTime;
+            if (Param.ChapterId != ChapterUtil.RiskChapterId)
             {
                 ChapterDesc.text = string.Format("关卡 {0}-{1}", Param.ChapterId % 1000, Param.Node);
 
@@ -137,9 +137,9 @@ namespace Game.UI
             int surplusTimer = TotalTime - timer;
             TimerCounter.text = TimerUtil.TimerStr(surplusTimer);
         }
-        void RefreshStar(int starts)
+        void RefreshStar(int stars)
         {
-            TotalStarts.text = starts.ToString();
+            TotalStarts.text = stars.ToString();
         }
         void OnRefreshGuideState(object[] objs)
         {
@@ -175,8 +175,7 @@ namespace Game.UI
         public void PlayGuide5(Transform cardCont)
         {
             Vector3 pos = CardItems[0].transform.position;
-            Transform parCont = cardCont;
-            CardItems[0].transform.SetParent(parCont);
+            CardItems[0].transform.SetParent(cardCont);
             CardItems[0].transform.position = pos;
             CardItems[0].transform.SetSiblingIndex(2);
         }
@@ -317,8 +316,8 @@ namespace Game.UI
             SkillIcon.transform.parent.SetParent(cont);
             SkillIcon.transform.parent.SetSiblingIndex(1);
 
-            Transform seletcFrame = SkillIcon.transform.parent.parent.GetChild(2);
-            seletcFrame.transform.position = new Vector3(seletcFrame.transform.position.x, SkillIcon.transform.position.y, 0);
+            Transform selectFrame = SkillIcon.transform.parent.parent.GetChild(2);
+            selectFrame.position = new Vector3(selectFrame.position.x, SkillIcon.transform.position.y, 0);
         }
         public void StopGuideSkill()
         {
@@ -473,7 +472,6 @@ namespace Game.UI
         {
             // 清理副作用
             Trunk.TimerMgr.ClearTimer(onTriggerCampSkill_3Timer);
-            // a fight that ends while skill 1 runs: its timer found the panel gone and the doubled star speed stayed for the next fights
             Trunk.TimerMgr.ClearTimer(onTriggerCampSkill_1Timer);
             FightManager.Instance.StartMulti = 1;
         }

@@ -29,8 +29,7 @@ namespace Game.UI
             base.OnOpen();
             _param = param as Param;
 
-            int num = Trunk.Roguelike.PassedChapterId;
-            riskTxt.text = "阶段:"+num;
+            riskTxt.text = "阶段:"+Trunk.Roguelike.PassedChapterId;
         }
 
         public void OnClickClose()
@@ -48,7 +47,7 @@ namespace Game.UI
         {
             Trunk.PanelMgr.Close<UIRisk>();
             Trunk.PanelMgr.Close<UIHallPanel>();
-            Trunk.HallToGame(2001,Trunk.Roguelike.PassedChapterId);
+            Trunk.HallToGame(ChapterUtil.RiskChapterId,Trunk.Roguelike.PassedChapterId);
         }
     }
 }
