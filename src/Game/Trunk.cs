@@ -184,11 +184,11 @@ namespace Game
         }
 
         /// <summary>
-        /// 重新开始当前关卡: costs the 5 energy of entering it, as OnClickEnterChapter
+        /// 重新开始当前关卡: costs the energy of entering it, as OnClickEnterChapter
         /// </summary>
         public static void RestartGame()
         {
-            if (Singleton<PlayerModel>.Ins.UpdateEnergy(-5))
+            if (Singleton<PlayerModel>.Ins.UpdateEnergy(-StaticConfig.CostEnergy))
             {
                 GameStateMgr.GetCurrentState<GameState_Fight>()?.RestartGame();
             }

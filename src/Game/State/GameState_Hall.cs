@@ -19,7 +19,7 @@ namespace Game.State
 
         protected override void OnEnter(Action callBack)
         {
-            // the daily reset runs once a day (IsReset is the new-day test), not on every hall entry
+            // the daily reset runs once a day (IsReset is the new-day test)
             if (Singleton<PlayerModel>.Ins.IsReset())
             {
                 Singleton<ShopModel>.Ins.ResetShopData();
@@ -47,18 +47,17 @@ namespace Game.State
                 if (hallParam.isInit && Trunk.SaveMgr.GetGuideStep() >= 9)
                 {
                     List<int> itemids = new List<int>();
-                    List<int> moneyids = new List<int>();
                     MathUtil.GetChapterReward().TimeRewards.ForEach(a => itemids.Add(a.RewardId));//等待领取的挂机奖励
                     if (!Trunk.SaveMgr.GetSevenDaySign())
                     {
                         Trunk.PanelMgr.Open<UISevenDayReward>(new UISevenDayReward.Param(() => {
-                            if (itemids.Count > 0&&!Singleton<SysUtil>.Ins.LockSys.Contains(301))
+                            if (itemids.Count > 0&&!Singleton<SysUtil>.Ins.LockSys.Contains((int)ESysCode.HandUp))
                             {
                                 Trunk.PanelMgr.Open<UIHandUpGame>(null, false);
                             }
                         }), false);
                     }
-                    else if(itemids.Count > 0 && !Singleton<SysUtil>.Ins.LockSys.Contains(301))
+                    else if(itemids.Count > 0 && !Singleton<SysUtil>.Ins.LockSys.Contains((int)ESysCode.HandUp))
                     {
                         Trunk.PanelMgr.Open<UIHandUpGame>(null, false);
                     }

@@ -48,9 +48,9 @@ namespace Game.UI
 			RefreshChapter();
 			OnUpdateTaskInfo(null);
 			Trunk.EventMgr.AddListener(ClientEventCode.UpdateTaskUpdate, OnUpdateTaskInfo);
-			CostEnergyTxt.text = 5.ToString();
-			CostTickTxt.text = 1.ToString();
-			TotalTickTxt.text = $"{1}/{Singleton<PlayerModel>.Ins.PlayerInfo.TotalClearTicket}";
+			CostEnergyTxt.text = StaticConfig.CostEnergy.ToString();
+			CostTickTxt.text = StaticConfig.CostTick.ToString();
+			TotalTickTxt.text = $"{StaticConfig.CostTick}/{Singleton<PlayerModel>.Ins.PlayerInfo.TotalClearTicket}";
 			Singleton<PlotModel>.Ins.CheckPlot(() =>
 			{
 				var cardID = -1;
@@ -99,20 +99,20 @@ namespace Game.UI
 		private void OnUpdateTaskInfo(object[] objs)
 		{
 			var taskInfo = Singleton<TaskModel>.Ins.TaskInfo;
-			var valueChange = false;
+			var taskDone = false;
 			if (taskInfo == null)
 			{
 				TaskTxt.text = Singleton<TaskModel>.Ins.GetTaskDesc();
-				valueChange = true;
+				taskDone = true;
 			}
 			else
 			{
 				TaskTxt.text = $"{Singleton<TaskModel>.Ins.GetTaskDesc()}   {taskInfo.TaskState}/1";
-				valueChange = taskInfo.TaskState == 1;
+				taskDone = taskInfo.TaskState == (int)ETaskState.CanReward;
 			}
 
-			TaskDone.SetActive(valueChange);
-			Tasking.SetActive(!valueChange);
+			TaskDone.SetActive(taskDone);
+			Tasking.SetActive(!taskDone);
 		}
 
 		public void OnClickTaskInfo()
@@ -127,10 +127,10 @@ namespace Game.UI
 		{
 			if(CurrentChapterIndex > 0)
 			{
-				((Behaviour)btn).enabled = false;
+				btn.enabled = false;
 				ScrollTo(CurrentChapterIndex - 1, 0.5f, () =>
 				{
-					((Behaviour)btn).enabled = true;
+					btn.enabled = true;
 				});
 			}
 		}
@@ -139,10 +139,10 @@ namespace Game.UI
 		{
 			if (CurrentChapterIndex < ChapterItems.Length -1)
 			{
-				((Behaviour)btn).enabled = false;
+				btn.enabled = false;
 				ScrollTo(CurrentChapterIndex + 1, 0.5f, () =>
 				{
-					((Behaviour)btn).enabled = true;
+					btn.enabled = true;
 				});
 			}
 		}
@@ -264,8 +264,7 @@ namespace Game.UI
 
 			if (selectNodeId > 7 && CurrentChapterIndex == selectChapterId)
 			{
-				float perDis = (selectNodeId) * (74f + 12);
-				percDif = perDis;
+				percDif = selectNodeId * (74f + 12);
 			}
 			
 			((LittleCont as RectTransform).sizeDelta) = new Vector2(containerDis, 84);
@@ -330,7 +329,7 @@ namespace Game.UI
 			
 			if (CurrentChapter != null && CurrentNode != null && selectChapterId == CurrentChapterIndex)
 			{
-				if (Singleton<PlayerModel>.Ins.UpdateEnergy(-5))
+				if (Singleton<PlayerModel>.Ins.UpdateEnergy(-StaticConfig.CostEnergy))
 				{
 					Trunk.PanelMgr.Close<UIHallPanel>();
 					Trunk.HallToGame(CurrentChapter.Chapter.ID, CurrentNode.ID);
@@ -377,14 +376,14 @@ namespace Game.UI
 		/// 移动到第几个章节
 		/// </summary>
 		/// <param name="index"></param>
-		/// <param name="duartion"></param>
-		public void ScrollTo(int index, float duartion ,Action callBack = null)
+		/// <param name="duration"></param>
+		public void ScrollTo(int index, float duration ,Action callBack = null)
 		{
-			if (duartion > 0)
+			if (duration > 0)
 			{
 				leftBtn.interactable = false;
 				rightBtn.interactable = false;
-				ScrollTween = Content.DOAnchorPosX(-index * 500, duartion).OnComplete(() =>
+				ScrollTween = Content.DOAnchorPosX(-index * 500, duration).OnComplete(() =>
 				{
 					Content.anchoredPosition = new Vector2(-index * 500, 0);
 					ScrollTween.Kill();
@@ -556,7 +555,7 @@ namespace Game.UI
 		{
 			if (HandUpLock)
 			{
-				Trunk.PanelMgr.Open<UITip>(new UITip.Param(Singleton<SysUtil>.Ins.GetConditionDesc(301)));
+				Trunk.PanelMgr.Open<UITip>(new UITip.Param(Singleton<SysUtil>.Ins.GetConditionDesc((int)ESysCode.HandUp)));
 				return;
 			}
 			Trunk.PanelMgr.Open<UIHandUpGame>();
@@ -600,7 +599,7 @@ namespace Game.UI
 				return;
 			}
 			HandUpLock = true;
-			HandUpUnLockConTxt.text = Singleton<SysUtil>.Ins.GetConditionDesc(301);
+			HandUpUnLockConTxt.text = Singleton<SysUtil>.Ins.GetConditionDesc((int)ESysCode.HandUp);
 			HandUpUnLockConTxt.gameObject.SetActive(true);
 			HandUpIcon.color = Color.gray;
 			HandUpIcon.timeScale = 0;

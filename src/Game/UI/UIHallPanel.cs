@@ -420,7 +420,7 @@ namespace Game.UI
 
         public void RefreshCampSys()
         {
-            if (Singleton<SysUtil>.Ins.LockSys.Contains(200))
+            if (Singleton<SysUtil>.Ins.LockSys.Contains((int)ESysCode.Camp))
             {
                 CamppLock = true;
                 CampTab.SetTabState(false);
@@ -520,9 +520,9 @@ namespace Game.UI
             bool has = ((CostCoin <= Singleton<PlayerModel>.Ins.PlayerInfo.CoinValue) && (CostBrick <= Singleton<PlayerModel>.Ins.PlayerInfo.BrickValue));
             CampLvUpRedPoint.SetActive(has);
 
-            bool CanLvUp = (Singleton<PlayerModel>.Ins.PlayerInfo.PassedChapter < 1002)
+            bool campLocked = (Singleton<PlayerModel>.Ins.PlayerInfo.PassedChapter < 1002)
                 || ((Singleton<PlayerModel>.Ins.PlayerInfo.PassedChapter == 1002) && (Singleton<PlayerModel>.Ins.PlayerInfo.PassedChapterNode < 5));
-            CampRedPoint.SetActive(CampLvUpRedPoint.activeSelf && !CanLvUp);
+            CampRedPoint.SetActive(CampLvUpRedPoint.activeSelf && !campLocked);
         }
 
         private void OnDestroy()
