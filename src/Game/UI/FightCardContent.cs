@@ -25,7 +25,7 @@ namespace Game.UI
                     Trunk.PoolMgr.PutObj(Model);
                 }
                 Model = Trunk.PoolMgr.GetObj($"Card_{info.Card.Solider}");
-                var resolution = (float)Screen.height / 1440f;
+                var resolution = Screen.height / 1440f;
                 Model.transform.localScale = Vector3.one*resolution;
                 Model.transform.SetParent(transform);
                 Model.transform.localPosition = Vector3.zero;

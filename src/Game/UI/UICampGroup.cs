@@ -26,7 +26,7 @@ namespace Game.UI
         Dictionary<int, GameObject> ModelDic = new Dictionary<int, GameObject>();
 
         string redColor = "<color=#FF0000>";
-        string whiteColor = "<color=#000000>";
+        string enoughColor = "<color=#000000>";
         string blackColor = "<color=#000000>";
 
         public override void Enter()
@@ -53,7 +53,7 @@ namespace Game.UI
 
         void RefreshCampSolider()
         {
-            List<CardInfo> cs = Singleton<HoldCardModel>.Ins.FightCards;
+            List<CardInfo> fightCards = Singleton<HoldCardModel>.Ins.FightCards;
 
             Used.Clear();
             //奇怪 立绘不隐藏的话 会自带 显示
@@ -62,7 +62,7 @@ namespace Game.UI
                 item.Value.gameObject.SetActive(false);
             }
 
-            switch (cs.Count)
+            switch (fightCards.Count)
             {
                 case 1:
                     Used.Add(Soliders[0]);
@@ -91,7 +91,7 @@ namespace Game.UI
 
             for (int i = 0; i < Used.Count; i++)
             {
-                Card curCard= Trunk.ConfigMgr.GetCard(cs[i].Id);
+                Card curCard= Trunk.ConfigMgr.GetCard(fightCards[i].Id);
 
                 GameObject model=null;
                 ModelDic.TryGetValue(curCard.Solider, out model);
@@ -103,7 +103,7 @@ namespace Game.UI
                 else
                 {
                     model = Trunk.PoolMgr.GetObj($"Card_{curCard.Solider}");
-                    var resolution = (float)Screen.height / 1440f;
+                    var resolution = Screen.height / 1440f;
                     model.transform.localScale = Vector3.one * resolution;
                     model.transform.SetParent(Used[i].transform);
                     ModelDic.Add(curCard.Solider, model);
@@ -122,11 +122,11 @@ namespace Game.UI
 
             int needCoin = AttributeUtil.GetCampCostCoin(Singleton<CampModel>.Ins.CampInfo.Level);
             int totalCoin = Singleton<PlayerModel>.Ins.PlayerInfo.CoinValue;
-            CoinTxt.text =(totalCoin>=needCoin?whiteColor: redColor) + MathUtil.ConvertToKMBTQ(totalCoin)+"</color>/" + MathUtil.ConvertToKMBTQ(needCoin);
+            CoinTxt.text =(totalCoin>=needCoin?enoughColor: redColor) + MathUtil.ConvertToKMBTQ(totalCoin)+"</color>/" + MathUtil.ConvertToKMBTQ(needCoin);
 
             int totalBrick = Singleton<PlayerModel>.Ins.PlayerInfo.BrickValue;
             int needBrick = AttributeUtil.GetCampCostBrick(Singleton<CampModel>.Ins.CampInfo.Level);
-            BrickTxt.text = (totalBrick>=needBrick?whiteColor: redColor) + MathUtil.ConvertToKMBTQ(totalBrick) + "</color>/" + MathUtil.ConvertToKMBTQ(needBrick);
+            BrickTxt.text = (totalBrick>=needBrick?enoughColor: redColor) + MathUtil.ConvertToKMBTQ(totalBrick) + "</color>/" + MathUtil.ConvertToKMBTQ(needBrick);
 
             FightTxt.text = MathUtil.GetCampFight().ToString();
 

@@ -15,11 +15,11 @@ namespace Game.UI
         protected override void OnOpen()
         {
             base.OnOpen();
-            Param _pararm = param as Param;
+            Param _param = param as Param;
 
-            LvPro.text = "LV." + _pararm.LvPro.ToString();
-            BloodPro.text = _pararm.BloodPro.ToString();
-            AttackPro.text = _pararm.AttackPro.ToString();
+            LvPro.text = "LV." + _param.LvPro.ToString();
+            BloodPro.text = _param.BloodPro.ToString();
+            AttackPro.text = _param.AttackPro.ToString();
 
             LvNext.text = "LV." + (Singleton<CampModel>.Ins.CampInfo.Level).ToString();
             BloodNext.text = (Singleton<CampModel>.Ins.CampInfo.Blood).ToString();

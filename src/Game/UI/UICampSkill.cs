@@ -86,28 +86,28 @@ namespace Game.UI
 
             SkillCD.text = string.Format("冷却:{0}秒", campSkill.skillCD[_skillInfo.Lv - 1]);
             
-            var usedTr1_Icon = Used1.transform.GetChild(0).GetComponent<Image>();
-            var usedTr1_Bg = Used1.transform.GetChild(1).GetComponent<Image>();
+            var usedTr1_Quality = Used1.transform.GetChild(0).GetComponent<Image>();
+            var usedTr1_Icon = Used1.transform.GetChild(1).GetComponent<Image>();
             var usedTr1_Count = Used1.transform.GetChild(2).GetComponent<Text>();
             
             int iId = 10001;
             int iCount = campSkill.upGold[_skillInfo.Lv - 1];
             Item iItem = Trunk.ConfigMgr.ItemData.ItemDic[iId];
             
-            usedTr1_Icon.sprite = ResLoad.GetSprite("ItemIconAtlas","item_"+_qualityTypes[iItem.Item_Quality-1]);
-            usedTr1_Bg.sprite = ResLoad.GetSprite("ItemIconAtlas",iItem.Item_Icon);
+            usedTr1_Quality.sprite = ResLoad.GetSprite("ItemIconAtlas","item_"+_qualityTypes[iItem.Item_Quality-1]);
+            usedTr1_Icon.sprite = ResLoad.GetSprite("ItemIconAtlas",iItem.Item_Icon);
             usedTr1_Count.text = $"{iCount}";
 
-            var usedTr2_Icon = Used2.transform.GetChild(0).GetComponent<Image>();
-            var usedTr2_Bg = Used2.transform.GetChild(1).GetComponent<Image>();
+            var usedTr2_Quality = Used2.transform.GetChild(0).GetComponent<Image>();
+            var usedTr2_Icon = Used2.transform.GetChild(1).GetComponent<Image>();
             var usedTr2_Count = Used2.transform.GetChild(2).GetComponent<Text>();
             
             int sId = 40000+ _skillInfo.ID;
             int sCount = campSkill.upPrice[_skillInfo.Lv - 1];
             Item sItem = Trunk.ConfigMgr.ItemData.ItemDic[sId];
             
-            usedTr2_Icon.sprite = ResLoad.GetSprite("ItemIconAtlas","item_"+_qualityTypes[sItem.Item_Quality-1]);
-            usedTr2_Bg.sprite = ResLoad.GetSprite("ItemIconAtlas",sItem.Item_Icon);
+            usedTr2_Quality.sprite = ResLoad.GetSprite("ItemIconAtlas","item_"+_qualityTypes[sItem.Item_Quality-1]);
+            usedTr2_Icon.sprite = ResLoad.GetSprite("ItemIconAtlas",sItem.Item_Icon);
             usedTr2_Count.text = $"{sCount}";
         }
 

@@ -22,11 +22,11 @@ namespace Game.UI
         protected override void OnOpen()
         {
             base.OnOpen();
-            Param _pararm = param as Param;
+            Param _param = param as Param;
 
-            skillInfo = Singleton<CampSkillModel>.Ins.campSkillInfos.Find(a => a.ID == _pararm.skillId);
+            skillInfo = Singleton<CampSkillModel>.Ins.campSkillInfos.Find(a => a.ID == _param.skillId);
             
-            campSkill = Trunk.ConfigMgr.CampSkillData.CampSkillDic[_pararm.skillId];
+            campSkill = Trunk.ConfigMgr.CampSkillData.CampSkillDic[_param.skillId];
 
             int proLv = skillInfo.Lv - 1;
             int nextLv = skillInfo.Lv;

@@ -214,14 +214,13 @@ namespace Game.UI
                     Singleton<PlayerModel>.Ins.PlayerInfo.MoneyValue = 500;
                     Trunk.EventMgr.EventTrigger(ClientEventCode.UpdateMoney);
                     currentGuideStep = 7;
-                    RewardInfo rewards = new RewardInfo();
-                    rewards.itemid = 10002;
-                    rewards.count = 500;
-                    rewards.type = 1;
-                    var config = Trunk.ConfigMgr.ItemData.ItemDic[rewards.itemid];
-                    rewards.quality = config.Item_Quality;
-                    Mgr.PanelManager panelMgr = Trunk.PanelMgr;
-                    var panel = panelMgr.Open<UIGetRewardNew>(new UIGetRewardNew.Param(new List<RewardInfo>() { rewards }, () =>
+                    RewardInfo reward = new RewardInfo();
+                    reward.itemid = 10002;
+                    reward.count = 500;
+                    reward.type = 1;
+                    var config = Trunk.ConfigMgr.ItemData.ItemDic[reward.itemid];
+                    reward.quality = config.Item_Quality;
+                    Trunk.PanelMgr.Open<UIGetRewardNew>(new UIGetRewardNew.Param(new List<RewardInfo>() { reward }, () =>
                     {
                         PlayGuideStep7();
                     }));
@@ -428,11 +427,11 @@ namespace Game.UI
         private string GetRandomString(string[] names)
         {
             float rateVal = UnityEngine.Random.Range(0f, 1f);
-            float tmpValue = 0;
+            float threshold = 0;
             for (int i = 0; i < names.Length; i++)
             {
-                tmpValue += 0.1f;
-                if (rateVal <= tmpValue)
+                threshold += 0.1f;
+                if (rateVal <= threshold)
                 {
                     return names[i];
                 }
