@@ -91,46 +91,46 @@ namespace Game.UI
 
         private void _onGetRewards(int mul)
         {
-            List<int> items0 = new List<int>();
-            List<int> items = new List<int>();
-            List<int> equips0 = new List<int>();
-            List<int> equips = new List<int>();
+            List<int> itemIds = new List<int>();
+            List<int> itemCounts = new List<int>();
+            List<int> equipIds = new List<int>();
+            List<int> equipQualities = new List<int>();
             List<RewardInfo> rewards = new List<RewardInfo>();
             for (int i = 0; i < timeRewards.Count; i++)
             {
                 var reward = timeRewards[i];
-                var infoaa = new RewardInfo();
+                var rewardInfo = new RewardInfo();
                 if (reward.RewardId >= 10001 && reward.RewardId <= 10003)
                 {
-                    items0.Add(reward.RewardId);
-                    items.Add(reward.RewardValue * mul);
+                    itemIds.Add(reward.RewardId);
+                    itemCounts.Add(reward.RewardValue * mul);
 
-                    infoaa.itemid = reward.RewardId;
-                    Item item = Trunk.ConfigMgr.ItemData.ItemDic[infoaa.itemid];
-                    infoaa.quality = item.Item_Quality;
-                    infoaa.count = reward.RewardValue * mul;
-                    infoaa.type = 1;
+                    rewardInfo.itemid = reward.RewardId;
+                    Item item = Trunk.ConfigMgr.ItemData.ItemDic[rewardInfo.itemid];
+                    rewardInfo.quality = item.Item_Quality;
+                    rewardInfo.count = reward.RewardValue * mul;
+                    rewardInfo.type = 1;
                 }
                 else
                 {
                     //装备特殊处理
                     if (mul == 2)//每个奖励都*2 需要添加两次
                     {
-                        equips0.Add(reward.RewardId);
-                        equips.Add(reward.RewardQuality);
+                        equipIds.Add(reward.RewardId);
+                        equipQualities.Add(reward.RewardQuality);
                     }
-                    equips0.Add(reward.RewardId);
-                    equips.Add(reward.RewardQuality);
+                    equipIds.Add(reward.RewardId);
+                    equipQualities.Add(reward.RewardQuality);
 
-                    infoaa.itemid = reward.RewardId;
-                    infoaa.quality = reward.RewardQuality;
-                    infoaa.count = mul;
-                    infoaa.type = 2;
+                    rewardInfo.itemid = reward.RewardId;
+                    rewardInfo.quality = reward.RewardQuality;
+                    rewardInfo.count = mul;
+                    rewardInfo.type = 2;
                 }
-                rewards.Add(infoaa);
+                rewards.Add(rewardInfo);
             }
-            Singleton<ItemModel>.Ins.UpdateItem(items0.ToArray(), items.ToArray(), false);
-            Singleton<HeroModel>.Ins.EquipGet(equips0, equips);
+            Singleton<ItemModel>.Ins.UpdateItem(itemIds.ToArray(), itemCounts.ToArray(), false);
+            Singleton<HeroModel>.Ins.EquipGet(equipIds, equipQualities);
             Trunk.PanelMgr.Open<UIGetRewardNew>(new UIGetRewardNew.Param(rewards, null));
         }
 

@@ -71,8 +71,7 @@ namespace Game.UI
 
         protected override void OnClose()
         {
-            Param param1 = param as Param;
-            param1.callBack?.Invoke();
+            (param as Param).callBack?.Invoke();
             base.OnClose();
         }
     }

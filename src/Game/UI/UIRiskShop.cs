@@ -261,10 +261,10 @@ namespace Game.UI
 
             PlayerModel.Ins.UpdateCup(-item.cost);
 
-            var rs = new List<RewardInfo>();
+            var rewards = new List<RewardInfo>();
             var reward = new RewardInfo();
-            var items = new List<int>();
-            var tems = new List<int>();
+            var itemIds = new List<int>();
+            var itemCounts = new List<int>();
 
             // Each case fills one RewardInfo for the reward panel and grants through a different
             // model: items through ItemModel, equipment through HeroModel, and skill pieces
@@ -289,10 +289,10 @@ namespace Game.UI
                         reward.quality = m_item.Item_Quality;
                         reward.type = 1;
                         reward.count = item.count;
-                        rs.Add(reward);
-                        items.Add(reward.itemid);
-                        tems.Add(reward.count);
-                        ItemModel.Ins.UpdateItem(items.ToArray(), tems.ToArray());
+                        rewards.Add(reward);
+                        itemIds.Add(reward.itemid);
+                        itemCounts.Add(reward.count);
+                        ItemModel.Ins.UpdateItem(itemIds.ToArray(), itemCounts.ToArray());
                         break;
                     }
                 case 2:
@@ -300,10 +300,10 @@ namespace Game.UI
                     reward.quality = item.quality;
                     reward.type = 1;
                     reward.count = item.count;
-                    rs.Add(reward);
-                    items.Add(reward.itemid);
-                    tems.Add(reward.count);
-                    ItemModel.Ins.UpdateItem(items.ToArray(), tems.ToArray());
+                    rewards.Add(reward);
+                    itemIds.Add(reward.itemid);
+                    itemCounts.Add(reward.count);
+                    ItemModel.Ins.UpdateItem(itemIds.ToArray(), itemCounts.ToArray());
                     break;
                 case 3:
                     {
@@ -318,7 +318,7 @@ namespace Game.UI
                         ids.Add(reward.itemid);
                         qualits.Add(reward.quality);
                         HeroModel.Ins.EquipGet(ids, qualits);
-                        rs.Add(reward);
+                        rewards.Add(reward);
                         break;
                     }
                 case 4:
@@ -326,7 +326,7 @@ namespace Game.UI
                     reward.quality = item.quality;
                     reward.type = 1;
                     reward.count = item.count;
-                    rs.Add(reward);
+                    rewards.Add(reward);
                     // The offer id minus 40000 is matched against the camp skill ID, and the
                     // pieces are added to that skill and saved at once.
                     CampSkillModel.Ins.campSkillInfos.Find(a => a.ID == reward.itemid - 40000).PieceCount += item.count;
@@ -335,7 +335,7 @@ namespace Game.UI
 
             }
 
-            Trunk.PanelMgr.Open<UIGetRewardNew>(new UIGetRewardNew.Param(rs), false);
+            Trunk.PanelMgr.Open<UIGetRewardNew>(new UIGetRewardNew.Param(rewards), false);
 
             // Only this slot switches to the sold view; the other slots are not redrawn.
             _refreshItem_State(true, ItemCont.GetChild(index));
@@ -372,15 +372,15 @@ namespace Game.UI
         private void _refreshTimer()
         {
             isMax = RiskShopModel.Ins.RiskShopInfo.refreshCount >= 3;
-            var leftTime = TimerUtil.GetNowTicks() - RiskShopModel.Ins.RiskShopInfo.timeRefresh;
-            leftTime = Math.Min(refreshCd1, leftTime);
-            isCding = (!isMax && leftTime < refreshCd1);
+            var elapsed = TimerUtil.GetNowTicks() - RiskShopModel.Ins.RiskShopInfo.timeRefresh;
+            elapsed = Math.Min(refreshCd1, elapsed);
+            isCding = (!isMax && elapsed < refreshCd1);
             // With no rerolls used yet there is never a cooldown, whatever timeRefresh holds.
             if (RiskShopModel.Ins.RiskShopInfo.refreshCount == 0)
             {
                 isCding = false;
             }
-            refreshLeftTime = refreshCd1 - leftTime;
+            refreshLeftTime = refreshCd1 - elapsed;
             Counter.text = $"{RiskShopModel.Ins.RiskShopInfo.refreshCount}/3";
             if (!isCding)
             {
@@ -404,7 +404,7 @@ namespace Game.UI
                 {
                     Trunk.TimerMgr.ClearTimer(refreshTimer);
                     CDObj.SetActive(false);
-                    // the cooldown is over: without this a tap on refresh stays ignored until the panel is redrawn
+                    // the cooldown is over
                     isCding = false;
                     return;
                 }

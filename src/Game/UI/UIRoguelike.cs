@@ -39,11 +39,11 @@ namespace Game.UI
             var roguelikes = _chapterRisk.extraParam1.ToList();
             var roguelikesOdds = _chapterRisk.extraParam2.ToList();
             var ids = rewardids.Concat(roguelikes).ToList();
-            var vs = rewardvalus.Concat(roguelikesOdds).ToList();
+            var weights = rewardvalus.Concat(roguelikesOdds).ToList();
             _currentChoseInfos.Clear();
             for (var i = 0; i < 3; i++)
             {
-                var index = MathUtil.GetOdds(vs.ToArray());
+                var index = MathUtil.GetOdds(weights.ToArray());
                 var id = ids[index];
                 var type = index <= rewardids.Count - 1 ? 1 : 2;
                 ChoseRoguelikeInfo info = new ChoseRoguelikeInfo();
@@ -77,8 +77,8 @@ namespace Game.UI
                     var roguelikeDesc = roguelikeTrans.GetChild(2).GetComponent<Text>();
                     nameTxt.text = roguelike.name;
                     quility.sprite = ResLoad.GetSprite("ChapterAtlas", $"RoguelikeQuility_{roguelike.level}");
-                    var type1 = (ERoguelikeType)roguelike.roguetype;
-                    roguelikeIcon.sprite = ResLoad.GetSprite("ChapterAtlas", type1.ToString() + "_" + roguelike.level.ToString());
+                    var roguelikeType = (ERoguelikeType)roguelike.roguetype;
+                    roguelikeIcon.sprite = ResLoad.GetSprite("ChapterAtlas", roguelikeType.ToString() + "_" + roguelike.level.ToString());
                     roguelikeDesc.text = roguelike.desc;
                     roguelikeTrans.gameObject.SetActive(true);
                     choseTrans.GetChild(3).gameObject.SetActive(false);

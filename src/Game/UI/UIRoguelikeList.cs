@@ -49,8 +49,8 @@ namespace Game.UI
                     var roguelikeDesc = roguelikeTrans.GetChild(2).GetComponent<Text>();
                     nameTxt.text = item.Value.roguelike.name;
                     quility.sprite = ResLoad.GetSprite("ChapterAtlas", $"RoguelikeQuility_{item.Value.roguelike.level}");
-                    var type1 = (ERoguelikeType)item.Value.roguelike.roguetype;
-                    roguelikeIcon.sprite = ResLoad.GetSprite("ChapterAtlas", type1.ToString() + "_" + item.Value.roguelike.level.ToString());
+                    var roguelikeType = (ERoguelikeType)item.Value.roguelike.roguetype;
+                    roguelikeIcon.sprite = ResLoad.GetSprite("ChapterAtlas", roguelikeType.ToString() + "_" + item.Value.roguelike.level.ToString());
                     roguelikeDesc.text = item.Value.roguelike.desc;
                     roguelikeTrans.gameObject.SetActive(true);
                 }

@@ -85,7 +85,7 @@ namespace Game.UI
             // then 8 % 7 = 1, so the second slot is shown as claimed.
             CurrentDay = hasGet ? CurrentDay - 1 : CurrentDay;
             CurrentDay = CurrentDay % 7;
-            CurrentGroup = (int)CurrentDay / 7;
+            CurrentGroup = CurrentDay / 7;
 
             _refreshInfo();
             _refreshBtnState();

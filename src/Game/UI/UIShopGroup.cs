@@ -350,10 +350,7 @@ namespace Game.UI
         public List<int> DrawCards(IOrderedEnumerable<KeyValuePair<int, int>> summonCards, int numCardsToDraw, int summonType)
         {
 
-            List<int> idList = new List<int>();
-
-
-            idList = _getSummonCards(summonType);
+            List<int> idList = _getSummonCards(summonType);
 
             List<int> reward = new List<int>();
 
@@ -393,9 +390,9 @@ namespace Game.UI
             return idList;
         }
 
-        int[] odds1 = new int[] { 50, 35, 10, 5 };
-        int[] odds2 = new int[] { 25, 45, 22, 8 };
-        int[] odds3 = new int[] { 10, 20, 30, 10 };
+        int[] commonQualityOdds = new int[] { 50, 35, 10, 5 };
+        int[] highQualityOdds = new int[] { 25, 45, 22, 8 };
+        int[] limitQualityOdds = new int[] { 10, 20, 30, 10 };
 
         private List<int> _getSummonQualitys(int summonType)
         {
@@ -403,13 +400,13 @@ namespace Game.UI
             switch (summonType)
             {
                 case 1:
-                    odds = odds1;
+                    odds = commonQualityOdds;
                     break;
                 case 2:
-                    odds = odds2;
+                    odds = highQualityOdds;
                     break;
                 default:
-                    odds = odds3;
+                    odds = limitQualityOdds;
                     break;
             }
 
@@ -432,13 +429,13 @@ namespace Game.UI
             switch (summonType)
             {
                 case 1:
-                    odds = odds1;
+                    odds = commonQualityOdds;
                     break;
                 case 2:
-                    odds = odds2;
+                    odds = highQualityOdds;
                     break;
                 default:
-                    odds = odds3;
+                    odds = limitQualityOdds;
                     break;
             }
 
@@ -448,8 +445,8 @@ namespace Game.UI
             {
                 if(Singleton<PlayerModel>.Ins.PlayerInfo.TotalHightSummonCount % 10 == 0)
                 {
-                    int hightQuality = qualitys.FindIndex(a => a == 3);
-                    if (hightQuality < 0)
+                    int highQualityIndex = qualitys.FindIndex(a => a == 3);
+                    if (highQualityIndex < 0)
                     {
                         qualitys.RemoveAt(2);
                         qualitys.Add(3);
@@ -1074,7 +1071,7 @@ namespace Game.UI
                             info.quality = item.Item_Quality;
                             info.type = 1;
                             res.Add(info);
-                            Singleton<CampSkillModel>.Ins.campSkillInfos.Find(a => a.ID == randomRes + 1).PieceCount++;//the piece drawn (itemID 40001+randomRes), not skills 1,2,3 in turn
+                            Singleton<CampSkillModel>.Ins.campSkillInfos.Find(a => a.ID == randomRes + 1).PieceCount++;
                         }
 
                         Trunk.SaveMgr.SetCampSkillInfo(Singleton<CampSkillModel>.Ins.campSkillInfos);
@@ -1299,7 +1296,7 @@ namespace Game.UI
                 long ticks = 0;
                 if (info.buyTime <= 0)
                 {
-                    ticks = _commonSummonCd;
+                    ticks = _limitSummonCd;
                 }
                 else
                 {
@@ -1473,9 +1470,9 @@ namespace Game.UI
 
         private int _refreshGetCoin()
         {
-            int passedChapter = Trunk.ConfigMgr.GetChapterReward(Singleton<PlayerModel>.Ins.PlayerInfo.PassedChapter - 1000).rewardNum[0] * 6;
-            passedChapter = Mathf.Max(1000, passedChapter);
-            return passedChapter;
+            int coin = Trunk.ConfigMgr.GetChapterReward(Singleton<PlayerModel>.Ins.PlayerInfo.PassedChapter - 1000).rewardNum[0] * 6;
+            coin = Mathf.Max(1000, coin);
+            return coin;
         }
 
         #endregion

@@ -57,8 +57,8 @@ namespace Game.UI
         string blackColor = "<color=#0A0A0A>";
         string greyColor = "<color=#808080>";
         string greenColor = "<color=#1C9D44>";
-        string skillLockName1 = "skillUnLock";//技能已解锁
-        string skillLockName2 = "skillLock";//技能未解锁
+        string skillUnLockName = "skillUnLock";//技能已解锁
+        string skillLockName = "skillLock";//技能未解锁
         public int CardId;
         public bool isUnLock;
         UICardInfoUIParam Param;
@@ -139,7 +139,7 @@ namespace Game.UI
                 int currentcount = this.CardInfo.Count - 1;
                 int nextcount = DataUtil.GetCardCostCard(this.CardInfo);
                 this.CollectTxt.text = this.CardInfo.Lv < 20 ? string.Format("{0}/{1}", currentcount, nextcount) : "Max";
-                this.CollectPro.fillAmount = (float)currentcount / (float)nextcount;
+                this.CollectPro.fillAmount = (float)currentcount / nextcount;
                 this.LvTxt.text = this.CardInfo.Lv.ToString();
                 int cost = DataUtil.GetCardCostCoin(this.CardInfo.Lv);
                 this.CostCoinTxt.text = cost.ToString();
@@ -200,9 +200,9 @@ namespace Game.UI
                 SkillStateTxt1.text = (lv >= 6 ? greenColor : greyColor) + (lv >= 6 ? "已解锁" : "6级解锁") + "</color>";
                 SkillStateTxt2.text = (lv >= 10 ? greenColor : greyColor) + (lv >= 10 ? "已解锁" : "10级解锁") + "</color>";
                 SkillStateTxt3.text = (lv >= 14 ? greenColor : greyColor) + (lv >= 14 ? "已解锁" : "14级解锁") + "</color>";
-                skillLock1.sprite = Game.Util.ResLoad.GetSprite("CommonAtlas", lv >= 6 ? skillLockName1 : skillLockName2);
-                skillLock2.sprite = Game.Util.ResLoad.GetSprite("CommonAtlas", lv >= 10 ? skillLockName1 : skillLockName2);
-                skillLock3.sprite = Game.Util.ResLoad.GetSprite("CommonAtlas", lv >= 14 ? skillLockName1 : skillLockName2);
+                skillLock1.sprite = Game.Util.ResLoad.GetSprite("CommonAtlas", lv >= 6 ? skillUnLockName : skillLockName);
+                skillLock2.sprite = Game.Util.ResLoad.GetSprite("CommonAtlas", lv >= 10 ? skillUnLockName : skillLockName);
+                skillLock3.sprite = Game.Util.ResLoad.GetSprite("CommonAtlas", lv >= 14 ? skillUnLockName : skillLockName);
                 if (!string.IsNullOrEmpty(SkillAttributeTxt1_1.text))
                 {
                     SkillAttributeTxt1_1.transform.GetChild(0).GetComponent<Image>().sprite = Game.Util.ResLoad.GetSprite("ItemIconAtlas", this.CardValue.skillv.icon == null ? "" : this.CardValue.skillv.icon);
@@ -220,9 +220,9 @@ namespace Game.UI
                 this.SkillStateTxt1.text = (lv >= 5 ? greenColor : greyColor) + (lv >= 5 ? "已解锁" : "5级解锁") + "</color>";
                 this.SkillStateTxt2.text = (lv >= 10 ? greenColor : greyColor) + (lv >= 10 ? "已解锁" : "10级解锁") + "</color>";
                 this.SkillStateTxt3.text = (lv >= 15 ? greenColor : greyColor) + (lv >= 15 ? "已解锁" : "15级解锁") + "</color>";
-                this.skillLock1.sprite = Game.Util.ResLoad.GetSprite("CommonAtlas", lv >= 5 ? skillLockName1 : skillLockName2);
-                this.skillLock2.sprite = Game.Util.ResLoad.GetSprite("CommonAtlas", lv >= 10 ? skillLockName1 : skillLockName2);
-                this.skillLock3.sprite = Game.Util.ResLoad.GetSprite("CommonAtlas", lv >= 15 ? skillLockName1 : skillLockName2);
+                this.skillLock1.sprite = Game.Util.ResLoad.GetSprite("CommonAtlas", lv >= 5 ? skillUnLockName : skillLockName);
+                this.skillLock2.sprite = Game.Util.ResLoad.GetSprite("CommonAtlas", lv >= 10 ? skillUnLockName : skillLockName);
+                this.skillLock3.sprite = Game.Util.ResLoad.GetSprite("CommonAtlas", lv >= 15 ? skillUnLockName : skillLockName);
 
                 SkillAttributeTxt1_2.transform.GetChild(0).GetComponent<Image>().sprite = Game.Util.ResLoad.GetSprite("ItemIconAtlas", this.CardValue.skillv.icon == null ? "" : this.CardValue.skillv.icon);
                 SkillAttributeTxt2_2.transform.GetChild(0).GetComponent<Image>().sprite = Game.Util.ResLoad.GetSprite("ItemIconAtlas", this.CardValue.skillv.icon == null ? "" : this.CardValue.skillv.icon);

@@ -9,8 +9,8 @@ namespace Game.UI
     {
         public Text Content;
         public CanvasGroup Banner;
-        private Tween tween1;
-        private Tween tween2;
+        private Tween fadeTween;
+        private Tween moveTween;
         protected override void OnOpen()
         {
             base.OnOpen();
@@ -19,20 +19,20 @@ namespace Game.UI
             Banner.transform.localPosition = Vector3.zero;
             Banner.alpha = 1;
 
-            this.tween1 = Banner.DOFade(0, 0.5f).SetDelay(1);
-            this.tween2 = (Banner.transform as RectTransform).DOAnchorPosY(400, 1.5f).OnComplete(() => {
-                this.tween1 = null;
-                this.tween2 = null;
+            this.fadeTween = Banner.DOFade(0, 0.5f).SetDelay(1);
+            this.moveTween = (Banner.transform as RectTransform).DOAnchorPosY(400, 1.5f).OnComplete(() => {
+                this.fadeTween = null;
+                this.moveTween = null;
                 Trunk.PanelMgr.Close<UITip>();
             });
         }
 
         protected override void OnClose() {
-            if (this.tween1 != null) {
-                this.tween1.Kill();
+            if (this.fadeTween != null) {
+                this.fadeTween.Kill();
             }
-            if (this.tween2 != null) {
-                this.tween2.Kill();
+            if (this.moveTween != null) {
+                this.moveTween.Kill();
             }
             base.OnClose();
         }
