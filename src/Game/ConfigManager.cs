@@ -168,13 +168,12 @@ namespace Game
             yield return www;
             if (string.IsNullOrEmpty(www.error))
             {
-                FileStream wirter = new FileStream(localpath + name, FileMode.Create);
-                wirter.Position = wirter.Length;
-                string str = www.text;
-                byte[] bytes = Encoding.Default.GetBytes(str);
-                wirter.Write(bytes, 0, bytes.Length);
+                FileStream writer = new FileStream(localpath + name, FileMode.Create);
+                writer.Position = writer.Length;
+                byte[] bytes = Encoding.Default.GetBytes(www.text);
+                writer.Write(bytes, 0, bytes.Length);
 
-                wirter.Dispose();
+                writer.Dispose();
             }
             callBack?.Invoke(www.text);//a failed download leaves Load the copy saved by an earlier start
 

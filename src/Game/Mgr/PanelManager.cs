@@ -64,7 +64,7 @@ namespace Game.Mgr
                 panel.Close();
                 panelList.Remove(panel);
             }
-            GameObject panelObj  = GameObject.Instantiate(res ? ResCache.GetFromRes<GameObject>(panelName) : ResCache.Get<GameObject>(panelName)) as GameObject;
+            GameObject panelObj  = GameObject.Instantiate(res ? ResCache.GetFromRes<GameObject>(panelName) : ResCache.Get<GameObject>(panelName));
             panelObj.name = panelName;
             panel = panelObj.GetComponent<UIPanelBase>();
             panelObj.transform.SetParent(layerTranDic[panel.layer]);
@@ -86,7 +86,7 @@ namespace Game.Mgr
                 panelList.Remove(panel);
             }
             Debug.Log(panelName);
-            GameObject panelObj = GameObject.Instantiate(res ? ResCache.GetFromRes<GameObject>(panelName) : ResCache.Get<GameObject>(panelName)) as GameObject;
+            GameObject panelObj = GameObject.Instantiate(res ? ResCache.GetFromRes<GameObject>(panelName) : ResCache.Get<GameObject>(panelName));
             panelObj.name = panelName;
             panel = panelObj.GetComponent<UIPanelBase>();
             panelObj.transform.SetParent(layerTranDic[panel.layer]);

@@ -34,7 +34,7 @@ namespace Game.State
             {
                 ResLoad.PutAtlas("CommonAtlas");
                 ResLoad.PutAtlas("ItemIconAtlas");
-                ResLoad.PutAtlas("ChapterAtlas"); // the fight's readers (background, roguelike icons) use "ChapterAtlas", not Chapter{id}Atlas
+                ResLoad.PutAtlas("ChapterAtlas"); // the fight's readers (background, roguelike icons) use "ChapterAtlas"
                 FightMgr = GameObject.FindObjectOfType<Fight.FightManager>();
 
                 FightMgr.CreateFight(fightParam.ChapterId, fightParam.Node, () =>

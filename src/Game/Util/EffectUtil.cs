@@ -190,7 +190,7 @@ namespace Game.Util
                 EndPoint = Target.View.BodyPoint.transform.position;
             }
 
-            var dir = (EndPoint - (Vector3)transform.position);
+            var dir = (EndPoint - transform.position);
             bullet1Dir = new Vector2(dir.x, dir.y);
             transform.position += new Vector3(bullet1Dir.x, bullet1Dir.y, 0) * BulletSpeed * Time.fixedDeltaTime;
             if (Math.Abs(transform.position.x - EndPoint.x) <= 0.7f)
@@ -298,10 +298,10 @@ namespace Game.Util
             HitIntervals.Clear();
             if (IsHit)
             {
-                var temps = HitInterval.Split(',');
-                for (int i = 0; i < temps.Length; i++)
+                var intervals = HitInterval.Split(',');
+                for (int i = 0; i < intervals.Length; i++)
                 {
-                    HitIntervals.Add(Single.Parse(temps[i]));
+                    HitIntervals.Add(Single.Parse(intervals[i]));
                 }
 
                 TotalInterval = HitIntervals[0];

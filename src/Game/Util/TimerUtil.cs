@@ -63,8 +63,7 @@ namespace Game.Util
         private static System.DateTime ExtractDateTimeFromJson(string json)
         {
             TimeString response = JsonUtility.FromJson<TimeString>(json);
-            System.DateTime dateTime = System.DateTime.Parse(response.datetime).ToUniversalTime();
-            return dateTime;
+            return System.DateTime.Parse(response.datetime).ToUniversalTime();
         }
     }
 }
