@@ -245,7 +245,7 @@ public static class MathUtil
         {
             return result;
         }
-        long now = TimerUtil.GetNowTicks();
+        long now = TimerUtil.GetNowSeconds();
         result.RewardStamp = Math.Max(0, now - stamp);
 
         long from = Math.Max(saved.RewardTime, stamp);

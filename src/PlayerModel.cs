@@ -27,9 +27,9 @@ public class PlayerModel : Singleton<PlayerModel>
 
         //获取登录时间戳
         this.loginTimeStamp = Game.Trunk.SaveMgr.GetTimeStamp("loginStamp");
-        this.loginTimeStamp = this.loginTimeStamp == -1 ? TimerUtil.GetNowTicks() : this.loginTimeStamp;
+        this.loginTimeStamp = this.loginTimeStamp == -1 ? TimerUtil.GetNowSeconds() : this.loginTimeStamp;
         //获取当前时间戳
-        this.currentTimeStamp = TimerUtil.GetNowTicks();
+        this.currentTimeStamp = TimerUtil.GetNowSeconds();
 
         //获取能量并计算离线期间恢复的时间
         GetNewEnergy(this.loginTimeStamp, this.currentTimeStamp);
@@ -56,7 +56,7 @@ public class PlayerModel : Singleton<PlayerModel>
                     this.UpdateEnergy(1);
                 }
                 //保存到本地
-                Game.Trunk.SaveMgr.SetTimeStamp("loginStamp", TimerUtil.GetNowTicks());
+                Game.Trunk.SaveMgr.SetTimeStamp("loginStamp", TimerUtil.GetNowSeconds());
             }
         });
     }
@@ -79,7 +79,7 @@ public class PlayerModel : Singleton<PlayerModel>
         long tick = Game.Trunk.SaveMgr.GetDayTick();
 
         //获取当前Tick时间
-        this.lastTicks = TimerUtil.GetTodayZeroTicks();
+        this.lastTicks = TimerUtil.GetTodayZeroSeconds();
 
         if (tick < 0)
         {
@@ -128,7 +128,7 @@ public class PlayerModel : Singleton<PlayerModel>
     private bool GetNewEnergy(long proTimeStamp,long nextTimeStamp)
     {
         //保存起始时间到本地
-        Game.Trunk.SaveMgr.SetTimeStamp("loginStamp", TimerUtil.GetNowTicks());
+        Game.Trunk.SaveMgr.SetTimeStamp("loginStamp", TimerUtil.GetNowSeconds());
         if (PlayerModel.Ins.PlayerInfo.EnergyValue < PlayerModel.Ins.PlayerInfo.MaxEnergyValue)//开始状态能量未满
         {
             int remain = (int)(nextTimeStamp - proTimeStamp) / energyTime;
@@ -280,7 +280,7 @@ public class PlayerModel : Singleton<PlayerModel>
         itemid = new List<int>();
         value = new List<int>();
         long proStamp = Game.Trunk.SaveMgr.GetTimeStamp("TimeReward");
-        int passTime = (int)(TimerUtil.GetNowTicks() - proStamp);
+        int passTime = (int)(TimerUtil.GetNowSeconds() - proStamp);
         int chapter = PlayerModel.Ins.PlayerInfo.PassedChapter;
         float hours = passTime / 3600f;
         MathUtil.GetChapterRewardOne(chapter, hours);

@@ -13,7 +13,7 @@ public class RiskShopInfo
 
     public RiskShopInfo()
     {
-        this.timeStemp = TimerUtil.GetTodayZeroTicks();
+        this.timeStemp = TimerUtil.GetTodayZeroSeconds();
         this.timeRefresh = 0;
         this.refreshCount = 0;
         this.RiskShopItems = new List<RiskShopItem>();

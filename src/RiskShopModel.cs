@@ -39,13 +39,13 @@ public class RiskShopModel : Singleton<RiskShopModel>
         }
         if (isZero)
         {
-            RiskShopInfo.timeStemp = Game.Util.TimerUtil.GetTodayZeroTicks();
+            RiskShopInfo.timeStemp = Game.Util.TimerUtil.GetTodayZeroSeconds();
             RiskShopInfo.refreshCount = 0;
             RiskShopInfo.timeRefresh = 0;
         }
         else
         {
-            RiskShopInfo.timeRefresh = Game.Util.TimerUtil.GetNowTicks();
+            RiskShopInfo.timeRefresh = Game.Util.TimerUtil.GetNowSeconds();
         }
         Game.Trunk.SaveMgr.SetRiskShopInfo(RiskShopInfo);
     }

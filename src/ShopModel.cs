@@ -47,7 +47,7 @@ public class ShopModel : Singleton<ShopModel>
     {
         var info = ItemInfos.Find(a => a.itemId == id);
         info.buyCount++;
-        info.buyTime = Game.Util.TimerUtil.GetNowTicks();
+        info.buyTime = Game.Util.TimerUtil.GetNowSeconds();
         Game.Trunk.SaveMgr.SaveShopItemInfo(id, info);
     }
 

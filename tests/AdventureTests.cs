@@ -87,7 +87,7 @@ namespace Tests
         // The next start of the game is on a new day (the saved day tick is yesterday's).
         static void RestartNextDay()
         {
-            Trunk.SaveMgr.SaveNewDayTick(Game.Util.TimerUtil.GetTodayZeroTicks() - 86400);
+            Trunk.SaveMgr.SaveNewDayTick(Game.Util.TimerUtil.GetTodayZeroSeconds() - 86400);
             Play.Restart();
         }
 
@@ -285,7 +285,7 @@ namespace Tests
             Assert.Equal(offers, Describe(Offers));
 
             List<RiskShopItem> before = Offers;
-            RiskShopModel.Ins.RiskShopInfo.timeStemp = Game.Util.TimerUtil.GetNowTicks() - 86400 + 5; // the day's countdown ends during the cooldown
+            RiskShopModel.Ins.RiskShopInfo.timeStemp = Game.Util.TimerUtil.GetNowSeconds() - 86400 + 5; // the day's countdown ends during the cooldown
             Tap("tap UIRiskShop.OnClickRefresh", "wait 4");
             Assert.Contains("Counter: 1/3", Play.Screen());
             Assert.NotSame(before, Offers);

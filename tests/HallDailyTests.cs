@@ -271,7 +271,7 @@ namespace Tests
 
             Singleton<PlayerModel>.Ins.UpdateChapterNode(1002, 0);
             GuideDone(true);
-            Trunk.SaveMgr.SetTimeStamp("TimeReward", TimerUtil.GetNowTicks());
+            Trunk.SaveMgr.SetTimeStamp("TimeReward", TimerUtil.GetNowSeconds());
             PassTime(3630);
             Play.Restart();
             string s = Play.Screen();
@@ -296,7 +296,7 @@ namespace Tests
         public void IdleRewardsAccrueByTheMinuteUpToTwoHoursAndDoubleByAd()
         {
             HallAt(1002, 0);
-            Trunk.SaveMgr.SetTimeStamp("TimeReward", TimerUtil.GetNowTicks());
+            Trunk.SaveMgr.SetTimeStamp("TimeReward", TimerUtil.GetNowSeconds());
             PassTime(630);
             string s = Play.Do("tap UIChapterGroup.OnClickHandGame", "wait 1", "screen");
             Assert.Contains("CountTxt: 400", s);

@@ -153,7 +153,7 @@ namespace Fight
                     && Singleton<PlayerModel>.Ins.PlayerInfo.PassedChapterNode == 2)
                 {
                     Game.Trunk.HandUpGameTrigger = true;
-                    Game.Trunk.SaveMgr.SetTimeStamp("TimeReward", TimerUtil.GetNowTicks());
+                    Game.Trunk.SaveMgr.SetTimeStamp("TimeReward", TimerUtil.GetNowSeconds());
 
                 }
                 else

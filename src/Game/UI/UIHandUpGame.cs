@@ -63,9 +63,9 @@ namespace Game.UI
             _onGetRewards(1);
 
             //刷新保存的时间
-            Trunk.SaveMgr.SetTimeStamp("TimeReward", TimerUtil.GetNowTicks());
+            Trunk.SaveMgr.SetTimeStamp("TimeReward", TimerUtil.GetNowSeconds());
             MathUtil.TimeRewardInfo info = new MathUtil.TimeRewardInfo();
-            info.RewardTime = TimerUtil.GetNowTicks();
+            info.RewardTime = TimerUtil.GetNowSeconds();
             info.TimeRewards = new List<MathUtil.TimeReward>();
             Trunk.SaveMgr.SaveTimeRewards(info);
 
@@ -78,9 +78,9 @@ namespace Game.UI
             Trunk.AdsMgr.ShowAd(() =>
             {
                 //刷新保存的时间
-                Trunk.SaveMgr.SetTimeStamp("TimeReward", TimerUtil.GetNowTicks());
+                Trunk.SaveMgr.SetTimeStamp("TimeReward", TimerUtil.GetNowSeconds());
                 MathUtil.TimeRewardInfo info = new MathUtil.TimeRewardInfo();
-                info.RewardTime = TimerUtil.GetNowTicks();
+                info.RewardTime = TimerUtil.GetNowSeconds();
                 info.TimeRewards = new List<MathUtil.TimeReward>();
                 Trunk.SaveMgr.SaveTimeRewards(info);
 

@@ -21,7 +21,7 @@ namespace Game.UI
         public Text Timer;
 
         /// <summary>
-        /// Reset period in the units of TimerUtil.GetNowTicks; counted in seconds, 86400 is one
+        /// Reset period in the units of TimerUtil.GetNowSeconds; counted in seconds, 86400 is one
         /// day.
         /// </summary>
         private long refreshCd = 86400;
@@ -67,7 +67,7 @@ namespace Game.UI
             Trunk.TimerMgr.ClearTimer(refreshTimer);
             // Remaining time is the period minus the time elapsed since the shop's stamp; for
             // example, 3600 elapsed leaves 86400 - 3600 = 82800, shown as 23:00:00.
-            leftTime = TimerUtil.GetNowTicks() - RiskShopModel.Ins.RiskShopInfo.timeStemp;
+            leftTime = TimerUtil.GetNowSeconds() - RiskShopModel.Ins.RiskShopInfo.timeStemp;
             leftTime = refreshCd - leftTime;
             shopItems = RiskShopModel.Ins.RiskShopInfo.RiskShopItems;
             // An empty offer list makes the model generate offers before anything is drawn.
@@ -372,7 +372,7 @@ namespace Game.UI
         private void _refreshTimer()
         {
             isMax = RiskShopModel.Ins.RiskShopInfo.refreshCount >= 3;
-            var elapsed = TimerUtil.GetNowTicks() - RiskShopModel.Ins.RiskShopInfo.timeRefresh;
+            var elapsed = TimerUtil.GetNowSeconds() - RiskShopModel.Ins.RiskShopInfo.timeRefresh;
             elapsed = Math.Min(refreshCd1, elapsed);
             isCding = (!isMax && elapsed < refreshCd1);
             // With no rerolls used yet there is never a cooldown, whatever timeRefresh holds.

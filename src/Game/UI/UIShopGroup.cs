@@ -539,7 +539,7 @@ namespace Game.UI
                 }
                 else
                 {
-                    ticks = TimerUtil.GetNowTicks() - info.buyTime;
+                    ticks = TimerUtil.GetNowSeconds() - info.buyTime;
                 }
 
                 ticks = equipBoxByCD - ticks;
@@ -591,7 +591,7 @@ namespace Game.UI
                         }
                         Singleton<ShopModel>.Ins.EquipInfo.buyCount2 = Singleton<ShopModel>.Ins.EquipInfo.buyCount2 + 1;
                         Singleton<ShopModel>.Ins.EquipInfo.buyCount = buyCount;
-                        Singleton<ShopModel>.Ins.EquipInfo.buyTime = TimerUtil.GetNowTicks();
+                        Singleton<ShopModel>.Ins.EquipInfo.buyTime = TimerUtil.GetNowSeconds();
                         Singleton<ShopModel>.Ins.EquipInfo.itemId = 1001;
                         Trunk.SaveMgr.SaveShopItemInfo(1001, Singleton<ShopModel>.Ins.EquipInfo);
                         _refreshEquipBox();
@@ -714,7 +714,7 @@ namespace Game.UI
                 }
                 else
                 {
-                    ticks = TimerUtil.GetNowTicks() - info.buyTime;
+                    ticks = TimerUtil.GetNowSeconds() - info.buyTime;
                 }
                 ticks = _superBoxCd - ticks;
                 if (ticks < 0)
@@ -794,7 +794,7 @@ namespace Game.UI
                         int buyCount = Singleton<ShopModel>.Ins.SuperBoxInfo.buyCount;
                         buyCount++;
                         Singleton<ShopModel>.Ins.SuperBoxInfo.buyCount = buyCount;
-                        Singleton<ShopModel>.Ins.SuperBoxInfo.buyTime = TimerUtil.GetNowTicks();
+                        Singleton<ShopModel>.Ins.SuperBoxInfo.buyTime = TimerUtil.GetNowSeconds();
                         Singleton<ShopModel>.Ins.SuperBoxInfo.itemId = 1002;
                         Trunk.SaveMgr.SaveShopItemInfo(1002, Singleton<ShopModel>.Ins.SuperBoxInfo);
                         _refreshSuperBox();
@@ -854,7 +854,7 @@ namespace Game.UI
                 }
                 else
                 {
-                    ticks = TimerUtil.GetNowTicks() - info.buyTime;
+                    ticks = TimerUtil.GetNowSeconds() - info.buyTime;
                 }
                 ticks = _brickBoxCd - ticks;
                 if (ticks < 0)
@@ -928,7 +928,7 @@ namespace Game.UI
                         int buyCount = Singleton<ShopModel>.Ins.BrickBoxInfo.buyCount;
                         buyCount++;
                         Singleton<ShopModel>.Ins.BrickBoxInfo.buyCount = buyCount;
-                        Singleton<ShopModel>.Ins.BrickBoxInfo.buyTime = TimerUtil.GetNowTicks();
+                        Singleton<ShopModel>.Ins.BrickBoxInfo.buyTime = TimerUtil.GetNowSeconds();
                         Singleton<ShopModel>.Ins.BrickBoxInfo.itemId = 1003;
                         Trunk.SaveMgr.SaveShopItemInfo(1003, Singleton<ShopModel>.Ins.BrickBoxInfo);
                         _refreshBrickBox();
@@ -995,7 +995,7 @@ namespace Game.UI
                 }
                 else
                 {
-                    ticks = TimerUtil.GetNowTicks() - info.buyTime;
+                    ticks = TimerUtil.GetNowSeconds() - info.buyTime;
                 }
                 ticks = _skillBoxCd - ticks;
                 if (ticks < 0)
@@ -1079,7 +1079,7 @@ namespace Game.UI
                         int buyCount = Singleton<ShopModel>.Ins.SkillBoxInfo.buyCount;
                         buyCount++;
                         Singleton<ShopModel>.Ins.SkillBoxInfo.buyCount = buyCount;
-                        Singleton<ShopModel>.Ins.SkillBoxInfo.buyTime = TimerUtil.GetNowTicks();
+                        Singleton<ShopModel>.Ins.SkillBoxInfo.buyTime = TimerUtil.GetNowSeconds();
                         Singleton<ShopModel>.Ins.SkillBoxInfo.itemId = 1004;
                         Trunk.SaveMgr.SaveShopItemInfo(1004, Singleton<ShopModel>.Ins.SkillBoxInfo);
                         _refreshSkillBox();
@@ -1126,7 +1126,7 @@ namespace Game.UI
                         var sortedDict = from pair in CommonSummonOddDic orderby pair.Value ascending select pair;
                         DrawCards(sortedDict, 3, 1);
                         Singleton<ShopModel>.Ins.CommonInfo.buyCount = Singleton<ShopModel>.Ins.CommonInfo.buyCount + 1;
-                        Singleton<ShopModel>.Ins.CommonInfo.buyTime = TimerUtil.GetNowTicks();
+                        Singleton<ShopModel>.Ins.CommonInfo.buyTime = TimerUtil.GetNowSeconds();
                         Singleton<ShopModel>.Ins.CommonInfo.itemId = 3001;
                         Trunk.SaveMgr.SaveShopItemInfo(3001, Singleton<ShopModel>.Ins.CommonInfo);
                         _refreshCommonSummonBox();
@@ -1170,7 +1170,7 @@ namespace Game.UI
                 }
                 else
                 {
-                    ticks = TimerUtil.GetNowTicks() - info.buyTime;
+                    ticks = TimerUtil.GetNowSeconds() - info.buyTime;
                 }
                 ticks = _commonSummonCd - ticks;
                 if (ticks < 0)
@@ -1256,7 +1256,7 @@ namespace Game.UI
                         DrawCards(sortedDict, 3, 3);
                         Trunk.SaveMgr.SavePlayerInfo(Singleton<PlayerModel>.Ins.PlayerInfo);
                         Singleton<ShopModel>.Ins.LimitInfo.buyCount = Singleton<ShopModel>.Ins.LimitInfo.buyCount + 1;
-                        Singleton<ShopModel>.Ins.LimitInfo.buyTime = TimerUtil.GetNowTicks();
+                        Singleton<ShopModel>.Ins.LimitInfo.buyTime = TimerUtil.GetNowSeconds();
                         Singleton<ShopModel>.Ins.LimitInfo.itemId = 3003;
                         Trunk.SaveMgr.SaveShopItemInfo(3003, Singleton<ShopModel>.Ins.LimitInfo);
                         _refreshlimitSummonBox();
@@ -1300,7 +1300,7 @@ namespace Game.UI
                 }
                 else
                 {
-                    ticks = TimerUtil.GetNowTicks() - info.buyTime;
+                    ticks = TimerUtil.GetNowSeconds() - info.buyTime;
                 }
                 ticks = _limitSummonCd - ticks;
                 if (ticks < 0)
@@ -1397,7 +1397,7 @@ namespace Game.UI
                 }
                 else
                 {
-                    ticks = TimerUtil.GetNowTicks() - info.buyTime;
+                    ticks = TimerUtil.GetNowSeconds() - info.buyTime;
                 }
                 ticks = _AddCoinCd - ticks;
                 if (ticks < 0)
@@ -1455,7 +1455,7 @@ namespace Game.UI
                     {
                         Singleton<ItemModel>.Ins.UpdateItem(new int[] { 10001 }, new int[] { _refreshGetCoin() }, true);
                         Singleton<ShopModel>.Ins.CoinInfo.buyCount = Singleton<ShopModel>.Ins.CoinInfo.buyCount + 1;
-                        Singleton<ShopModel>.Ins.CoinInfo.buyTime = TimerUtil.GetNowTicks();
+                        Singleton<ShopModel>.Ins.CoinInfo.buyTime = TimerUtil.GetNowSeconds();
                         Singleton<ShopModel>.Ins.CoinInfo.itemId = 3004;
                         Trunk.SaveMgr.SaveShopItemInfo(3004, Singleton<ShopModel>.Ins.CoinInfo);
                     }
@@ -1520,7 +1520,7 @@ namespace Game.UI
                 }
                 else
                 {
-                    ticks = TimerUtil.GetNowTicks() - info.buyTime;
+                    ticks = TimerUtil.GetNowSeconds() - info.buyTime;
                 }
                 ticks = _AddMoneyCd - ticks;
                 if (ticks < 0)
@@ -1580,7 +1580,7 @@ namespace Game.UI
                     if (Trunk.ConfigMgr.ShopItemData.ShopItemDic.TryGetValue(2002, out ShopItem item))
                     {
                         Singleton<ShopModel>.Ins.MoneyInfo.buyCount = Singleton<ShopModel>.Ins.MoneyInfo.buyCount + 1;
-                        Singleton<ShopModel>.Ins.MoneyInfo.buyTime = TimerUtil.GetNowTicks();
+                        Singleton<ShopModel>.Ins.MoneyInfo.buyTime = TimerUtil.GetNowSeconds();
                         Singleton<ShopModel>.Ins.MoneyInfo.itemId = 3005;
                         Trunk.SaveMgr.SaveShopItemInfo(3005, Singleton<ShopModel>.Ins.MoneyInfo);
                         Singleton<ItemModel>.Ins.UpdateItem(new int[] { 10002 }, new int[] { 500 }, true);

@@ -29,12 +29,12 @@ namespace Game.Util
             stringBuilder.Append((s >= 10 ? "" : "0") + s.ToString());
             return stringBuilder.ToString();
         }
-        public static long GetTodayZeroTicks()
+        public static long GetTodayZeroSeconds()
         {
             return Trunk.currentZeroTime;
         }
 
-        public static long GetNowTicks()
+        public static long GetNowSeconds()
         {
             return Trunk.CurrentTime;
         }
